@@ -1,0 +1,5 @@
+public enum AccessoryType {
+    Mouth,
+    Eyes,
+    Head,
+}

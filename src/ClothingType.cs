@@ -1,0 +1,7 @@
+public enum ClothingType {
+    Head,
+    Eye,
+    Eyes,
+    Mask,
+    Pupil,
+}

@@ -1,0 +1,19 @@
+public enum DiagnosisType {
+    NoEnergy,
+    Insomnia,
+    SleepDeprivation,
+    Starvation,
+    Boredom,
+    Filthy,
+    Hypersomnia,
+    Nyctophobia,
+    Concussion,
+    Overpoke,
+    Bloated,
+    ImbalanceDiet,
+    SoakedToDeath,
+    WallCollision,
+    VitaminDeficiency,
+    ExperimentalDrug,
+    None
+}

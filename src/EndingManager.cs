@@ -1,0 +1,9 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+/// <summary>
+/// Has no members.
+/// </summary>
+public class EndingManager : MonoBehaviour {
+
+}

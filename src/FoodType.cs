@@ -1,0 +1,4 @@
+public enum FoodType {
+    Healty = 1,
+    UnHealty = -1
+}

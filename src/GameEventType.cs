@@ -1,0 +1,11 @@
+public enum GameEventType {
+    Obesity,
+    ExtraMoney,
+    LostMoney,
+    Zen,
+    Mutation,
+    Epiphany,
+    Infection,
+    Confusion,
+    Jackpot
+}

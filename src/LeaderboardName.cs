@@ -1,0 +1,5 @@
+public enum LeaderboardName {
+    Distance,
+
+    _LastDoNotUse   //This line will be used for the length of array
+}

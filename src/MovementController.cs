@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class MovementController : MonoBehaviour
+{
+	void Start ()
+	{
+		
+	}
+
+	void Update ()
+	{
+
+	}
+}

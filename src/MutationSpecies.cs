@@ -1,0 +1,10 @@
+public enum MutationSpecies {
+    Mech,
+    Insect,
+    Animal,
+    Mythical,
+    Human,
+    Chicken,
+    Devil,
+    Any
+}

@@ -1,0 +1,7 @@
+public enum MutationType {
+    Leg,
+    Wing,
+    Head,
+    Limb,
+    Any
+}

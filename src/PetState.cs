@@ -1,0 +1,18 @@
+public enum PetState {
+    Bored,
+    Hungry,
+    Full,
+    Horny,
+    Shitting,
+    Dirty,
+    Normal,
+    Dead,
+    Tired,
+    Asleep,
+    Awakening,
+    Afraid,
+    Estatic,
+    Clean,
+    Sick,
+    Growing,
+}

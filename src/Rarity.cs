@@ -1,0 +1,5 @@
+public enum Rarity {
+    Common = 0,
+    Uncommon,
+    Rare
+}

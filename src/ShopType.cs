@@ -1,0 +1,7 @@
+public enum ShopType {
+    Syringe,
+    Coin,
+    Combo,
+    Clothing,
+    MonsterPack
+}

@@ -1,0 +1,6 @@
+public enum SlotState {
+    Locked,
+    Empty,
+    Taken,
+    TakenLocked,
+}

@@ -1,0 +1,5 @@
+public enum SyncBehaviour {
+    NoSync,
+    AutoSync,
+    ForceSync
+}

@@ -1,0 +1,6 @@
+public enum SyringeMode {
+    Fuse,
+    Use,
+    Menu,
+    Close
+}

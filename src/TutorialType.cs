@@ -1,0 +1,10 @@
+public enum TutorialType {
+    Boredom,
+    Hygene,
+    Sleep,
+    Hunger,
+    Sickness,
+    Reward,
+    End,
+    None,
+}

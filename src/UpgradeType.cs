@@ -1,0 +1,9 @@
+public enum UpgradeType { 
+    Stomach,
+    ExpUp,
+    Wallet,
+    Hygene,
+    Feelings,
+    Sleeping,
+    ExtraCoin
+}

@@ -1,0 +1,6 @@
+internal enum VideoAdPlatform {
+    UnityAd = 1,
+    Chartboost = 2,
+
+    _LastDoNotUse   //This line will be used for the length of array
+}
