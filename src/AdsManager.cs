@@ -250,7 +250,7 @@ public class AdsManager : MonoBehaviour
 		// Steps to the next enum value and wraps to UnityAd at Count, so Count must stay the last
 		// member.
 		int nextVideoAdPlatform = (int) _curVideoAdPlatform + 1;
-		if (nextVideoAdPlatform >= (int)VideoAdPlatform.Count)
+		if (nextVideoAdPlatform >= (int)VideoAdPlatform._LastDoNotUse)
 		{
 			nextVideoAdPlatform = (int)VideoAdPlatform.UnityAd;
 		}
@@ -471,7 +471,7 @@ public class AdsManager : MonoBehaviour
 	{
 		// Same wrap as for video: Count must stay last and Admob first.
 		int nextInterstitialAdPlatform = (int) _curInterstitialAdPlatform + 1;
-        if (nextInterstitialAdPlatform >= (int) InterstitialAdPlatform.Count)
+        if (nextInterstitialAdPlatform >= (int) InterstitialAdPlatform._LastDoNotUse)
 		{
 			nextInterstitialAdPlatform = (int) InterstitialAdPlatform.Admob;
 		}

@@ -41,7 +41,7 @@ public class BackgroundMusicController
 
     }
 
-    public static void PlayRandom(int[] ids)
+    public static void PlayRandom(params int[] ids)
     {
         if (!SettingManager.isAudioEnabled)
             return;

@@ -71,7 +71,7 @@ public static class BuyPetManager {
 
     public static int allowableBuyPetCount {
         get {
-            return GameSaveManager.GetInt(GS_NUM_ALLOWABLE_RESETS, 10, saveAcrossDevices: true);
+            return GameSaveManager.GetInt(GS_NUM_ALLOWABLE_RESETS, 10, isServerGameSave: true);
         }
         set {
             GameSaveManager.SetInt(GS_NUM_ALLOWABLE_RESETS, value, true, SyncBehaviour.AutoSync);

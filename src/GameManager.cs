@@ -23,7 +23,7 @@ public class GameManager : MonoBehaviour
 
 	public static bool freshInstall
 	{
-		get { return GameSaveManager.GetBool(GAMESAVE_FRESH_INSTALL, noSyncValue:true, autoSave:true); }
+		get { return GameSaveManager.GetBool(GAMESAVE_FRESH_INSTALL, defaultValue:true, isServerGameSave:true); }
 	}
 
 	public static bool gameEnd
@@ -62,7 +62,7 @@ public class GameManager : MonoBehaviour
 			Debug.Log("GameManager:Start - Fresh Install!");
 			GameSaveManager.SetBool(key:GAMESAVE_FRESH_INSTALL, 
 			                        value:false, 
-			                        autoSave:true, 
+			                        isServerGameSave:true, 
 			                        syncBehaviour:SyncBehaviour.NoSync);
 		}
 

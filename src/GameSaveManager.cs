@@ -30,6 +30,15 @@ public class GameSaveManager : MonoBehaviour
     private static IEnumerator waitAndSaveOnlineCoroutine;
     private static float lastSaveOnlineTime = -10f;
 
+    /// <summary>
+    /// Both saves are read from disk before the first Get or Set.
+    /// </summary>
+    static GameSaveManager()
+    {
+        Load(true);
+        Load(false);
+    }
+
     public static GameSaveManager instance
     {
         get

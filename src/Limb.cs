@@ -38,7 +38,7 @@ public class Limb : MonoBehaviour
 			// The seed becomes a grown mutation after the data's spawnSeconds, measured on the
 			// unbiased clock.
 			System.DateTime creationTime = UnbiasedTime.Instance.Now().AddSeconds(mutationData.spawnSeconds);
-			MutationSeed mutationSeed = new MutationSeed(mutation: mutation, appearanceTime:creationTime);
+			MutationSeed mutationSeed = new MutationSeed(mutation: mutation, mutationTime:creationTime);
 			
 			//If there is space for mutation
 			if(_mutations.Count + _mutationSeeds.Count < MAX_MUTATION_PER_LIMB)

@@ -44,7 +44,7 @@ public class PopUpItem : MonoBehaviour
         yield return new WaitForEndOfFrame();
         // The target is the coin counter for coins and the score counter for every other type.
         Vector2 endPos = Vector2.zero;
-        if (_popUpType == PopUpType.Coin)
+        if (_popUpType == PopUpType.Poop)
             endPos = (Vector2)UIGameplay.coinValuePos;
         else
             endPos = (Vector2)UIGameplay.scoreValuePos;
@@ -58,7 +58,7 @@ public class PopUpItem : MonoBehaviour
 
     private void EndOfMoveTween()
     {
-        if (_popUpType == PopUpType.Coin)
+        if (_popUpType == PopUpType.Poop)
             MoneyManager.OnMoneyUpdated();
         else
             ScoreManager.OnScoreUpdated();

@@ -49,7 +49,7 @@ public class UIMenu : UIBase
     /// </summary>
     void CheckShow(State state)
     {
-        if(state == State.SetState)
+        if(state == State.MainMenu)
         {
             Show();
         }

@@ -6,7 +6,7 @@ public class UIStaminaBar : MonoBehaviour
 	
 	private void OnEnable()
 	{
-		StaminaManager.updateStaminaPercentEvent += UpdateBarSprite;
+		EnergyManager.energyBarUpdatedEvent += UpdateBarSprite;
 	}
 	
 	/// <summary>
@@ -20,11 +20,11 @@ public class UIStaminaBar : MonoBehaviour
 	
 	private void OnDisable()
 	{
-		StaminaManager.updateStaminaPercentEvent -= UpdateBarSprite;
+		EnergyManager.energyBarUpdatedEvent -= UpdateBarSprite;
 	}
 	
 	public void StaminaBarClick()
 	{
-		StaminaManager.CheckBuyStamina();
+		EnergyManager.ToggleUIEnergyShop(true);
 	}
 }

@@ -122,7 +122,7 @@ public class UpgradeData:DatabaseItem
 		Cost boostCost		=	GetBoostCost();
 		// Gems show as G; every other currency shows as $.
 		string currencySymbol =	"$";
-		if(boostCost.currencyType == CurrencyType.Gems)
+		if(boostCost.currencyType == CurrencyType.Gem)
 		{
 			currencySymbol = "G";
 		}

@@ -1,0 +1,75 @@
+// Stand-in for the Unity Ads SDK (UnityEngine.Advertisements): an ad is always ready; showing one "plays" it for a few
+// seconds of simulated unscaled time and then reports it finished.
+using System;
+using System.Collections;
+
+namespace UnityEngine.Advertisements
+{
+	public enum ShowResult
+	{
+		Failed,
+		Skipped,
+		Finished
+	}
+
+	public class ShowOptions
+	{
+		public Action<ShowResult> resultCallback { get; set; }
+	}
+
+	public static class Advertisement
+	{
+		private const float AD_SECONDS = 5f;
+
+		private static AdvertisementRunner _runner;
+
+		public static bool isSupported
+		{
+			get { return true; }
+		}
+
+		public static void Initialize(string gameId, bool testMode)
+		{
+			Debug.Log("Advertisement:Initialize - gameId=" + gameId + ", testMode=" + testMode);
+		}
+
+		public static bool IsReady(string placementId)
+		{
+			return true;
+		}
+
+		public static void Show(string placementId, ShowOptions showOptions)
+		{
+			Console.WriteLine("Advertisement: playing video ad '" + placementId + "'");
+			if (_runner == null)
+			{
+				GameObject go = new GameObject("AdvertisementRunner");
+				Object.DontDestroyOnLoad(go);
+				_runner = go.AddComponent<AdvertisementRunner>();
+			}
+			_runner.StartCoroutine(PlayCoroutine(placementId, showOptions));
+		}
+
+		private static IEnumerator PlayCoroutine(string placementId, ShowOptions showOptions)
+		{
+			float seconds = 0f;
+			while (seconds < AD_SECONDS)
+			{
+				yield return null;
+				seconds += Time.unscaledDeltaTime;
+			}
+			Console.WriteLine("Advertisement: video ad '" + placementId + "' finished");
+			if (showOptions != null && showOptions.resultCallback != null)
+			{
+				showOptions.resultCallback(ShowResult.Finished);
+			}
+		}
+	}
+
+	/// <summary>
+	/// Hidden host of the playing ads' coroutines.
+	/// </summary>
+	internal class AdvertisementRunner : MonoBehaviour
+	{
+	}
+}
