@@ -83,6 +83,17 @@ public static partial class Scene
 	}
 
 	/// <summary>
+	/// The hints UIHints turns on (blank art: a label on each, so `show` prints them while shown):
+	/// pat the bored pet, drag the tube down for the hungry one.
+	/// </summary>
+	static void BuildNeedHints()
+	{
+		UIHints hints = uiRoot.GetComponentInChildren<UIHints>(true);
+		Label(hints.boredHintGO, "Hint", "tap Brian");
+		Label(hints.foodHintGO, "Hint", "drag the tube down");
+	}
+
+	/// <summary>
 	/// Brian's Animation: a clip for each looping state and death (PetAnimState), each one-shot
 	/// action (PetActionState) and the poke, revive and level-up.
 	/// </summary>

@@ -38,6 +38,9 @@ public static partial class Scene
 		Set(cameraPos, "_xOffset", 3f);
 		Set(cameraPos, "_yOffset", CAMERA_ABOVE_PET);
 		Set(cameraPos, "_zOffset", -10f);
+		// Above _yThreshold the camera climbs and zooms out with the pet by this ratio: at 0.8
+		// (0.8² + 0.8³ > 1) a flying or knocked-up pet stays in the view.
+		Set(cameraPos, "_ratio", 0.8f);
 
 		Fill(cameraGO.AddComponent<CameraZoom>());
 
@@ -48,14 +51,31 @@ public static partial class Scene
 		Fill(_screenshotCameraGO.AddComponent<ScreenshotCamera>());
 	}
 
+	/// <summary>Width of a flat land, the step LandGenerator lays them at (_distOffset).</summary>
+	public const float LAND_WIDTH = 20f;
+
+	/// <summary>How many flat lands LandGenerator recycles ahead of the pet.</summary>
+	const int LAND_COUNT = 8;
+
+	/// <summary>The world of the scene being built: the lands, obstacles, props and boxes go under it.</summary>
+	static GameObject _worldGO;
+
 	/// <summary>
-	/// The ground the pet stands on: a wide solid box whose top is at GROUND_TOP.
+	/// The ground the pet stands on: flat lands (solid boxes whose top is at GROUND_TOP), laid one
+	/// after the other from 30 units behind the pet; LandGenerator (Scene.Travel) moves the one
+	/// left behind to the front as the pet travels.
 	/// </summary>
 	static void BuildWorld()
 	{
-		GameObject world = Obj("World");
-		GameObject ground = Obj("Ground", world, 0f, GROUND_TOP - 1f);
-		Box(ground, 2000f, 2f, 4f);
-		Sprite(ground);
+		_worldGO = Obj("World");
+		GameObject lands = Obj("Lands", _worldGO);
+		for (int i = 0; i < LAND_COUNT; i++)
+		{
+			// At height 0 with its box below GROUND_TOP, as LandGenerator sets a land's whole
+			// position when it moves it past an obstacle.
+			GameObject land = Obj("Land" + i, lands, i * LAND_WIDTH - 30f, 0f);
+			Box(land, LAND_WIDTH, 2f, 4f).center = new Vector3(0f, GROUND_TOP - 1f, 0f);
+			Sprite(land, "Ground");
+		}
 	}
 }

@@ -18,7 +18,11 @@ public class AccessoriesHandler : MonoBehaviour
 
     void Start()
     {
-        
+        // The saved accessories are put on again.
+        if (PlayerPrefs.HasKey(MOUTH_ACCESSORY))
+            EquipAccessory(GenerateAccessory(PlayerPrefs.GetString(MOUTH_ACCESSORY)));
+        if (PlayerPrefs.HasKey(EYE_ACCESSORY))
+            EquipAccessory(GenerateAccessory(PlayerPrefs.GetString(EYE_ACCESSORY)));
     }
 
     /// <summary>

@@ -141,9 +141,8 @@ public static class AlbumManager
         if (_selectedItem == null)
             return;
 
-        // Only the file is deleted; removing the list entry is left to event listeners or
-        // DeleteItem.
         FileUtils.DeleteFile(_selectedItem.filePath);
+        DeleteItem(_selectedItem);
 
         if (itemDeletedEvent != null)
             itemDeletedEvent(_selectedItem);

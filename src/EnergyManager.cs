@@ -53,6 +53,7 @@ public class EnergyManager : MonoBehaviour
     void OnEnable()
     {
         NotificationLocalManager.scheduleNotificationsEvent += ScheduleNotification;
+        TimeManager.secondPassedEvent += CheckEnergy;
     }
 
     void Start()
@@ -89,6 +90,7 @@ public class EnergyManager : MonoBehaviour
     void OnDisable()
     {
         NotificationLocalManager.scheduleNotificationsEvent -= ScheduleNotification;
+        TimeManager.secondPassedEvent -= CheckEnergy;
     }
 
     static void Write()

@@ -177,7 +177,7 @@ public class FoodTubeController : InteractableObject {
 			// and 3 or 4 becomes 1.
 			if (Mathf.Abs(_foodHealthIndex) > MAX_FOOD_INDEX) {
 				foodGenerateIndex += 2;
-				if(foodGenerateIndex >= 4) {
+				if(foodGenerateIndex > 4) {
 					foodGenerateIndex = 1;
 				}
 			}

@@ -75,6 +75,9 @@ public class GameEventManager : MonoBehaviour {
 	}
 
 	private void AcceptVideoEvent() {
+		// The ad's return to the event state paused time again and showed the cards again.
+		UIEvent.instance.Toggle(false);
+		TimeManager.ResumeTime();
 		ApplyEvent(1);
 	}
 
@@ -92,6 +95,8 @@ public class GameEventManager : MonoBehaviour {
 		}
 
 		StateManager.Set(State.Game);
+		// Entering the event paused time (StateManager); it runs again as the event ends.
+		TimeManager.ResumeTime();
 
         // A zero modifier returns before Reset, so the timer stays at Infinity from InitEvent.
         float modifier = _selectedEvent.modifiers[lvl];

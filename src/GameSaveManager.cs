@@ -538,7 +538,7 @@ public class GameSaveManager : MonoBehaviour
         if (syncBehaviour == SyncBehaviour.AutoSync && (Time.unscaledTime - lastSaveOnlineTime) < 30)
         {
             Debug.Log("GameSaveManager:SaveOnline - Sync already run in last 30 seconds, wait for it a bit now");
-            waitAndSaveOnlineCoroutine = instance.WaitAndSaveOnlineCoroutine(Mathf.CeilToInt(Time.unscaledTime - lastSaveOnlineTime), syncBehaviour);
+            waitAndSaveOnlineCoroutine = instance.WaitAndSaveOnlineCoroutine(Mathf.CeilToInt(30 - (Time.unscaledTime - lastSaveOnlineTime)), syncBehaviour);
             StartCoroutine(waitAndSaveOnlineCoroutine);
         }
         else

@@ -29,7 +29,12 @@ public class LevelManager : MonoBehaviour
 
     public static int petLevel { get; private set; }
     public static bool imminentEvolution { get; private set; }
-    public static bool transitioning { get; private set; }
+    /// <summary>
+    /// From the imminent seconds before an evolution to the end of its animation; no random event
+    /// starts meanwhile (GameEventManager).
+    /// </summary>
+    public static bool transitioning { get { return _evolving || imminentEvolution; } }
+    private static bool _evolving;
 
     public static bool scheduledForEvolution { get { return _evolutionData != null; } }
 
@@ -63,7 +68,7 @@ public class LevelManager : MonoBehaviour
             ? new EvolutionData(DateTimeUtils.GetPlayerPrefs(PREF_EVOLUTION_TIME, UnbiasedTime.Instance.Now()))
             : null;
         imminentEvolution = false;
-        transitioning = false;
+        _evolving = false;
     }
 
     void OnEnable()
@@ -146,7 +151,7 @@ public class LevelManager : MonoBehaviour
 
     IEnumerator EvolveCoroutine()
     {
-        transitioning = true;
+        _evolving = true;
 
         petLevel++;
         PlayerPrefs.SetInt(PREF_PET_LEVEL, petLevel);
@@ -161,7 +166,7 @@ public class LevelManager : MonoBehaviour
 
         yield return new WaitForSeconds(TRANSITION_SECONDS);
 
-        transitioning = false;
+        _evolving = false;
         imminentEvolution = false;
 
         if (evolutionEndedEvent != null)
@@ -169,6 +174,7 @@ public class LevelManager : MonoBehaviour
 
         // Exp gathered beyond the requirement may already be enough for the next level.
         CheckEvolution();
+        ScoreManager.OnScoreUpdated();
     }
 
     /// <summary>
@@ -207,7 +213,7 @@ public class LevelManager : MonoBehaviour
         petLevel = 0;
         _evolutionData = null;
         imminentEvolution = false;
-        transitioning = false;
+        _evolving = false;
 
         PlayerPrefs.DeleteKey(PREF_PET_LEVEL);
         PlayerPrefs.DeleteKey(PREF_EVOLUTION_TIME);

@@ -49,6 +49,16 @@ public class MutationAnimController : MonoBehaviour {
     }
 
     /// <summary>
+    /// A part destroyed while still registered (its scene unloaded, e.g. for a new pet) leaves
+    /// the registries, so the counts and speeds are those of live parts only.
+    /// </summary>
+    void OnDestroy() {
+        if (_legsAnim.Contains(this) || _wingsAnim.Contains(this)) {
+            RemoveFromList();
+        }
+    }
+
+    /// <summary>
     /// Call once per attached part. A second call adds the instance again and counts its speed
     /// twice.
     /// </summary>

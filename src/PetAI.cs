@@ -78,6 +78,8 @@ public class PetAI : InteractableObject
 	public void Born (){
 		Reset();
 		ResetPosition();
+		// The flag of the furthest distance stands ahead of a pet born behind it.
+		LastProgressMarker.DoToggle();
 		SetLevel (LevelManager.petLevel, false);
 	}
 	

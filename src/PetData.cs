@@ -21,16 +21,19 @@ public static class PetData
     private const string PREF_PET_LEVEL = "PetLevel";
     private const string PREF_PET_EXP = "PetExp";
     private const string PREF_VIDEO_REVIVE_REMAIN_COUNT = "VideoReviveRemainCount";
+    private const string PREF_UPGRADE_LEVEL = "UpgradeLevel";
 
     /// <summary>
-    /// Runs once, on first access. The defaults are pet 1, name "Brian" and 3 revives. Upgrade
-    /// levels are not read here, so they start at 0 in every session.
+    /// Runs once, on first access. The defaults are pet 1, name "Brian" and 3 revives; the saved
+    /// upgrade levels are read back.
     /// </summary>
     static PetData()
     {
         petNumber = PlayerPrefs.GetInt(PREF_PET_NUMBER, 1);
         petName = PlayerPrefs.GetString(PREF_PET_NAME, "Brian");
         videoReviveRemainCount = PlayerPrefs.GetInt(PREF_VIDEO_REVIVE_REMAIN_COUNT, 3);
+        foreach (UpgradeType uType in System.Enum.GetValues(typeof(UpgradeType)))
+            Upgrade(uType, PlayerPrefs.GetInt(PREF_UPGRADE_LEVEL + uType, 0));
     }
 
     /// <summary>
@@ -93,8 +96,7 @@ public static class PetData
     }
 
     /// <summary>
-    /// Changes stay in memory only and are never written to PlayerPrefs. A negative lvl lowers the
-    /// level. An unknown type is ignored without a log.
+    /// The new level is saved. A negative lvl lowers the level. An unknown type is ignored.
     /// </summary>
     public static void Upgrade(UpgradeType uType, int lvl = 1)
     {
@@ -122,6 +124,7 @@ public static class PetData
                 walletLevel += lvl;
                 break;
         }
+        PlayerPrefs.SetInt(PREF_UPGRADE_LEVEL + uType, GetUpgradeLevel(uType));
     }
 
     /// <summary>

@@ -3,7 +3,8 @@ using UnityEngine;
 using UnityEngine.Events;
 
 /// <summary>
-/// Rewards of the distance boxes. The first reward box unlocks the skinner box; later ones give
+/// Rewards of the distance boxes. The first reward box unlocks the skinner box; the next ones the
+/// background props, one each; later ones give
 /// coins for every TIER3_REQUIRED_POINTS metres travelled and a life for every
 /// TIER1_REQUIRED_POINTS, and the bonus box gives a random syringe and coins for every
 /// TIER2_REQUIRED_POINTS, each capped at its tier's max count. The panel shows them and they are
@@ -36,6 +37,10 @@ public static class RewardManager
         if (isFirstReward)
         {
             items.Add(new RewardItem(RewardType.SkinnerUnlock, 1));
+        }
+        else if (PropGenerator.isUnlockable)
+        {
+            items.Add(new RewardItem(RewardType.Background, 1));
         }
         else
         {
@@ -155,6 +160,9 @@ public static class RewardManager
             case RewardType.SkinnerUnlock:
                 SkinnerManager.UnlockSkinner();
                 UnlockFirstReward();
+                break;
+            case RewardType.Background:
+                // The panel's UIBackgroundLoader unlocked the prop when it showed it.
                 break;
             default:
                 Debug.LogWarningFormat("RewardManager:GiveReward - {0} is not given", item.type);

@@ -61,7 +61,11 @@ public class ShareManager : MonoBehaviour
 	}
 	public static string selfieScreenshotFullPath{
 		get {
-			return Path.Combine(Application.persistentDataPath, string.Format("{0}I{1}.png", PetData.petNumber, AlbumManager.albumItemCount));
+			// From the album count up, the first name no kept picture has: a delete lowers the count.
+			int n = AlbumManager.albumItemCount;
+			while (AlbumManager.albumItems.Exists(item => item.filePath == Path.Combine(Application.persistentDataPath, string.Format("{0}I{1}.png", PetData.petNumber, n))))
+				n++;
+			return Path.Combine(Application.persistentDataPath, string.Format("{0}I{1}.png", PetData.petNumber, n));
 		}
 	}
 	

@@ -86,9 +86,7 @@ public class UIAlbum : UIBase
             return;
         }
 
-        // Uses the slot's stored index, which is set once in AddItem and not renumbered when a
-        // slot is deleted.
-        int i = slot.index;
+        int i = _albumSlots.IndexOf(slot);
         if (dir == ScrollDirection.Right)
         {
             i += 1;

@@ -121,7 +121,7 @@ public abstract class UIBase : MonoBehaviour
             // tried.
             if (!ui._allowBackPressed)
                 return;
-            ui.Hide();
+            ui.OnHideClick();
         }
     }
 }

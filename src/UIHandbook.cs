@@ -119,7 +119,6 @@ public class UIHandbook : UIAlbum
         if(isShown)
         {
             TimeManager.PauseTime();
-            ResetGrid();
         }
         else
         {

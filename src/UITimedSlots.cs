@@ -16,6 +16,9 @@ public class UITimedSlots : MonoBehaviour {
   [SerializeField]
   private UIEvolutionTimedSlot _evolutionSlot;
 
+  [SerializeField]
+  private UISkinnerTimedSlot _skinnerSlot;
+
   private GameObject _evoTimedSlotGO;
 
   private List<UIMutionTimedSlot> _mutationItemSlots = new List<UIMutionTimedSlot>();
@@ -210,16 +213,17 @@ public class UITimedSlots : MonoBehaviour {
 
 
   private void ActivateSkinnerBoostSlot(TimeSpan timeSpan) {
-
+    _skinnerSlot.gameObject.SetActive(true);
+    _skinnerSlot.Init(timeSpan);
     _itemGrid.repositionNow = true;
   }
 
   private void UpdateSkinnerboostSlot(TimeSpan timeSpan) {
-
+    _skinnerSlot.UpdateInfo(timeSpan);
   }
 
   private void DisableSkinnerboostSlot() {
-
+    _skinnerSlot.gameObject.SetActive(false);
     _itemGrid.repositionNow = true;
   }
 
@@ -229,6 +233,7 @@ public class UITimedSlots : MonoBehaviour {
     return;
   }
 
+    _skinnerSlot.gameObject.SetActive(show);
     _itemGrid.repositionNow = true;
   }
 }

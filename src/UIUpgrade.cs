@@ -30,6 +30,12 @@ public class UIUpgrade : MonoBehaviour {
     UpgradeManager.upgradeCompletedEvent -= HideBoostPanel;
   }
 
+  private void Start() {
+    foreach (UpgradeData data in DatabaseManager.GetItems<UpgradeData>()) {
+      AddUpgradeData(data);
+    }
+  }
+
   /// <summary>
   /// The slot GameObject is added to the grid even when it has no UIUpgradeSlot component; it is
   /// then just not tracked.

@@ -56,6 +56,7 @@ public class UpgradeManager : MonoBehaviour
 	{
 		// Static constructor: subscribes to the second tick once, on first use of the class.
 		TimeManager.secondPassedEvent	+=	CheckUpgradeProgress;
+		DatabaseManager.Init();
 		
 		// The combined "type|time" key is read once, converted, and deleted; it is rewritten in
 		// the separate-key form on the next tick.

@@ -19,7 +19,7 @@ using UnityEngine;
 /// </summary>
 public sealed class GameHarness : IDisposable
 {
-	static readonly string[] GAME_ASSEMBLIES = { "Stubs", "Game", "Example", "Game.Tests" };
+	static readonly string[] GAME_ASSEMBLIES = { "Stubs", "Game", "Example", "Game.Tests", "System.Runtime.Serialization.Formatters" };
 
 	readonly GameContext _context;
 	readonly Assembly _tests;

@@ -21,6 +21,7 @@ namespace UnityEngine
 		static Action _builder;
 		static bool _sceneLoadRequested;
 		static bool _quitRequested;
+		const string CLOCK_FILE = "engine-clock.txt";   // the clock at the last quit
 		static DateTime _clockStart = DateTime.Now;
 		static double _clockAdvance;
 		static GameObject _mouseTarget;
@@ -69,6 +70,10 @@ namespace UnityEngine
 			Random.InitState(seed);
 			_clockStart = DateTime.Now;
 			_clockAdvance = 0;
+			// A later run on the same folder starts no earlier than the last one quit (its clock included).
+			string clockFile = Path.Combine(Application._persistentDataPath, CLOCK_FILE);
+			if (File.Exists(clockFile) && DateTime.FromBinary(long.Parse(File.ReadAllText(clockFile))) > _clockStart)
+				_clockStart = DateTime.FromBinary(long.Parse(File.ReadAllText(clockFile)));
 			Resetting?.Invoke();
 		}
 
@@ -134,6 +139,7 @@ namespace UnityEngine
 						if (c is MonoBehaviour mb)
 							Message(mb, "OnApplicationQuit");
 			PlayerPrefs.Save();
+			File.WriteAllText(Path.Combine(Application._persistentDataPath, CLOCK_FILE), Now.ToBinary().ToString());
 			_quitRequested = true;
 		}
 

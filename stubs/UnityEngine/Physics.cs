@@ -368,6 +368,8 @@ namespace UnityEngine
 		const int DEFAULT_RAYCAST_LAYERS = ~(1 << 2);
 		// Solid colliders closer than this count as touching, as Unity's contact offset does.
 		const float CONTACT_OFFSET = 0.01f;
+		// Unity's default friction: sliding along a contact loses up to 0.6 of the speed stopped into it.
+		const float FRICTION = 0.6f;
 		const int MAX_SUB_STEPS = 16;
 
 		static Vector3 _gravity = new Vector3(0f, -9.81f, 0f);
@@ -687,7 +689,14 @@ namespace UnityEngine
 			float into = Vector3.Dot(v, normal);
 			if (into < 0f)
 			{
-				rb.velocity = v - normal * into;
+				v -= normal * into;
+				Vector3 slide = v - normal * Vector3.Dot(v, normal);
+				float slideSpeed = slide.magnitude;
+				if (slideSpeed > 0f)
+				{
+					v -= slide * (Math.Min(slideSpeed, -into * FRICTION) / slideSpeed);
+				}
+				rb.velocity = v;
 			}
 			for (int k = 0; k < cols.Count; k++)
 			{
