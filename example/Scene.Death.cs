@@ -32,6 +32,9 @@ public static partial class Scene
 		GameObject revive = Button(panel, "ReviveButton", diagnosis, "OnShowRevivePanelClick", -200f, -400f);
 		diagnosis.reviveButtonLabel = Label(revive, "ReviveLabel", string.Empty);
 		Button(panel, "ShareButton", diagnosis, "OnShareClick", 0f, -550f);
+		// The menu opens from here too (GameMenuController allows it outside the Game state);
+		// closing it on a dead pet shows the ending panel.
+		Button(panel, "MenuButton", panel.AddComponent<GameMenuController>(), "GameMenuButtonPressed", 300f, 550f);
 
 		diagnosis.revivePanelGO = Obj("RevivePanel", panel, 0f, -100f);
 		GameObject video = Button(diagnosis.revivePanelGO, "VideoReviveButton", diagnosis, "OnVideoReviveClick", -150f, 0f);

@@ -16,8 +16,8 @@ public static partial class Scene
 
 	/// <summary>
 	/// UISubMenu, off screen at (-1000, -2000) until the menu's sub-menu button: one page at a time
-	/// (Like us, Rate us, Claw machine), the arrows page round. Its close button hides it and, as
-	/// the menu's close does, goes back to the game (GameMenuController).
+	/// (Like us, Rate us, Claw machine), the arrows page round. Its close and claw machine buttons
+	/// hide it and, as the menu's close does, go back to the game (GameMenuController).
 	/// </summary>
 	static void BuildSubMenu()
 	{
@@ -33,7 +33,7 @@ public static partial class Scene
 		Button(rateUs, "RateUsButton", subMenu, "RateUsClick");
 		GameObject claw = Obj("ClawMachinePanel", go);
 		Label(claw, "Title", "Claw machine", 0f, 200f);
-		Button(claw, "ClawMachineButton", subMenu, "ClawMachineClick");
+		Wire(Button(claw, "ClawMachineButton", subMenu, "ClawMachineClick"), gameMenu, "BackToGameButtonPressed");
 		foreach (GameObject page in new[] { likeUs, rateUs, claw })
 		{
 			subMenu.subPanels.Add(page.transform);

@@ -29,7 +29,7 @@ public class HouseAdTests
 			Assert.Equal(0f, game.Eval(() => UnityEngine.Time.timeScale));
 			Assert.True(File.Exists(Path.Combine(game.persistentDataPath, "other_game.png")));
 			// The ratios file makes Unity Ads the video network (Chartboost by default).
-			Assert.Equal("UnityAd", game.Eval(() => typeof(AdsManager).GetField("_curVideoAdPlatform", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null).ToString()));
+			Assert.Equal("UnityAd", AdPlatform(game, "_curVideoAdPlatform"));
 
 			shown = game.Run("tap UIRoot/UIHouseAd/YesButton", "wait 2", "show");
 			Assert.StartsWith("> tap UIRoot/UIHouseAd/YesButton\n> wait 2\n> show\nstate: Game,", shown);
@@ -88,8 +88,8 @@ public class HouseAdTests
 			Assert.DoesNotContain("UIRoot/UIHouseAd", shown);
 			Assert.DoesNotContain("state: HouseAd", shown);
 			Assert.NotEqual("none", game.Eval(() => MyPet.ai.currentNeed == null ? "none" : MyPet.ai.currentNeed.GetType().Name));
-			Assert.Equal("Chartboost", game.Eval(() => typeof(AdsManager).GetField("_curVideoAdPlatform", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null).ToString()));
-			Assert.Equal("Admob", game.Eval(() => typeof(AdsManager).GetField("_curInterstitialAdPlatform", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null).ToString()));
+			Assert.Equal("Chartboost", AdPlatform(game, "_curVideoAdPlatform"));
+			Assert.Equal("Admob", AdPlatform(game, "_curInterstitialAdPlatform"));
 			Assert.Contains("no server (GAME_SERVER_DIR is not set)", game.log);
 			Assert.DoesNotContain("Exception", game.log);
 		}
@@ -128,9 +128,16 @@ public class HouseAdTests
 		return game;
 	}
 
+	/// <summary>
+	/// The ad network AdsManager drew for this run (its private static field of that name).
+	/// </summary>
+	static string AdPlatform(GameHarness game, string field)
+	{
+		return game.Eval(() => typeof(AdsManager).GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null).ToString());
+	}
+
 	static GameHarness RestartAndDispose(GameHarness game)
 	{
-		SaveFormatter.ForgetTypes();
 		GameHarness next = game.Restart();
 		game.Dispose();
 		return next;

@@ -119,7 +119,6 @@ public class MenuTests
 			Assert.Contains("state: Game", game.Run("tap UIRoot/UISubMenu/CloseButton", "wait 0.5", "show"));
 
 			// The next run puts them on again.
-			SaveFormatter.ForgetTypes();
 			GameHarness next = game.Restart();
 			game.Dispose();
 			game = next;
@@ -148,7 +147,6 @@ public class MenuTests
 			Assert.Contains("Sound: off", shown);
 			Assert.Contains("Energy reminder: on", shown);
 
-			SaveFormatter.ForgetTypes();
 			GameHarness next = game.Restart();
 			game.Dispose();
 			game = next;

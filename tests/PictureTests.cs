@@ -45,6 +45,9 @@ public class PictureTests
 			Assert.True(game.Eval(() => MyPet.ai.isPetPaused));
 			string file = Path.Combine(game.persistentDataPath, "1I0.png");
 			Assert.True(File.Exists(file));
+			// The screenshot camera's 256 x 256 picture (PNG header: width, height).
+			byte[] png = File.ReadAllBytes(file);
+			Assert.Equal(new byte[] { 0, 0, 1, 0, 0, 0, 1, 0 }, png[16..24]);
 
 			Assert.Contains("Etcetera: share sheet", Printed(() => game.Run("tap " + SHARE + "ShareButton")));
 			game.Run("tap " + SHARE + "SaveButton", "tap " + SHARE + "CloseButton", "wait 0.2");

@@ -51,6 +51,7 @@ public class PoopTests
 			string fed = game.Run("drag FoodTube 1.7 -1", "wait 4", "show");
 			Assert.Contains("Status: Full", fed);
 			Assert.Contains(METER + "5/20", fed);
+			Assert.Equal(0.25f, game.Eval(() => Object.FindObjectOfType<UIActionButtons>().poopFillSprite.fillAmount));
 			Assert.Equal(5, game.Eval(() => PlayerPrefs.GetInt("PoopMeterAmount")));
 
 			string pooping = game.Run("tap UIActionButtons/PoopButton", "wait 0.5", "show");

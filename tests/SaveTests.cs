@@ -1,6 +1,4 @@
 using System;
-using System.Collections;
-using System.Reflection;
 using Xunit;
 
 /// <summary>
@@ -112,33 +110,33 @@ public class SaveTests
 		}
 	}
 
+	[Fact]
+	public void TheCloudSnapshotFollowsAChangeWithinThirtySecondsOrAtOnceWhenForced()
+	{
+		using (var game = new GameHarness())
+		{
+			game.Run("wait 1");
+			game.Do(() => MoneyManager.AddCoins(5));
+			game.Run("wait 15");
+			Assert.Equal(0, Snapshots(game));
+			// The rest of the 30 s window since the last one (none yet: it counts from -10 s).
+			game.Run("wait 6");
+			Assert.Equal(1, Snapshots(game));
+
+			game.Do(() => SyringeManager.AddSyringe(SyringeManager.GetRandomSyringeByType(MutationType.Wing, 1)));
+			Assert.Equal(2, Snapshots(game));
+		}
+	}
+
+	static int Snapshots(GameHarness game)
+	{
+		return game.log.Split("PlayGameServices:saveSnapshot").Length - 1;
+	}
+
 	static GameHarness RestartAndDispose(GameHarness game)
 	{
-		SaveFormatter.ForgetTypes();
 		GameHarness next = game.Restart();
 		game.Dispose();
 		return next;
-	}
-}
-
-/// <summary>
-/// BinaryFormatter is shared by every harness in this process and caches the types it read by
-/// assembly and type name, so a game reading a save after another game did would be handed the
-/// earlier game's ServerGameSave type (an InvalidCastException). Forgetting them first keeps each
-/// game's saves its own.
-/// </summary>
-static class SaveFormatter
-{
-	public static void ForgetTypes()
-	{
-		Assembly formatters = Assembly.Load("System.Runtime.Serialization.Formatters");
-		Clear(formatters.GetType("System.Runtime.Serialization.Formatters.Binary.BinaryFormatter"), "s_typeNameCache");
-		Clear(formatters.GetType("System.Runtime.Serialization.Formatters.Binary.NameCache"), "s_ht");
-	}
-
-	static void Clear(Type type, string field)
-	{
-		object cache = type.GetField(field, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-		cache.GetType().GetMethod("Clear").Invoke(cache, null);
 	}
 }

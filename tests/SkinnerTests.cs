@@ -145,8 +145,11 @@ public class SkinnerTests
 			Assert.True(game.Eval(() => SkinnerManager.isSkinnerUnlocked));
 			Assert.Contains(TIMER + "32", game.Run("wait 2", "show"));
 
-			game.Do(() => BuyPetManager.ConsumeBuyPet(1));
-			Assert.Contains(TIMER + "44", game.Run("wait 2", "show"));
+			// He dies and the player takes a new pet (a life) on the diagnosis screen.
+			game.Do(() => MyPet.ai.DoDie(DiagnosisType.Boredom));
+			game.Run("wait 6", "tap UIRoot/UIDiagnosis/Panel/RestartButton", "wait 1.5");
+			Assert.Equal(2, game.Eval(() => PetData.petNumber));
+			Assert.Contains(TIMER + "43", game.Run("wait 2", "show"));
 		}
 		finally
 		{

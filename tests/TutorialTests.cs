@@ -51,8 +51,9 @@ public class TutorialTests
 			Assert.True(game.Eval(() => TutorialManager.areAllTutorialsCompleted));
 			Assert.Equal(new[] { 0, 1, 2, 3, 4, 5, 6 }, game.Eval(() => ServerGameSave.instance.finishedTutorials.ToArray()));
 
-			// The info overlay shows (time stopped) and the reward and the skinner box are unlocked.
+			// The info overlay shows (time stopped), the Reward step is done, the skinner box unlocked.
 			Assert.True(game.Eval(() => UnityEngine.GameObject.Find("UIRoot/UIInfo/Panel") != null));
+			Assert.Equal(0f, game.Eval(() => UnityEngine.Time.timeScale));
 			Assert.True(game.Eval(() => TutorialManager.IsTutorialComplete(TutorialType.Reward)));
 			Assert.True(game.Eval(() => SkinnerManager.isSkinnerUnlocked));
 			Assert.True(game.Eval(() => PlayGameGameManager.isAuthenticated));
@@ -101,7 +102,6 @@ public class TutorialTests
 			PatUntilMet(game);
 			Assert.Equal("Hygene", CurrentTutorial(game));
 
-			SaveFormatter.ForgetTypes();
 			GameHarness next = game.Restart();
 			game.Dispose();
 			game = next;
@@ -136,7 +136,6 @@ public class TutorialTests
 		System.IO.File.WriteAllText(System.IO.Path.Combine(folder, "playgames.json"), cloud);
 		try
 		{
-			SaveFormatter.ForgetTypes();
 			using (var game = new GameHarness(1, folder))
 			{
 				game.Run("wait 2");

@@ -96,7 +96,6 @@ public class UpgradeTests
 		try
 		{
 			game.Run("tap " + FIRST_BUY, "wait 2");
-			SaveFormatter.ForgetTypes();
 			GameHarness next = game.Restart();
 			game.Dispose();
 			game = next;
@@ -106,7 +105,6 @@ public class UpgradeTests
 			Assert.Equal(1, game.Eval(() => PetData.stomachLevel));
 
 			// The level is kept too.
-			SaveFormatter.ForgetTypes();
 			next = game.Restart();
 			game.Dispose();
 			game = next;

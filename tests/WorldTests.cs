@@ -224,6 +224,33 @@ public class WorldTests
 	}
 
 	[Fact]
+	public void TheFirstRewardBoxOfATutorialPlayedToItsEndUnlocksTheSkinnerBox()
+	{
+		using (var game = new GameHarness())
+		{
+			game.Run("wait 3");
+			game.Do(() =>
+			{
+				for (TutorialType t = TutorialType.Boredom; t < TutorialType.None; t++)
+					TutorialManager.EndTutorialByType(t);
+			});
+			Assert.True(game.Eval(() => RewardManager.isFirstReward));
+
+			// Just short of the reward box at 100 m.
+			game.Do(() => MyPet.tf.position = new Vector3(99.5f, MyPet.altitude, 0f));
+			string panel = game.Run("wait 0.2", "show");
+			Assert.Contains("Panel/Grid/RewardSlot1/SkinnerBoxReward/Caption: Skinner Box", panel);
+			Assert.Contains("Panel/Grid/RewardSlot1/Amount: 1", panel);
+			Assert.DoesNotContain("RewardSlot2", panel);
+
+			game.Run("tap " + OK_BUTTON, "wait 0.5");
+			Assert.False(game.Eval(() => RewardManager.isFirstReward));
+			Assert.True(game.Eval(() => SkinnerManager.isSkinnerUnlocked));
+			Assert.DoesNotContain("Exception", game.log);
+		}
+	}
+
+	[Fact]
 	public void TheFirstRewardBoxAfterTheTutorialUnlocksABackgroundProp()
 	{
 		using (var game = GameWithoutTutorial())
