@@ -172,9 +172,11 @@ public class DeathTests
 	{
 		using (var game = new GameHarness())
 		{
-			// The menu does not open on a dead pet (a critical process), so he dies with it open.
-			game.Run("tap UITop/SkipTutorialButton", "wait 1", "tap UIBottom/MenuButtons/MenuButton");
+			// The diagnosis screen's menu button opens the menu on a dead pet.
+			game.Run("tap UITop/SkipTutorialButton", "wait 1");
 			game.Do(() => MyPet.ai.DoDie(DiagnosisType.Starvation, false));
+			game.Run("wait 5", "tap UIDiagnosis/Panel/MenuButton", "wait 0.5");
+			Assert.Equal("MainMenu", game.Eval(() => StateManager.curState.ToString()));
 			string ending = game.Run("tap UIMenu/Panel/CloseButton", "wait 0.5", "show");
 			Assert.Equal("GameEnd", game.Eval(() => StateManager.curState.ToString()));
 			Assert.Contains("UIRoot/UIEndingPanel/ScorePanel/PetNumber: 1", ending);
