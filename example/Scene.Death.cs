@@ -19,8 +19,7 @@ public static partial class Scene
 	static UIDiagnosis BuildDiagnosis()
 	{
 		UIDiagnosis diagnosis = Obj("UIDiagnosis", uiRoot, 2000f, -2000f).AddComponent<UIDiagnosis>();
-		GameObject panel = Obj("Panel", diagnosis.gameObject);
-		Set(diagnosis, "panelGO", panel);
+		GameObject panel = Panel(diagnosis);
 		diagnosis.titleLabel = Label(panel, "Title", string.Empty, 0f, 450f);
 		diagnosis.descriptionLabel = Label(panel, "Description", string.Empty, 0f, 350f);
 		diagnosis.imageTexture = Obj("Image", panel, 0f, 50f).AddComponent<UITexture>();

@@ -14,9 +14,8 @@ public static partial class Scene
 		UIEnergy energy = Obj("UIEnergy", uiRoot, -1000f, 0f).AddComponent<UIEnergy>();
 		GameObject go = energy.gameObject;
 		BuyEnergyController controller = go.AddComponent<BuyEnergyController>();
-		GameObject panel = Obj("Panel", go);
+		GameObject panel = Panel(energy);
 		Set(energy, "_buyEnergyPanelGO", panel);
-		Set(energy, "panelGO", panel);
 		energy.energyMaskGO = Obj("Mask", panel, 0f, 0f, typeof(UISprite));
 		Label(panel, "Title", "Energy", 0f, 500f);
 
@@ -25,11 +24,7 @@ public static partial class Scene
 		Set(staminaBar, "_barSprite", Obj("StaminaFill", stamina, 0f, 0f, typeof(UISprite)).GetComponent<UISprite>());
 		Wire(stamina, staminaBar, "StaminaBarClick");
 
-		GameObject scroll = Obj("ScrollView", panel, 0f, 0f, typeof(UIPanel));
-		energy.scrollView = scroll.AddComponent<UIScrollView>();
-		energy.itemGrid = Obj("Grid", scroll, 0f, 250f, typeof(UIGrid)).GetComponent<UIGrid>();
-		energy.itemGrid.arrangement = UIGrid.Arrangement.Vertical;
-		energy.itemGrid.cellHeight = 150f;
+		energy.itemGrid = ScrollGrid(panel, 250f, 150f, out energy.scrollView);
 		energy.prefabEnergySlotGO = BuildEnergySlotPrefab();
 
 		energy.backGO = Button(panel, "BackButton", controller, "BuyEnergyDoneButtonPressed", 300f, 550f);

@@ -125,8 +125,7 @@ public static partial class Scene
 	static void BuildInfo()
 	{
 		UIInfo info = Obj("UIInfo", uiRoot).AddComponent<UIInfo>();
-		GameObject panel = Obj("Panel", info.gameObject);
-		Set(info, "panelGO", panel);
+		GameObject panel = Panel(info);
 		info.skinnerInfoGO = Obj("SkinnerInfo", panel, 0f, 150f, typeof(UISprite));
 		info.movementInfoGO = Obj("MovementInfo", panel, 0f, -150f, typeof(UISprite));
 		Button(panel, "CloseButton", info, "OnToggleClick", 0f, -450f);

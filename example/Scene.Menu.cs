@@ -17,15 +17,10 @@ public static partial class Scene
 
 		menu._gameMenuBGGO = Obj("MenuBG", go, 0f, 0f, typeof(UISprite));
 		menu._gameMenuMaskGO = Obj("MenuMask", go, 0f, 0f, typeof(UISprite));
-		GameObject panel = Obj("Panel", go);
-		Set(menu, "panelGO", panel);
+		GameObject panel = Panel(menu);
 
-		GameObject scroll = Obj("ScrollView", panel, 0f, 0f, typeof(UIPanel));
-		menu._scrollView = scroll.AddComponent<UIScrollView>();
 		// One button a line, down from the top of the panel.
-		menu._itemGrid = Obj("Grid", scroll, 0f, 400f, typeof(UIGrid)).GetComponent<UIGrid>();
-		menu._itemGrid.arrangement = UIGrid.Arrangement.Vertical;
-		menu._itemGrid.cellHeight = 120f;
+		menu._itemGrid = ScrollGrid(panel, 400f, 120f, out menu._scrollView);
 		GameObject grid = menu._itemGrid.gameObject;
 
 		Button(grid, "AlbumButton", menu, "OnAlbumClick");

@@ -10,8 +10,7 @@ public static partial class Scene
 	static void BuildMessageBox()
 	{
 		UIMessageBox box = Obj("UIMessageBox", uiRoot).AddComponent<UIMessageBox>();
-		GameObject panel = Obj("Panel", box.gameObject);
-		Set(box, "panelGO", panel);
+		GameObject panel = Panel(box);
 		Set(box, "_titleLabel", Label(panel, "Title", string.Empty, 0f, 200f));
 		Set(box, "_contentLabel", Label(panel, "Content", string.Empty, 0f, 50f));
 

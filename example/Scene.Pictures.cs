@@ -26,9 +26,8 @@ public static partial class Scene
 		GameObject go = Obj("UIShare", uiRoot, -1000f, -3000f);
 		UIShare share = go.AddComponent<UIShare>();
 		ShareController controller = go.AddComponent<ShareController>();
-		GameObject panel = Obj("Panel", go);
+		GameObject panel = Panel(share);
 		Set(share, "_sharePanelGO", panel);
-		Set(share, "panelGO", panel);
 		UITexture picture = Obj("Picture", panel, 0f, 150f).AddComponent<UITexture>();
 		picture.width = picture.height = 500;
 		Set(share, "_screenShot", picture);
@@ -75,8 +74,7 @@ public static partial class Scene
 	/// </summary>
 	static GameObject PicturesPanel(UIAlbum album, string slotName, System.Type slotType)
 	{
-		GameObject panel = Obj("Panel", album.gameObject);
-		Set(album, "panelGO", panel);
+		GameObject panel = Panel(album);
 
 		GameObject scroll = Obj("ScrollView", panel, 0f, 100f, typeof(UIPanel), typeof(UIScrollView));
 		UIGrid grid = Obj("Grid", scroll, 0f, 0f, typeof(UICenterOnChild)).AddComponent<UIGrid>();
@@ -85,7 +83,7 @@ public static partial class Scene
 
 		GameObject slot = Obj(slotName);
 		UITexture texture = slot.AddComponent<UITexture>();
-		((UIAlbumSlot)AddComponent(slot, slotType))._textureSprite = texture;
+		((UIAlbumSlot)slot.AddComponent(slotType))._textureSprite = texture;
 		Box(slot, 350f, 350f);
 		album.slotPrefab = Engine.Prefab(slot);
 

@@ -44,6 +44,15 @@ public static partial class Scene
 		popUpItem._popUpType = PopUpType.Poop;
 		Engine.Prefab(popUp, PoopController.PATH_POOP_UP);
 
+		// The point that flies from the pet to the score counter.
+		GameObject pointUp = Obj("PointUpUI");
+		PopUpItem pointUpItem = pointUp.AddComponent<PopUpItem>();
+		pointUpItem._popGO = Obj("Pop", pointUp);
+		Label(pointUpItem._popGO, "Text", "+exp");
+		pointUpItem._popGO.SetActive(false);
+		pointUpItem._popUpType = PopUpType.Point;
+		Engine.Prefab(pointUp, "Text/PointUpUI");
+
 		GameObject seed = Obj("MutationSeed");
 		seed.AddComponent<MutationSeedController>();
 		Sprite(Obj("Embryo", seed));

@@ -53,26 +53,15 @@ public static partial class Scene
 	static void BuildSettingsPanel()
 	{
 		UISettings settings = Obj("UISettings", uiRoot, 0f, 1000f).AddComponent<UISettings>();
-		GameObject panel = Obj("Panel", settings.gameObject);
-		Set(settings, "panelGO", panel);
+		GameObject panel = Panel(settings);
 
 		Label(Button(panel, "Title", settings, "OnTitleClick", 0f, 520f), "Label", "Settings");
 
-		GameObject audio = Button(panel, "AudioButton", settings, "OnAudioClick", 0f, 400f);
-		settings.audioOnGO = Label(audio, "AudioOn", "Sound: on").gameObject;
-		settings.audioOffGO = Label(audio, "AudioOff", "Sound: off").gameObject;
-		GameObject evolution = Button(panel, "EvolutionNotificationButton", settings, "OnEvolutionNotificationClick", 0f, 300f);
-		settings.evolutionOnGO = Label(evolution, "EvolutionOn", "Evolution reminder: on").gameObject;
-		settings.evolutionOffGO = Label(evolution, "EvolutionOff", "Evolution reminder: off").gameObject;
-		GameObject mutation = Button(panel, "MutationNotificationButton", settings, "OnMutationNotificationClick", 0f, 200f);
-		settings.mutationOnGO = Label(mutation, "MutationOn", "Mutation reminder: on").gameObject;
-		settings.mutationOffGO = Label(mutation, "MutationOff", "Mutation reminder: off").gameObject;
-		GameObject energy = Button(panel, "EnergyNotificationButton", settings, "OnEnergyNotificationClick", 0f, 100f);
-		settings.lowEnergyOnGO = Label(energy, "LowEnergyOn", "Energy reminder: on").gameObject;
-		settings.lowEnergyOnOff = Label(energy, "LowEnergyOff", "Energy reminder: off").gameObject;
-		GameObject videoPoop = Button(panel, "VideoPoopNotificationButton", settings, "OnVideoPoopNotificationLocalClick", 0f, 0f);
-		settings.videoPoopOnGO = Label(videoPoop, "VideoPoopOn", "Video poop reminder: on").gameObject;
-		settings.videoPoopOffGO = Label(videoPoop, "VideoPoopOff", "Video poop reminder: off").gameObject;
+		Switch(panel, settings, "AudioButton", "OnAudioClick", 400f, "Audio", "Sound", out settings.audioOnGO, out settings.audioOffGO);
+		Switch(panel, settings, "EvolutionNotificationButton", "OnEvolutionNotificationClick", 300f, "Evolution", "Evolution reminder", out settings.evolutionOnGO, out settings.evolutionOffGO);
+		Switch(panel, settings, "MutationNotificationButton", "OnMutationNotificationClick", 200f, "Mutation", "Mutation reminder", out settings.mutationOnGO, out settings.mutationOffGO);
+		Switch(panel, settings, "EnergyNotificationButton", "OnEnergyNotificationClick", 100f, "LowEnergy", "Energy reminder", out settings.lowEnergyOnGO, out settings.lowEnergyOnOff);
+		Switch(panel, settings, "VideoPoopNotificationButton", "OnVideoPoopNotificationLocalClick", 0f, "VideoPoop", "Video poop reminder", out settings.videoPoopOnGO, out settings.videoPoopOffGO);
 		Button(panel, "NotificationButton", settings, "OnNotificationClick", 0f, -100f);
 
 		// Android shows contentsGO; the iOS link is destroyed there.
@@ -90,13 +79,22 @@ public static partial class Scene
 	}
 
 	/// <summary>
+	/// A switch of the settings panel: a button with its on and off marks (labels label + On, Off).
+	/// </summary>
+	static void Switch(GameObject panel, UISettings settings, string name, string method, float y, string label, string text, out GameObject onGO, out GameObject offGO)
+	{
+		GameObject button = Button(panel, name, settings, method, 0f, y);
+		onGO = Label(button, label + "On", text + ": on").gameObject;
+		offGO = Label(button, label + "Off", text + ": off").gameObject;
+	}
+
+	/// <summary>
 	/// UIInputBox (the redeem code): title, subtitle, the text field and the confirm button.
 	/// </summary>
 	static void BuildInputBox()
 	{
 		UIInputBox box = Obj("UIInputBox", uiRoot).AddComponent<UIInputBox>();
-		GameObject panel = Obj("Panel", box.gameObject);
-		Set(box, "panelGO", panel);
+		GameObject panel = Panel(box);
 		Set(box, "_titleLabel", Label(panel, "Title", string.Empty, 0f, 200f));
 		Set(box, "_subtitleLabel", Label(panel, "Subtitle", string.Empty, 0f, 130f));
 		Set(box, "_textLabel", Label(panel, "Text", string.Empty, 0f, 0f));

@@ -13,8 +13,7 @@ public static partial class Scene
 	static void BuildShop()
 	{
 		UIShops shops = Obj("UIShops", uiRoot, 0f, -1000f).AddComponent<UIShops>();
-		GameObject panel = Obj("Panel", shops.gameObject);
-		Set(shops, "panelGO", panel);
+		GameObject panel = Panel(shops);
 
 		GameObject scroll = Obj("ScrollView", panel, 0f, 0f, typeof(UIPanel));
 		scroll.AddComponent<UIScrollView>();
@@ -84,8 +83,7 @@ public static partial class Scene
 		Set(slot, "_ownedCounterLabel", Label(go, "Owned", string.Empty, -250f, 60f));
 		Set(slot, "_syringeFillSprite", Sprite(Obj("SyringeFill", go, -250f, 0f)));
 		GameObject preview = Obj("Preview", go, 200f, 0f);
-		foreach (string holder in new[] { "_head1HolderGO", "_head2HolderGO", "_wing1HolderGO", "_wing2HolderGO", "_leg1HolderGO", "_leg2HolderGO", "_limbHolderGO" })
-			Set(slot, holder, Obj(holder.Substring(1, holder.Length - 3), preview));
+		PreviewHolders(slot, preview, "_");
 		return slot;
 	}
 

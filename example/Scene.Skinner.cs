@@ -47,8 +47,7 @@ public static partial class Scene
 		Set(popUp, "_syringeItemGO", item);
 		Set(popUp, "_fillSprite", Sprite(Obj("Fill", item)));
 		Set(popUp, "_nameLabel", Label(item, "Name", string.Empty, 0f, -80f));
-		foreach (string holder in new[] { "_head1HolderGO", "_head2HolderGO", "_wing1HolderGO", "_wing2HolderGO", "_leg1HolderGO", "_leg2HolderGO", "_limbHolderGO" })
-			Set(popUp, holder, Obj(holder.Substring(1, holder.Length - 3), item));
+		PreviewHolders(popUp, item, "_");
 		item.SetActive(false);
 	}
 }

@@ -12,8 +12,7 @@ public static partial class Scene
 	static void BuildSyringes()
 	{
 		UISyringes syringes = Obj("UISyringes", uiRoot).AddComponent<UISyringes>();
-		GameObject panel = Obj("Panel", syringes.gameObject);
-		Set(syringes, "panelGO", panel);
+		GameObject panel = Panel(syringes);
 		syringes.scrollView = Obj("ScrollView", panel, 0f, 100f).AddComponent<UIScrollView>();
 		UIGrid grid = Obj("Grid", syringes.scrollView.gameObject, -240f, 250f).AddComponent<UIGrid>();
 		grid.maxPerLine = 4;
@@ -53,8 +52,7 @@ public static partial class Scene
 		slot.infinityGO = Obj("Infinity", slot.chargeCounterGO, 0f, 0f, typeof(UISprite));
 		slot.iconGO = Obj("Icon", go);
 		slot.fillSR = Sprite(Obj("Fill", slot.iconGO), "SyringeFill");
-		foreach (string holder in new[] { "head1HolderGO", "head2HolderGO", "wing1HolderGO", "wing2HolderGO", "leg1HolderGO", "leg2HolderGO", "limbHolderGO" })
-			Set(slot, holder, Obj(holder, slot.iconGO));
+		PreviewHolders(slot, slot.iconGO, "");
 
 		// The sub-buttons, hidden until the slot is tapped.
 		slot.primaryButtonGO = Button(go, "UseButton", slot, "OnUseClick", 0f, -40f);

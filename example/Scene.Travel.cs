@@ -197,8 +197,7 @@ public static partial class Scene
 	static void BuildRewardPanel()
 	{
 		UIProgressReward reward = Obj("UIProgressReward", uiRoot).AddComponent<UIProgressReward>();
-		GameObject panel = Obj("Panel", reward.gameObject);
-		Set(reward, "panelGO", panel);
+		GameObject panel = Panel(reward);
 		Set(reward, "_allowBackPressed", false);
 		reward.bgSprite = Obj("Background", panel, 0f, 0f, typeof(UISprite)).GetComponent<UISprite>();
 		Label(panel, "Title", "Rewards", 0f, 250f);

@@ -15,11 +15,7 @@ public static partial class Scene
 		UIMenu menu = go.transform.parent.GetComponent<UIMenu>();
 
 		Label(go, "Title", "Upgrades", 0f, 520f);
-		GameObject scroll = Obj("ScrollView", go, 0f, 0f, typeof(UIPanel));
-		upgrade.scrollView = scroll.AddComponent<UIScrollView>();
-		upgrade.itemGrid = Obj("Grid", scroll, 0f, 420f, typeof(UIGrid)).GetComponent<UIGrid>();
-		upgrade.itemGrid.arrangement = UIGrid.Arrangement.Vertical;
-		upgrade.itemGrid.cellHeight = 130f;
+		upgrade.itemGrid = ScrollGrid(go, 420f, 130f, out upgrade.scrollView);
 		upgrade.slotPrefab = UpgradeSlotPrefab();
 		Button(go, "BackButton", menu, "HideUpgradeMenu", 300f, 520f);
 

@@ -247,7 +247,7 @@ public class AdsManager : MonoBehaviour
 
 	private static void SwitchVideoAdPlatform()
 	{
-		// Steps to the next enum value and wraps to UnityAd at Count, so Count must stay the last
+		// Steps to the next enum value and wraps to UnityAd at _LastDoNotUse, so it must stay the last
 		// member.
 		int nextVideoAdPlatform = (int) _curVideoAdPlatform + 1;
 		if (nextVideoAdPlatform >= (int)VideoAdPlatform._LastDoNotUse)
@@ -469,7 +469,7 @@ public class AdsManager : MonoBehaviour
 
 	private static void SwitchInterstitialAdPlatform()
 	{
-		// Same wrap as for video: Count must stay last and Admob first.
+		// Same wrap as for video: _LastDoNotUse must stay last and Admob first.
 		int nextInterstitialAdPlatform = (int) _curInterstitialAdPlatform + 1;
         if (nextInterstitialAdPlatform >= (int) InterstitialAdPlatform._LastDoNotUse)
 		{

@@ -14,24 +14,16 @@ public class ClothingHandler : MonoBehaviour
 
 	public void Wear(ClothingData clothing)
 	{
-		Object prefab = Resources.Load(CLOTHING_FOLDER_PATH + clothing.name);
-		if (prefab == null)
-		{
-			Debug.LogWarning("ClothingHandler:Wear - Not found: " + clothing.name);
-			return;
-		}
-
 		if (_wornGO != null)
 		{
 			Destroy(_wornGO);
 		}
 
-		_wornGO = (GameObject)Instantiate(prefab);
+		_wornGO = (GameObject)Instantiate(Resources.Load(CLOTHING_FOLDER_PATH + clothing.name));
 		_wornGO.name = clothing.name;
 
-		// Without a holder the clothing goes on the pet's root.
 		Transform item = _wornGO.transform;
-		item.SetParent(_clothingHolderTF != null ? _clothingHolderTF : transform);
+		item.SetParent(_clothingHolderTF);
 		item.localPosition = Vector3.zero;
 	}
 }

@@ -100,7 +100,7 @@ public class InGameInputController : MonoBehaviour
 
         foreach (RaycastHit hit in Physics.RaycastAll(ray))
         {
-            if (hit.collider == null || hit.distance >= nearestDistance)
+            if (hit.distance >= nearestDistance)
                 continue;
 
             InteractableObject io = hit.collider.GetComponentInParent<InteractableObject>();

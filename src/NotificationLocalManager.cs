@@ -86,13 +86,10 @@ public class NotificationLocalManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// fireTime is on the device clock. Nothing is scheduled while notifications are off.
+	/// fireTime is on the device clock.
 	/// </summary>
 	public static void ScheduleFixedTimeNotifications(string title, string message, DateTime fireTime, bool isRepeating = false, int badgeNumber = 1)
 	{
-		if (!isNotificationEnabled)
-			return;
-
 		Debug.Log(string.Format("NotificationLocalManager:ScheduleFixedTimeNotifications - title={0}, message={1}, fireTime={2:yyyy-MM-dd HH:mm:ss}, isRepeating={3}, badgeNumber={4}",
 			title, message, fireTime, isRepeating, badgeNumber));
 	}

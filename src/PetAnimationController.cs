@@ -29,7 +29,6 @@ public class PetAnimationController : MonoBehaviour
     private IEnumerator _actionCoroutine;
 
     public PetAnimState animState { get; private set; }
-    public int level { get; private set; }
     public bool isDead { get { return animState.ToString().StartsWith(DIE_PREFIX); } }
 
     void Awake()
@@ -89,7 +88,6 @@ public class PetAnimationController : MonoBehaviour
     /// </summary>
     public void DoLevelUp(int lvl, bool isLevelUp)
     {
-        level = lvl;
         if (levelGOs != null && levelGOs.Length > 0)
         {
             int index = Mathf.Min(lvl, levelGOs.Length - 1);

@@ -4,14 +4,12 @@ using UnityEngine;
 
 /// <summary>
 /// Redeem codes, from the hidden entry in the settings: the code is typed in the input box and
-/// posted to the server as "redeem_codes/CODE". The answer names what it gives: "coins" (a number)
-/// and/or "purchase_id" (a PurchaseType, granted as a purchase). No answer means an invalid code.
-/// A code is taken once on this device (PlayerPrefs).
+/// posted to the server as "redeem_codes/CODE". The answer gives "coins" (a number). No answer
+/// means an invalid code.
 /// </summary>
 public static class RedeemCodesManager
 {
 	private const string PATH_REDEEM_CODES = "redeem_codes/";
-	private const string PREF_REDEEMED_CODE = "RedeemedCode_";
 	private const int MAX_CODE_CHARACTERS = 12;
 
 	public static void Toggle()
@@ -32,12 +30,6 @@ public static class RedeemCodesManager
 		if (code.Length == 0)
 			return;
 
-		if (PlayerPrefs.HasKey(PREF_REDEEMED_CODE + code))
-		{
-			UIMessageBox.DoShow(LocalizeUtils.Localize("Redeem Code"), LocalizeUtils.Localize("This code was already used."));
-			return;
-		}
-
 		Dictionary<string, string> parameters = new Dictionary<string, string>();
 		parameters["code"] = code;
 		ServerManager.Post(PATH_REDEEM_CODES + code, parameters,
@@ -53,7 +45,6 @@ public static class RedeemCodesManager
 			return;
 		}
 
-		PlayerPrefs.SetInt(PREF_REDEEMED_CODE + code, 1);
 		Debug.Log("RedeemCodesManager:OnRedeemComplete - code=" + code);
 
 		if (result.ContainsKey("coins"))
@@ -61,11 +52,6 @@ public static class RedeemCodesManager
 			int coins = DatabaseUtils.GetInt(string.Empty + result["coins"], 0);
 			MoneyManager.AddCoins(coins);
 			GameAnalyticsManager.BonusCoinsEvent("redeem", coins);
-		}
-
-		if (result.ContainsKey("purchase_id"))
-		{
-			ShopManager.ApplyPurchase((PurchaseType)DatabaseUtils.GetInt(string.Empty + result["purchase_id"], 0), false);
 		}
 
 		UIMessageBox.DoShow(LocalizeUtils.Localize("Redeem Code"), LocalizeUtils.Localize("Code redeemed!"));

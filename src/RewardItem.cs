@@ -6,7 +6,7 @@ public class RewardItem
 	public RewardType type;
 	public int amount;
 
-	public RewardItem(RewardType type = RewardType.None, int amount = 0)
+	public RewardItem(RewardType type, int amount)
 	{
 		this.type = type;
 		this.amount = amount;

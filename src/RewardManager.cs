@@ -62,9 +62,8 @@ public static class RewardManager
     {
         List<RewardItem> items = new List<RewardItem>();
 
-        Syringe syringe = GetRandomSyringe();
-        if (syringe != null)
-            items.Add(new SyringeRewardItem(syringe, syringe.charge));
+        Syringe syringe = SyringeManager.GetRandomSyringeByRarity((Rarity)Random.Range(0, 3), 1);
+        items.Add(new SyringeRewardItem(syringe, syringe.charge));
 
         items.Add(new RewardItem(RewardType.Poop, GetTierAmount(MyPet.distance, Constants.TIER2_REQUIRED_POINTS, Constants.TIER2_MAX_REWARD_COUNT, 1)));
 
@@ -79,26 +78,6 @@ public static class RewardManager
     {
         int amount = (int)(points / requiredPoints);
         return Mathf.Clamp(amount, min, maxCount);
-    }
-
-    /// <summary>
-    /// Any mutation but the basic one, with one charge; null when the database has none.
-    /// </summary>
-    private static Syringe GetRandomSyringe()
-    {
-        List<MutationData> mutations = new List<MutationData>();
-        mutations.AddRange(MutationDatabase.GetMutations(Rarity.Common));
-        mutations.AddRange(MutationDatabase.GetMutations(Rarity.Uncommon));
-        mutations.AddRange(MutationDatabase.GetMutations(Rarity.Rare));
-        mutations.RemoveAll(m => m.id == SyringeManager.BASIC_MUTATION_ID);
-
-        if (mutations.Count == 0)
-        {
-            Debug.LogWarning("RewardManager:GetRandomSyringe - no mutation to give");
-            return null;
-        }
-
-        return new Syringe(mutations[Random.Range(0, mutations.Count)], 1);
     }
 
     /// <summary>
@@ -153,9 +132,7 @@ public static class RewardManager
                 BuyPetManager.UpdateAllowableBuyPetCount(item.amount);
                 break;
             case RewardType.Syringe:
-                SyringeRewardItem syringeItem = item as SyringeRewardItem;
-                if (syringeItem != null && syringeItem.syringe != null)
-                    SyringeManager.AddSyringe(syringeItem.syringe, false, false);
+                SyringeManager.AddSyringe(((SyringeRewardItem)item).syringe, false, false);
                 break;
             case RewardType.SkinnerUnlock:
                 SkinnerManager.UnlockSkinner();

@@ -90,12 +90,6 @@ public static class ScoreManager
     /// </summary>
     public static void AddScore(int points, bool showPopUp = false)
     {
-        if (points <= 0)
-        {
-            Debug.LogWarningFormat("ScoreManager:AddScore - invalid points={0}", points);
-            return;
-        }
-
         // The Confusion event stops exp for its duration.
         if (GameEventManager.noExp)
         {
@@ -112,31 +106,19 @@ public static class ScoreManager
 
         LevelManager.CheckEvolution();
 
-        if (showPopUp && DoPointPopUp())
+        if (showPopUp)
         {
+            DoPointPopUp();
             return;
         }
 
         OnScoreUpdated();
     }
 
-    private static bool DoPointPopUp()
+    private static void DoPointPopUp()
     {
-        GameObject prefab = Resources.Load<GameObject>(PATH_POINT_POP_UP);
-        if (prefab == null || UIPopUps.myGO == null || MyPet.tf == null)
-        {
-            return false;
-        }
-
-        GameObject popUpGO = NGUITools.AddChild(UIPopUps.myGO, prefab);
-        PopUpItem popUpItem = popUpGO != null ? popUpGO.GetComponent<PopUpItem>() : null;
-        if (popUpItem == null)
-        {
-            return false;
-        }
-
-        popUpItem.Init((Vector2)MyPet.tf.position);
-        return true;
+        var popUpGO = NGUITools.AddChild(UIPopUps.myGO, Resources.Load<GameObject>(PATH_POINT_POP_UP));
+        popUpGO.GetComponent<PopUpItem>().Init((Vector2)MyPet.tf.position);
     }
 
     /// <summary>

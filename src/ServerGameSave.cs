@@ -19,7 +19,7 @@ public class ServerGameSave
 	public bool freshInstall = true;
 	public int numAllowableResets = 10;
 	public int numUnlockedProps = 0;
-	public int numUnlockedSlots = 8;
+	public int numUnlockedSlots = Constants.DEFAULT_UNLOCK_SLOTS;
 	public Dictionary<int, int> ownedSyringes = new Dictionary<int, int>();
 	public List<int> finishedTutorials = new List<int>();
 

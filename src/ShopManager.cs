@@ -220,8 +220,7 @@ public static class ShopManager
 	}
 
 	/// <summary>
-	/// Grants what the purchase type names. isNewPurchase: paid just now (reported to analytics);
-	/// false when it is granted otherwise (a redeem code).
+	/// Grants what the purchase type names. isNewPurchase: paid just now (reported to analytics).
 	/// </summary>
 	public static void ApplyPurchase(PurchaseType purchaseType, bool isNewPurchase)
 	{

@@ -28,13 +28,7 @@ public class SkinnerBox : MonoBehaviour
 	/// </summary>
 	public static Vector3 myViewportPosition
 	{
-		get
-		{
-			if (_instance == null || Camera.main == null)
-				return Vector3.zero;
-
-			return Camera.main.WorldToViewportPoint(_instance._boxGO.transform.position);
-		}
+		get { return Camera.main.WorldToViewportPoint(_instance._boxGO.transform.position); }
 	}
 
 	private void Awake()
@@ -45,12 +39,6 @@ public class SkinnerBox : MonoBehaviour
 
 	public static void DropBox()
 	{
-		if (_instance == null)
-		{
-			Debug.LogWarning("SkinnerBox:DropBox - no SkinnerBox in the scene");
-			return;
-		}
-
 		_instance.Drop();
 	}
 

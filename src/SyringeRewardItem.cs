@@ -5,7 +5,7 @@ public class SyringeRewardItem : RewardItem
 {
 	public Syringe syringe;
 
-	public SyringeRewardItem(Syringe syringe = null, int amount = 1) : base(RewardType.Syringe, amount)
+	public SyringeRewardItem(Syringe syringe, int amount) : base(RewardType.Syringe, amount)
 	{
 		this.syringe = syringe;
 	}

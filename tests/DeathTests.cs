@@ -21,7 +21,7 @@ public class DeathTests
 		game.Run("wait 4");
 	}
 
-	static string Where(GameHarness game)
+	internal static string Where(GameHarness game)
 	{
 		return game.Eval(() => StateManager.curState.ToString() + " " + MyPet.ai.currentState);
 	}
@@ -60,9 +60,7 @@ public class DeathTests
 		try
 		{
 			Starve(game);
-			GameHarness next = game.Restart();
-			game.Dispose();
-			game = next;
+			game = game.Restart();
 
 			// Without the five pictures (0.75 s) Dead comes 2.5 s after the start.
 			string shown = game.Run("wait 2.7", "show");
@@ -173,9 +171,8 @@ public class DeathTests
 		using (var game = new GameHarness())
 		{
 			// The diagnosis screen's menu button opens the menu on a dead pet.
-			game.Run("tap UITop/SkipTutorialButton", "wait 1");
-			game.Do(() => MyPet.ai.DoDie(DiagnosisType.Starvation, false));
-			game.Run("wait 5", "tap UIDiagnosis/Panel/MenuButton", "wait 0.5");
+			Starve(game);
+			game.Run("wait 1", "tap UIDiagnosis/Panel/MenuButton", "wait 0.5");
 			Assert.Equal("MainMenu", game.Eval(() => StateManager.curState.ToString()));
 			string ending = game.Run("tap UIMenu/Panel/CloseButton", "wait 0.5", "show");
 			Assert.Equal("GameEnd", game.Eval(() => StateManager.curState.ToString()));

@@ -18,11 +18,6 @@ public class EnergyTests
 		return top;
 	}
 
-	static string Where(GameHarness game)
-	{
-		return game.Eval(() => StateManager.curState.ToString() + " " + MyPet.ai.currentState);
-	}
-
 	[Fact]
 	public void RunningOutKillsThePetAndOpensTheShopWhereBuyingFillsTheBar()
 	{
@@ -35,7 +30,7 @@ public class EnergyTests
 			Assert.InRange(Bar(game), 0.49f, 0.51f);
 
 			string dead = game.Run("clock 43300", "wait 8", "show");
-			Assert.Equal("Dead Dead", Where(game));
+			Assert.Equal("Dead Dead", DeathTests.Where(game));
 			Assert.Contains("UIRoot/UIDiagnosis/Panel/Title: No Energy!", dead);
 			Assert.Contains(SHOP + "ScrollView/Grid/Item2/Description: One day of energy", dead);
 			Assert.Contains(SHOP + "ScrollView/Grid/Item2/Cost: 50[Poop]", dead);
@@ -49,9 +44,9 @@ public class EnergyTests
 			Assert.DoesNotContain(SHOP, bought);
 			Assert.Contains("UIRoot/UIMessageBox/Panel/Title: Reminder", bought);
 			// Bought energy does not revive him; a revive does, and he stays alive.
-			Assert.Equal("Dead Dead", Where(game));
+			Assert.Equal("Dead Dead", DeathTests.Where(game));
 			game.Run("tap UIMessageBox/Panel/CancelButton", "tap UIDiagnosis/Panel/ReviveButton", "wait 3");
-			Assert.Equal("Game Normal", Where(game));
+			Assert.Equal("Game Normal", DeathTests.Where(game));
 			Assert.DoesNotContain("Exception", game.log);
 		}
 	}
@@ -88,12 +83,12 @@ public class EnergyTests
 		using (var game = new GameHarness())
 		{
 			game.Run("tap UITop/SkipTutorialButton", "wait 1", "clock 86500", "wait 8");
-			Assert.Equal("Dead Dead", Where(game));
+			Assert.Equal("Dead Dead", DeathTests.Where(game));
 
 			// The scene is built again: the expiry is found at its start.
 			string reborn = game.Run("tap UIDiagnosis/Panel/RestartButton", "wait 8", "show");
 			Assert.Equal(2, game.Eval(() => PetData.petNumber));
-			Assert.Equal("Dead Dead", Where(game));
+			Assert.Equal("Dead Dead", DeathTests.Where(game));
 			Assert.Contains("UIRoot/UIDiagnosis/Panel/Title: No Energy!", reborn);
 			Assert.Contains(SHOP + "ScrollView/Grid/Item2", reborn);
 			Assert.DoesNotContain(SHOP + "BackButton", reborn);

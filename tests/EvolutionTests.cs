@@ -37,9 +37,7 @@ public class EvolutionTests
 			Assert.Contains("UIRoot/UIGameplay/ExpBar/Score: 50/300", evolved);
 			Assert.DoesNotContain(EVOLUTION_SLOT + "/Time", evolved);
 
-			GameHarness next = game.Restart();
-			game.Dispose();
-			game = next;
+			game = game.Restart();
 			Assert.Equal(1, game.Eval(() => LevelManager.petLevel));
 			Assert.Contains("Score: 50/300", game.Run("wait 1", "show"));
 			Assert.DoesNotContain("Exception", game.log);

@@ -69,17 +69,38 @@ public sealed class GameHarness : IDisposable
 	}
 
 	/// <summary>
-	/// Quits this game (saving it) and starts the app again on the same folder and seed; the
-	/// new harness owns the folder from then on.
+	/// Quits this game (saving it), disposes it and starts the app again on the same folder and
+	/// seed; the new harness owns the folder from then on.
 	/// </summary>
 	public GameHarness Restart()
 	{
 		if (!(bool)InGame("IsQuit", _commands))
 			Run("quit");
-		var next = new GameHarness(seed, persistentDataPath);
-		next._ownsFolder = _ownsFolder;
+		bool ownsFolder = _ownsFolder;
 		_ownsFolder = false;
+		Dispose();
+		var next = new GameHarness(seed, persistentDataPath);
+		next._ownsFolder = ownsFolder;
 		return next;
+	}
+
+	/// <summary>
+	/// What the game printed on the console (toasts, links, the share sheet) while the commands ran.
+	/// </summary>
+	public string Printed(params string[] commands)
+	{
+		TextWriter console = Console.Out;
+		var printed = new StringWriter();
+		Console.SetOut(printed);
+		try
+		{
+			Run(commands);
+		}
+		finally
+		{
+			Console.SetOut(console);
+		}
+		return printed.ToString();
 	}
 
 	/// <summary>

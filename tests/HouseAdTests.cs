@@ -20,7 +20,7 @@ public class HouseAdTests
 		try
 		{
 			Environment.SetEnvironmentVariable("GAME_SERVER_DIR", server);
-			game = RestartAndDispose(game);
+			game = game.Restart();
 
 			string shown = game.Run("wait 1", "show");
 			Assert.StartsWith("> wait 1\n> show\nstate: HouseAd,", shown);
@@ -56,14 +56,14 @@ public class HouseAdTests
 		try
 		{
 			Environment.SetEnvironmentVariable("GAME_SERVER_DIR", server);
-			game = RestartAndDispose(game);
+			game = game.Restart();
 
 			string shown = game.Run("wait 1", "tap UIRoot/UIHouseAd/NoButton", "wait 2", "show");
 			Assert.Contains("state: Game,", shown);
 			Assert.Equal(1f, game.Eval(() => UnityEngine.Time.timeScale));
 			Assert.Equal("house_ads/7 {\"confirmed\":\"0\"}\n", File.ReadAllText(Path.Combine(server, "posts.log")));
 
-			game = RestartAndDispose(game);
+			game = game.Restart();
 			shown = game.Run("wait 2", "show");
 			Assert.Contains("state: Game,", shown);
 			Assert.DoesNotContain("UIRoot/UIHouseAd", shown);
@@ -82,7 +82,7 @@ public class HouseAdTests
 		GameHarness game = GameWithTwoSyringes();
 		try
 		{
-			game = RestartAndDispose(game);
+			game = game.Restart();
 
 			string shown = game.Run("wait 12", "show");
 			Assert.DoesNotContain("UIRoot/UIHouseAd", shown);
@@ -134,12 +134,5 @@ public class HouseAdTests
 	static string AdPlatform(GameHarness game, string field)
 	{
 		return game.Eval(() => typeof(AdsManager).GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null).ToString());
-	}
-
-	static GameHarness RestartAndDispose(GameHarness game)
-	{
-		GameHarness next = game.Restart();
-		game.Dispose();
-		return next;
 	}
 }

@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using Xunit;
 
 /// <summary>
@@ -22,22 +20,11 @@ public class MenuTests
 	}
 
 	/// <summary>
-	/// What the game printed on the console (toasts, links, Play Games) while the commands ran.
+	/// Opens the menu and taps one of its buttons.
 	/// </summary>
-	static string Printed(GameHarness game, params string[] commands)
+	static void Open(GameHarness game, string menuButton)
 	{
-		TextWriter console = Console.Out;
-		var printed = new StringWriter();
-		Console.SetOut(printed);
-		try
-		{
-			game.Run(commands);
-		}
-		finally
-		{
-			Console.SetOut(console);
-		}
-		return printed.ToString();
+		game.Run("tap " + MENU_BUTTON, "wait 0.5", "tap " + MENU + "ScrollView/Grid/" + menuButton, "wait 0.5");
 	}
 
 	[Fact]
@@ -75,7 +62,7 @@ public class MenuTests
 	{
 		using (var game = ReadyGame())
 		{
-			game.Run("tap " + MENU_BUTTON, "wait 0.5", "tap " + MENU + "ScrollView/Grid/SettingsButton", "wait 0.5");
+			Open(game, "SettingsButton");
 
 			// The settings close first, the menu stays; then the menu closes as its close button does.
 			string shown = game.Run("key Escape", "show");
@@ -86,8 +73,8 @@ public class MenuTests
 			Assert.Equal(1f, game.Eval(() => UnityEngine.Time.timeScale));
 
 			// Nothing open: a toast, and a second press more than 2 s later only asks again.
-			Assert.Contains("Etcetera: toast: Press again to quit.", Printed(game, "key Escape"));
-			Assert.Contains("Press again to quit.", Printed(game, "wait 2.5", "key Escape"));
+			Assert.Contains("Etcetera: toast: Press again to quit.", game.Printed("key Escape"));
+			Assert.Contains("Press again to quit.", game.Printed("wait 2.5", "key Escape"));
 			Assert.False(game.Eval(() => UnityEngine.Engine.QuitRequested));
 			game.Run("wait 1", "key Escape");
 			Assert.True(game.Eval(() => UnityEngine.Engine.QuitRequested));
@@ -100,8 +87,8 @@ public class MenuTests
 		GameHarness game = ReadyGame();
 		try
 		{
-			game.Run("tap " + MENU_BUTTON, "wait 0.5", "tap " + MENU + "ScrollView/Grid/SubMenuButton", "wait 0.5");
-			string printed = Printed(game, "tap UIRoot/UISubMenu/LikeUsPanel/LikeUsButton");
+			Open(game, "SubMenuButton");
+			string printed = game.Printed("tap UIRoot/UISubMenu/LikeUsPanel/LikeUsButton");
 			Assert.Contains("Application.OpenURL: https://www.facebook.com/", printed);
 			Assert.Equal("Cigar", game.Eval(() => UnityEngine.PlayerPrefs.GetString("MouthAccessory")));
 
@@ -119,9 +106,7 @@ public class MenuTests
 			Assert.Contains("state: Game", game.Run("tap UIRoot/UISubMenu/CloseButton", "wait 0.5", "show"));
 
 			// The next run puts them on again.
-			GameHarness next = game.Restart();
-			game.Dispose();
-			game = next;
+			game = game.Restart();
 			shown = game.Run("wait 1", "show");
 			Assert.Contains("Pet/MouthHolder/Cigar at", shown);
 			Assert.Contains("Pet/EyeHolder/Glasses at", shown);
@@ -138,7 +123,7 @@ public class MenuTests
 		GameHarness game = ReadyGame();
 		try
 		{
-			game.Run("tap " + MENU_BUTTON, "wait 0.5", "tap " + MENU + "ScrollView/Grid/SettingsButton", "wait 0.5");
+			Open(game, "SettingsButton");
 			string shown = game.Run("show");
 			Assert.Contains(SETTINGS + "AudioButton/AudioOn: Sound: on", shown);
 			Assert.Contains(SETTINGS + "EnergyNotificationButton/LowEnergyOff: Energy reminder: off", shown);
@@ -147,13 +132,13 @@ public class MenuTests
 			Assert.Contains("Sound: off", shown);
 			Assert.Contains("Energy reminder: on", shown);
 
-			GameHarness next = game.Restart();
-			game.Dispose();
-			game = next;
+			game = game.Restart();
 
 			Assert.False(game.Eval(() => SettingManager.isAudioEnabled));
 			Assert.True(game.Eval(() => NotificationLocalManager.isNotificationEnergyLocalEnabled));
-			shown = game.Run("wait 2", "tap " + MENU_BUTTON, "wait 0.5", "tap " + MENU + "ScrollView/Grid/SettingsButton", "wait 0.5", "show");
+			game.Run("wait 2");
+			Open(game, "SettingsButton");
+			shown = game.Run("show");
 			Assert.Contains(SETTINGS + "AudioButton/AudioOff: Sound: off", shown);
 			Assert.Contains(SETTINGS + "EnergyNotificationButton/LowEnergyOn: Energy reminder: on", shown);
 		}
@@ -168,7 +153,7 @@ public class MenuTests
 	{
 		using (var game = ReadyGame())
 		{
-			game.Run("tap " + MENU_BUTTON, "wait 0.5", "tap " + MENU + "ScrollView/Grid/SettingsButton", "wait 0.5");
+			Open(game, "SettingsButton");
 
 			// Too slow: the count starts again.
 			string shown = game.Run("tap " + SETTINGS + "Title", "tap " + SETTINGS + "Title", "wait 1.2", "tap " + SETTINGS + "Title", "show");

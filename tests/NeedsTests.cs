@@ -18,11 +18,14 @@ public class NeedsTests
 			Assert.Contains("UIRoot/UIGameplay/StatusBar/Status: Bored", bored);
 			Assert.Contains("UIRoot/UIHints/boredHintGO/Hint: tap Brian", bored);
 
+			// The point flies to the score label before it counts there.
 			string patted = game.Run("tap Pet", "wait 0.5", "show");
+			Assert.Contains("UIRoot/UIPopUps/PointUpUI(Clone)/Pop/Text: +exp", patted);
+			patted = game.Run("wait 1.5", "show");
 			Assert.Contains("pet Bored", patted);
 			Assert.Contains("UIRoot/UIGameplay/ExpBar/Score: 1/50", patted);
 
-			string satisfied = game.Run("tap Pet", "wait 0.5", "show");
+			string satisfied = game.Run("tap Pet", "wait 2", "show");
 			Assert.Contains("pet Estatic, need none", satisfied);
 			Assert.Contains("UIRoot/UIGameplay/StatusBar/Status: Ecstatic", satisfied);
 			Assert.Contains("UIRoot/UIGameplay/ExpBar/Score: 11/50", satisfied);

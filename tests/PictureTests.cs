@@ -49,7 +49,7 @@ public class PictureTests
 			byte[] png = File.ReadAllBytes(file);
 			Assert.Equal(new byte[] { 0, 0, 1, 0, 0, 0, 1, 0 }, png[16..24]);
 
-			Assert.Contains("Etcetera: share sheet", Printed(() => game.Run("tap " + SHARE + "ShareButton")));
+			Assert.Contains("Etcetera: share sheet", game.Printed("tap " + SHARE + "ShareButton"));
 			game.Run("tap " + SHARE + "SaveButton", "tap " + SHARE + "CloseButton", "wait 0.2");
 			Assert.DoesNotContain(SHARE + "SaveButton\n", game.Run("show"));
 			Assert.False(game.Eval(() => MyPet.ai.isPetPaused));
@@ -116,9 +116,7 @@ public class PictureTests
 		{
 			game.Run("wait 2");
 			TakeAndSave(game);
-			GameHarness next = game.Restart();
-			game.Dispose();
-			game = next;
+			game = game.Restart();
 
 			Assert.Equal(1, AlbumCount(game));
 			game.Run("wait 3");
@@ -195,9 +193,7 @@ public class PictureTests
 			Assert.DoesNotContain("NewLabel", game.Run("tap " + HANDBOOK + "LeftArrow", "wait 0.2", "show"));
 			game.Run("tap " + HANDBOOK + "CloseButton");
 
-			GameHarness next = game.Restart();
-			game.Dispose();
-			game = next;
+			game = game.Restart();
 			Assert.True(game.Eval(() => HandBookManager.hasViewedAllContents));
 			Assert.DoesNotContain(HANDBOOK_BUTTON_SHOWN, game.Run("wait 3", "show"));
 			string again = game.Run("tap UIRoot/UIBottom/MenuButtons/MenuButton", "wait 0.2", "tap UIRoot/UIMenu/Panel/ScrollView/Grid/HandbookButton", "wait 0.2", "show");
@@ -223,25 +219,6 @@ public class PictureTests
 			game.Run("tap " + HANDBOOK_BUTTON, "wait 0.2", "tap " + HANDBOOK + "CloseButton", "wait 12");
 			Assert.Equal("BoredomSystem", NeedName(game));
 		}
-	}
-
-	/// <summary>
-	/// What the stand-ins printed (on the console, like the share sheet) while f ran.
-	/// </summary>
-	static string Printed(System.Func<string> f)
-	{
-		TextWriter console = System.Console.Out;
-		var printed = new StringWriter();
-		System.Console.SetOut(TextWriter.Synchronized(printed));
-		try
-		{
-			f();
-		}
-		finally
-		{
-			System.Console.SetOut(console);
-		}
-		return printed.ToString();
 	}
 
 	static string NeedName(GameHarness game)

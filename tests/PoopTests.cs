@@ -186,7 +186,7 @@ public class PoopTests
 			game.Run("wait 1", "tap UITop/SkipTutorialButton", "wait 1");
 			game.Do(() => ClutterManager.UpdatePoopMeter(2));
 			game.Run("clock 400");
-			game = Restart(game);
+			game = game.Restart();
 			// 400 / 36 = 11.1: eleven more.
 			Assert.Contains(METER + "13/20", game.Run("wait 1", "show"));
 		}
@@ -194,12 +194,5 @@ public class PoopTests
 		{
 			game.Dispose();
 		}
-	}
-
-	static GameHarness Restart(GameHarness game)
-	{
-		GameHarness next = game.Restart();
-		game.Dispose();
-		return next;
 	}
 }

@@ -24,13 +24,14 @@ public class SaveTests
 			string[] owned = game.Eval(() => SyringeManager.ownedSyringes.ConvertAll(s => s.name + " x" + s.charge).ToArray());
 			Assert.Equal(2, owned.Length);
 
-			game = RestartAndDispose(game);
+			game = game.Restart();
 
 			string shown = game.Run("wait 1", "show");
 			Assert.Contains("coins " + coins, shown);
 			Assert.Contains("UIRoot/UIGameplay/Coins: " + coins, shown);
 			Assert.Equal(owned, game.Eval(() => SyringeManager.ownedSyringes.ConvertAll(s => s.name + " x" + s.charge).ToArray()));
 			Assert.True(game.Eval(() => TutorialManager.areAllTutorialsCompleted));
+			Assert.False(game.Eval(() => GameManager.freshInstall));
 			Assert.DoesNotContain("Exception", game.log);
 		}
 		finally
@@ -59,7 +60,7 @@ public class SaveTests
 				Prime31.PlayGameServices.saveSnapshot("GameSave", true, cloud.ToBytes(), "test", Prime31.GPGSnapshotConflictPolicy.MostRecentlyModified);
 			});
 
-			game = RestartAndDispose(game);
+			game = game.Restart();
 			game.Run("wait 1");
 
 			Assert.Equal(30, game.Eval(() => ServerGameSave.instance.coins));
@@ -88,7 +89,7 @@ public class SaveTests
 			game.Do(() => PlayGameGameManager.ReportAchievements(AchievementName.Mutations, 1));
 			game.Do(() => PlayGameGameManager.ReportLeaderboard(LeaderboardName.Distance, 120));
 
-			game = RestartAndDispose(game);
+			game = game.Restart();
 			game.Run("wait 1");
 
 			// The steps kept by Play Games come back into the game's achievement after sign-in.
@@ -131,12 +132,5 @@ public class SaveTests
 	static int Snapshots(GameHarness game)
 	{
 		return game.log.Split("PlayGameServices:saveSnapshot").Length - 1;
-	}
-
-	static GameHarness RestartAndDispose(GameHarness game)
-	{
-		GameHarness next = game.Restart();
-		game.Dispose();
-		return next;
 	}
 }

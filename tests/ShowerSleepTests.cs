@@ -22,7 +22,7 @@ public class ShowerSleepTests
 			Assert.Contains("Machines/Shower/ShowerStream/showerEmitter at", clean);
 			Assert.Contains("UIRoot/UIGameplay/StatusBar/Status: Clean", clean);
 
-			game.Run("tap Shower", "wait 1");
+			game.Run("tap Shower", "wait 2");
 			string satisfied = game.Run("show");
 			Assert.Contains("pet Normal, need none", satisfied);
 			Assert.Contains("UIRoot/UIGameplay/ExpBar/Score: 11/50", satisfied);

@@ -139,9 +139,7 @@ public class SkinnerTests
 		try
 		{
 			game.Run("wait 10");
-			GameHarness next = game.Restart();
-			game.Dispose();
-			game = next;
+			game = game.Restart();
 			Assert.True(game.Eval(() => SkinnerManager.isSkinnerUnlocked));
 			Assert.Contains(TIMER + "32", game.Run("wait 2", "show"));
 

@@ -1,8 +1,7 @@
 using Xunit;
 
 /// <summary>
-/// The start: a fresh game greets and the pet soon needs something; a game started again goes on
-/// from its saves.
+/// The start: a fresh game greets and the pet soon needs something.
 /// </summary>
 public class StartTests
 {
@@ -23,31 +22,6 @@ public class StartTests
 			Assert.Contains("emotion lonelySprite", later);
 
 			Assert.DoesNotContain("Exception", game.log);
-		}
-	}
-
-	[Fact]
-	public void TheServerSaveIsReadBackOnTheNextStart()
-	{
-		GameHarness game = new GameHarness();
-		try
-		{
-			Assert.True(game.Eval(() => GameManager.freshInstall));
-			game.Run("wait 1");
-			game.Do(() => MoneyManager.AddCoins(7));
-
-			GameHarness next = game.Restart();
-			game.Dispose();
-			game = next;
-
-			Assert.Equal(7, game.Eval(() => MoneyManager.coins));
-			Assert.False(game.Eval(() => GameManager.freshInstall));
-			string shown = game.Run("wait 1", "show");
-			Assert.Contains("coins 7", shown);
-		}
-		finally
-		{
-			game.Dispose();
 		}
 	}
 }

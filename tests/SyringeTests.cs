@@ -52,9 +52,7 @@ public class SyringeTests
 			Assert.DoesNotContain("MutationTimedSlot(Clone)/Time", grown);
 			Assert.Equal(1, game.Eval(() => MutationManager.mutationCount));
 
-			GameHarness next = game.Restart();
-			game.Dispose();
-			game = next;
+			game = game.Restart();
 			Assert.Contains("LimbHolder/Head/Chicken_Leg1 at", game.Run("wait 2", "show"));
 			Assert.Equal(19, game.Eval(() => SyringeManager.ownedSyringes[0].charge));
 			Assert.DoesNotContain("Exception", game.log);

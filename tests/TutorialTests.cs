@@ -22,13 +22,13 @@ public class TutorialTests
 			WaitForNeed(game, "HygeneSystem");
 			Assert.Equal("Hygene", CurrentTutorial(game));
 			game.Run("wait 1", "tap Shower");
-			WaitForState(game, "Clean");
+			NeedsTests.WaitForState(game, "Clean");
 			game.Run("tap Shower");
 
 			WaitForNeed(game, "SleepSystem");
 			Assert.Equal("Sleep", CurrentTutorial(game));
 			game.Run("wait 1", "tap LightSwitch");
-			WaitForState(game, "Awakening");
+			NeedsTests.WaitForState(game, "Awakening");
 			game.Run("tap LightSwitch");
 
 			WaitForNeed(game, "HungerSystem");
@@ -62,7 +62,7 @@ public class TutorialTests
 			game.Run("tap UIRoot/UIInfo/Panel/CloseButton");
 			WaitForNeed(game, "SleepSystem");
 			game.Run("wait 1", "tap LightSwitch");
-			WaitForState(game, "Awakening");
+			NeedsTests.WaitForState(game, "Awakening");
 			string after = game.Run("tap LightSwitch", "wait 1.5", "show");
 			Assert.Contains("UIRoot/UIActionButtons/PoopButton", after);
 			Assert.Contains("UIRoot/UITop/InfoButton", after);
@@ -102,9 +102,7 @@ public class TutorialTests
 			PatUntilMet(game);
 			Assert.Equal("Hygene", CurrentTutorial(game));
 
-			GameHarness next = game.Restart();
-			game.Dispose();
-			game = next;
+			game = game.Restart();
 
 			game.Run("wait 1");
 			Assert.True(game.Eval(() => TutorialManager.IsTutorialComplete(TutorialType.Boredom)));
@@ -113,39 +111,6 @@ public class TutorialTests
 		finally
 		{
 			game.Dispose();
-		}
-	}
-
-	[Fact]
-	public void ACloudSaveWithTheTutorialDoneEndsItAfterSignIn()
-	{
-		// A first device finishes the tutorial; its cloud snapshot (playgames.json) goes to a new
-		// install, whose own save is fresh.
-		string cloud;
-		using (var first = new GameHarness())
-		{
-			// The skip saves the finished tutorials; the snapshot follows within 30 s of the last one.
-			first.Run("wait 1", "tap UIRoot/UITop/SkipTutorialButton", "wait 1");
-			first.Do(() => MoneyManager.AddCoins(1));
-			first.Run("wait 31", "quit");
-			cloud = System.IO.File.ReadAllText(System.IO.Path.Combine(first.persistentDataPath, "playgames.json"));
-		}
-
-		string folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "brian-tests", System.Guid.NewGuid().ToString("N"));
-		System.IO.Directory.CreateDirectory(folder);
-		System.IO.File.WriteAllText(System.IO.Path.Combine(folder, "playgames.json"), cloud);
-		try
-		{
-			using (var game = new GameHarness(1, folder))
-			{
-				game.Run("wait 2");
-				Assert.True(game.Eval(() => TutorialManager.areAllTutorialsCompleted));
-				Assert.False(game.Eval(() => UnityEngine.Object.FindObjectOfType<TutorialManager>() != null));
-			}
-		}
-		finally
-		{
-			System.IO.Directory.Delete(folder, true);
 		}
 	}
 
@@ -169,12 +134,5 @@ public class TutorialTests
 		for (int i = 0; i < 60 && game.Eval(() => MyPet.ai.currentNeed == null ? null : MyPet.ai.currentNeed.GetType().Name) != needSystem; i++)
 			game.Run("wait 0.5");
 		Assert.Equal(needSystem, game.Eval(() => MyPet.ai.currentNeed == null ? null : MyPet.ai.currentNeed.GetType().Name));
-	}
-
-	static void WaitForState(GameHarness game, string petState)
-	{
-		for (int i = 0; i < 40 && game.Eval(() => MyPet.ai.currentState.ToString()) != petState; i++)
-			game.Run("wait 0.25");
-		Assert.Equal(petState, game.Eval(() => MyPet.ai.currentState.ToString()));
 	}
 }

@@ -96,18 +96,14 @@ public class UpgradeTests
 		try
 		{
 			game.Run("tap " + FIRST_BUY, "wait 2");
-			GameHarness next = game.Restart();
-			game.Dispose();
-			game = next;
+			game = game.Restart();
 
 			Assert.Equal("Stomach", game.Eval(() => UpgradeManager.currentUpgradeData.upgradeType.ToString()));
 			game.Run("clock 60", "wait 1.5");
 			Assert.Equal(1, game.Eval(() => PetData.stomachLevel));
 
 			// The level is kept too.
-			next = game.Restart();
-			game.Dispose();
-			game = next;
+			game = game.Restart();
 			game.Run("wait 0.5");
 			Assert.Equal(1, game.Eval(() => PetData.stomachLevel));
 			Assert.Equal(0.25f, StomachBar(game));

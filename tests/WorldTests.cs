@@ -127,9 +127,7 @@ public class WorldTests
 			Assert.Equal(game.Eval(() => MyPet.distance), saved, 1);
 			Assert.True(saved > 10f, "saved " + saved);
 
-			GameHarness next = game.Restart();
-			game.Dispose();
-			game = next;
+			game = game.Restart();
 
 			// Born above the saved position, he lands on the lands laid around it.
 			string shown = game.Run("wait 3", "show");

@@ -21,8 +21,6 @@ namespace UnityEngine.Advertisements
 	{
 		private const float AD_SECONDS = 5f;
 
-		private static AdvertisementRunner _runner;
-
 		public static bool isSupported
 		{
 			get { return true; }
@@ -41,13 +39,7 @@ namespace UnityEngine.Advertisements
 		public static void Show(string placementId, ShowOptions showOptions)
 		{
 			Console.WriteLine("Advertisement: playing video ad '" + placementId + "'");
-			if (_runner == null)
-			{
-				GameObject go = new GameObject("AdvertisementRunner");
-				Object.DontDestroyOnLoad(go);
-				_runner = go.AddComponent<AdvertisementRunner>();
-			}
-			_runner.StartCoroutine(PlayCoroutine(placementId, showOptions));
+			PluginRunner.Run(PlayCoroutine(placementId, showOptions));
 		}
 
 		private static IEnumerator PlayCoroutine(string placementId, ShowOptions showOptions)
@@ -64,12 +56,5 @@ namespace UnityEngine.Advertisements
 				showOptions.resultCallback(ShowResult.Finished);
 			}
 		}
-	}
-
-	/// <summary>
-	/// Hidden host of the playing ads' coroutines.
-	/// </summary>
-	internal class AdvertisementRunner : MonoBehaviour
-	{
 	}
 }

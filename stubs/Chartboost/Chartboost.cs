@@ -11,8 +11,6 @@ namespace Prime31
 		private const float AD_SECONDS = 5f;
 		private const int REWARD_AMOUNT = 1;
 
-		private static ChartboostRunner _runner;
-
 		public static event Action<string, string> didFinishInterstitialEvent;
 		public static event Action<string, string> didFailToLoadRewardedVideoEvent;
 		public static event Action<string, string> didFinishRewardedVideoEvent;
@@ -65,29 +63,18 @@ namespace Prime31
 		public static void showInterstitial(string location)
 		{
 			Console.WriteLine("Chartboost: showing interstitial at " + location);
-			Play(location, false);
+			PluginRunner.Run(PlayCoroutine(location, false));
 		}
 
 		public static void showRewardedVideo(string location)
 		{
 			Console.WriteLine("Chartboost: playing rewarded video at " + location);
-			Play(location, true);
+			PluginRunner.Run(PlayCoroutine(location, true));
 		}
 
 		public static void showMoreApps(string location)
 		{
 			Console.WriteLine("Chartboost: showing more apps at " + location);
-		}
-
-		private static void Play(string location, bool isRewardedVideo)
-		{
-			if (_runner == null)
-			{
-				GameObject go = new GameObject("ChartboostRunner");
-				UnityEngine.Object.DontDestroyOnLoad(go);
-				_runner = go.AddComponent<ChartboostRunner>();
-			}
-			_runner.StartCoroutine(PlayCoroutine(location, isRewardedVideo));
 		}
 
 		private static IEnumerator PlayCoroutine(string location, bool isRewardedVideo)
@@ -120,12 +107,5 @@ namespace Prime31
 				}
 			}
 		}
-	}
-
-	/// <summary>
-	/// Hidden host of the playing ads' coroutines.
-	/// </summary>
-	internal class ChartboostRunner : MonoBehaviour
-	{
 	}
 }

@@ -10,19 +10,11 @@ public class UIGrid : MonoBehaviour
 		Vertical,
 	}
 
-	public enum Sorting
-	{
-		None,
-		Alphabetic,
-	}
-
 	public Arrangement arrangement = Arrangement.Horizontal;
-	public Sorting sorting = Sorting.None;
 	// Cells per row (Horizontal) or per column (Vertical); 0 puts every child on one line.
 	public int maxPerLine = 0;
 	public float cellWidth = 200f;
 	public float cellHeight = 200f;
-	public bool hideInactive = true;
 	// Set it to have the grid repositioned in its next Update.
 	public bool repositionNow = false;
 
@@ -39,17 +31,15 @@ public class UIGrid : MonoBehaviour
 		}
 	}
 
-	// The children to lay out: the active ones (all of them if hideInactive is off), in hierarchy order or by name.
+	// The children to lay out: the active ones, in hierarchy order.
 	public List<Transform> GetChildList()
 	{
 		List<Transform> list = new List<Transform>();
 		foreach (Transform child in transform)
 		{
-			if (!hideInactive || child.gameObject.activeSelf)
+			if (child.gameObject.activeSelf)
 				list.Add(child);
 		}
-		if (sorting == Sorting.Alphabetic)
-			list.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
 		return list;
 	}
 
@@ -137,7 +127,7 @@ public class UICenterOnChild : MonoBehaviour
 	}
 
 	// Centres on the active child nearest to the middle of the view.
-	public void Recenter()
+	private void Recenter()
 	{
 		Transform view = ViewTransform();
 		Vector2 middle = ViewMiddle();

@@ -1,12 +1,12 @@
 // Stand-in for NGUI's tweens (UITweener, TweenAlpha, TweenColor); NGUI is a UI plug-in not available here.
 using UnityEngine;
 
-// Plays once forward while enabled: waits delay, then goes from 0 to 1 over duration and disables itself.
+// Plays once forward while enabled, on unscaled time (NGUI's default): waits delay, then goes from 0 to 1 over
+// duration and disables itself.
 public abstract class UITweener : MonoBehaviour
 {
 	public float delay;
 	public float duration = 1f;
-	public bool ignoreTimeScale = true;
 
 	private float _factor;
 	private float _delayLeft;
@@ -26,7 +26,7 @@ public abstract class UITweener : MonoBehaviour
 
 	protected void Update()
 	{
-		float delta = ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime;
+		float delta = Time.unscaledDeltaTime;
 		if (!_begun)
 		{
 			_begun = true;

@@ -4,8 +4,6 @@ using UnityEngine;
 
 public abstract class UIRect : MonoBehaviour
 {
-	private Transform _anchorTarget;
-
 	public abstract float alpha { get; set; }
 
 	public UIRoot root
@@ -15,7 +13,6 @@ public abstract class UIRect : MonoBehaviour
 
 	public void SetAnchor(Transform t)
 	{
-		_anchorTarget = t;
 	}
 }
 
@@ -33,7 +30,6 @@ public class UIWidget : UIRect
 	[SerializeField] private Color _color = Color.white;
 	[SerializeField] private int _width = 100;
 	[SerializeField] private int _height = 100;
-	[SerializeField] private int _depth;
 
 	public Color color
 	{
@@ -57,12 +53,6 @@ public class UIWidget : UIRect
 	{
 		get { return _height; }
 		set { _height = value; }
-	}
-
-	public int depth
-	{
-		get { return _depth; }
-		set { _depth = value; }
 	}
 
 	public virtual void MakePixelPerfect()
@@ -131,19 +121,12 @@ public class UILabel : UIWidget
 public class UIPanel : UIRect
 {
 	[SerializeField] private float _alpha = 1f;
-	[SerializeField] private int _depth;
 	[SerializeField] private Vector2 _clipOffset;
 
 	public override float alpha
 	{
 		get { return _alpha; }
 		set { _alpha = value; }
-	}
-
-	public int depth
-	{
-		get { return _depth; }
-		set { _depth = value; }
 	}
 
 	public Vector2 clipOffset

@@ -10,8 +10,6 @@ using UnityEngine.Events;
 
 public static class ServerManager
 {
-	private static ServerManagerRunner _runner;
-
 	private static string serverDir
 	{
 		get { return Environment.GetEnvironmentVariable("GAME_SERVER_DIR"); }
@@ -31,7 +29,7 @@ public static class ServerManager
 	public static void Get(string path, UnityAction<Hashtable[]> onComplete, UnityAction<string> onFail)
 	{
 		Debug.Log("ServerManager:Get - " + path);
-		runner.StartCoroutine(AnswerCoroutine(path, delegate(object answer)
+		PluginRunner.Run(AnswerCoroutine(path, delegate(object answer)
 		{
 			ArrayList list = answer as ArrayList;
 			if (list == null)
@@ -58,24 +56,10 @@ public static class ServerManager
 		{
 			File.AppendAllText(Path.Combine(serverDir, "posts.log"), path + " " + MiniJSON.jsonEncode(parameters) + "\n");
 		}
-		runner.StartCoroutine(AnswerCoroutine(path, delegate(object answer)
+		PluginRunner.Run(AnswerCoroutine(path, delegate(object answer)
 		{
 			onComplete(answer as Hashtable);
 		}, onFail));
-	}
-
-	private static ServerManagerRunner runner
-	{
-		get
-		{
-			if (_runner == null)
-			{
-				GameObject go = new GameObject("ServerManagerRunner");
-				UnityEngine.Object.DontDestroyOnLoad(go);
-				_runner = go.AddComponent<ServerManagerRunner>();
-			}
-			return _runner;
-		}
 	}
 
 	private static IEnumerator AnswerCoroutine(string path, Action<object> onAnswer, UnityAction<string> onFail)
@@ -95,11 +79,4 @@ public static class ServerManager
 		}
 		onAnswer(MiniJSON.jsonDecode(File.ReadAllText(filePath)));
 	}
-}
-
-/// <summary>
-/// Hidden host of the pending requests' coroutines.
-/// </summary>
-internal class ServerManagerRunner : MonoBehaviour
-{
 }

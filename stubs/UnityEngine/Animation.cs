@@ -23,15 +23,13 @@ namespace UnityEngine
 
 		public float length { get { return clip != null ? clip.length : 0f; } }
 
-		public float speed { get; set; } = 1f;
-
 		public float time
 		{
-			get { return _playing ? (float)((Time._time - _start) * speed) : _time; }
+			get { return _playing ? (float)(Time._time - _start) : _time; }
 			set
 			{
 				_time = value;
-				_start = Time._time - (speed != 0f ? value / speed : 0f);
+				_start = Time._time - value;
 			}
 		}
 
@@ -118,20 +116,17 @@ namespace UnityEngine
 
 		public bool isPlaying { get { return _states.Exists(s => s.IsPlaying); } }
 
-		public bool IsPlaying(string name) { return State(name).IsPlaying; }
-
 		public IEnumerator GetEnumerator() { return new List<AnimationState>(_states).GetEnumerator(); }
 	}
 
 	public class Animator : Behaviour
 	{
-		readonly Dictionary<string, int> _integers = new Dictionary<string, int>();
-		readonly HashSet<string> _triggers = new HashSet<string>();
+		public void SetInteger(string name, int value)
+		{
+		}
 
-		public void SetInteger(string name, int value) { _integers[name] = value; }
-
-		public int GetInteger(string name) { return _integers.TryGetValue(name, out int v) ? v : 0; }
-
-		public void SetTrigger(string name) { _triggers.Add(name); }
+		public void SetTrigger(string name)
+		{
+		}
 	}
 }

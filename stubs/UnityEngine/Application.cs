@@ -1,14 +1,9 @@
-// Stand-in for Unity's UnityEngine.Application (engine, not available here): paths, platform, URLs, quitting, screenshots.
+// Stand-in for Unity's UnityEngine.Application (engine, not available here): paths, URLs, quitting, screenshots.
 using System;
 using System.IO;
 
 namespace UnityEngine
 {
-	public enum RuntimePlatform
-	{
-		Android = 11
-	}
-
 	public static class Application
 	{
 		internal static string _persistentDataPath = Path.GetFullPath("save");
@@ -16,8 +11,6 @@ namespace UnityEngine
 		public static string persistentDataPath { get { return _persistentDataPath; } }
 
 		public static bool isPlaying { get { return true; } }
-
-		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 
 		public static void OpenURL(string url) { Console.WriteLine("Application.OpenURL: " + url); }
 

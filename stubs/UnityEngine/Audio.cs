@@ -3,11 +3,9 @@ namespace UnityEngine
 {
 	public sealed class AudioClip : Object
 	{
-		public float length { get; private set; }
-
 		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
 		{
-			return new AudioClip { name = name, length = frequency > 0 ? (float)lengthSamples / frequency : 0f };
+			return new AudioClip { name = name };
 		}
 	}
 
@@ -16,9 +14,6 @@ namespace UnityEngine
 		public AudioClip clip { get; set; }
 
 		public float volume { get; set; } = 1f;
-
-		// Nothing is heard, so a played clip is over at once.
-		public bool isPlaying { get { return false; } }
 
 		public void Play()
 		{

@@ -38,29 +38,12 @@ namespace UnityEngine
 
 		public T GetComponentInChildren<T>() { return _gameObject.GetComponentInChildren<T>(); }
 
-		public T GetComponentInChildren<T>(bool includeInactive) { return _gameObject.GetComponentInChildren<T>(includeInactive); }
-
 		public T[] GetComponentsInChildren<T>() { return _gameObject.GetComponentsInChildren<T>(); }
 
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return _gameObject.GetComponentsInChildren<T>(includeInactive); }
 
 		public T GetComponentInParent<T>() { return _gameObject.GetComponentInParent<T>(); }
 
-		public void SendMessage(string methodName) { _gameObject.SendMessage(methodName); }
-
-		public void SendMessage(string methodName, object value) { _gameObject.SendMessage(methodName, value); }
-
-		public void SendMessage(string methodName, SendMessageOptions options) { _gameObject.SendMessage(methodName, options); }
-
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { _gameObject.SendMessage(methodName, value, options); }
-
-		public void BroadcastMessage(string methodName) { _gameObject.BroadcastMessage(methodName); }
-
-		public void BroadcastMessage(string methodName, object value) { _gameObject.BroadcastMessage(methodName, value); }
-
-		public void BroadcastMessage(string methodName, SendMessageOptions options) { _gameObject.BroadcastMessage(methodName, options); }
-
-		public void BroadcastMessage(string methodName, object value, SendMessageOptions options) { _gameObject.BroadcastMessage(methodName, value, options); }
 	}
 
 	public class Behaviour : Component
@@ -79,7 +62,5 @@ namespace UnityEngine
 				Engine.SyncComponent(this);
 			}
 		}
-
-		public bool isActiveAndEnabled { get { return _onEnabled; } }
 	}
 }

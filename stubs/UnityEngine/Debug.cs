@@ -9,22 +9,14 @@ namespace UnityEngine
 
 		public static void Log(object message) { Console.Error.WriteLine(Text(message)); }
 
-		public static void Log(object message, Object context) { Log(message); }
-
 		public static void LogWarning(object message) { Console.Error.WriteLine("Warning: " + Text(message)); }
 
-		public static void LogWarning(object message, Object context) { LogWarning(message); }
-
 		public static void LogError(object message) { Console.Error.WriteLine("Error: " + Text(message)); }
-
-		public static void LogError(object message, Object context) { LogError(message); }
 
 		public static void LogException(Exception exception) { Console.Error.WriteLine("Exception: " + exception); }
 
 		public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
 
 		public static void LogWarningFormat(string format, params object[] args) { LogWarning(string.Format(format, args)); }
-
-		public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }
 	}
 }

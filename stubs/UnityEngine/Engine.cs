@@ -27,7 +27,7 @@ namespace UnityEngine
 		static GameObject _mouseTarget;
 		static readonly List<Coroutine> _coroutines = new List<Coroutine>();
 		static readonly List<Invocation> _invokes = new List<Invocation>();
-		static readonly List<KeyValuePair<Object, double>> _toDestroy = new List<KeyValuePair<Object, double>>();
+		static readonly List<Object> _toDestroy = new List<Object>();
 		static readonly Dictionary<(Type, string), MethodInfo[]> _methods = new Dictionary<(Type, string), MethodInfo[]>();
 
 		sealed class Invocation
@@ -38,8 +38,6 @@ namespace UnityEngine
 			public float Repeat;
 			public bool Cancelled;
 		}
-
-		public static Action<string, GameObject> OnPress;
 
 		// ---------------- host API ----------------
 
@@ -327,13 +325,13 @@ namespace UnityEngine
 
 		static void FlushDestroys()
 		{
-			List<KeyValuePair<Object, double>> due = _toDestroy.FindAll(pair => Time._time + 1e-6 >= pair.Value);
-			_toDestroy.RemoveAll(pair => Time._time + 1e-6 >= pair.Value);
-			foreach (KeyValuePair<Object, double> pair in due)
-				DestroyNow(pair.Key);
+			List<Object> due = new List<Object>(_toDestroy);
+			_toDestroy.Clear();
+			foreach (Object obj in due)
+				DestroyNow(obj);
 		}
 
-		internal static void QueueDestroy(Object obj, float delay) { _toDestroy.Add(new KeyValuePair<Object, double>(obj, Time._time + delay)); }
+		internal static void QueueDestroy(Object obj) { _toDestroy.Add(obj); }
 
 		internal static void DestroyNow(Object obj)
 		{
@@ -544,7 +542,7 @@ namespace UnityEngine
 					co._stack.Push(nested);
 					continue;
 				}
-				co._yieldFrame = Time.frameCount;
+				co._yieldFrame = Time._frameCount;
 				if (y is WaitForSeconds w)
 				{
 					co._wait = Coroutine.Wait.Seconds;
@@ -584,7 +582,7 @@ namespace UnityEngine
 					continue;
 				bool due = co._wait == phase;
 				if (phase == Coroutine.Wait.NextFrame)
-					due = (co._wait == Coroutine.Wait.NextFrame || (co._wait == Coroutine.Wait.Seconds && Time._time + 1e-6 >= co._until)) && co._yieldFrame < Time.frameCount;
+					due = (co._wait == Coroutine.Wait.NextFrame || (co._wait == Coroutine.Wait.Seconds && Time._time + 1e-6 >= co._until)) && co._yieldFrame < Time._frameCount;
 				if (due)
 				{
 					co._wait = Coroutine.Wait.None;
@@ -598,19 +596,6 @@ namespace UnityEngine
 		internal static void Invoke(MonoBehaviour owner, string name, float time, float repeatRate)
 		{
 			_invokes.Add(new Invocation { Owner = owner, Name = name, Due = Time._time + time, Repeat = repeatRate });
-		}
-
-		internal static void CancelInvoke(MonoBehaviour owner, string name)
-		{
-			foreach (Invocation i in _invokes)
-				if (i.Owner == owner && (name == null || i.Name == name))
-					i.Cancelled = true;
-			_invokes.RemoveAll(i => i.Cancelled);
-		}
-
-		internal static bool IsInvoking(MonoBehaviour owner, string name)
-		{
-			return _invokes.Exists(i => !i.Cancelled && i.Owner == owner && (name == null || i.Name == name));
 		}
 
 		static void RunInvokes()
@@ -638,6 +623,23 @@ namespace UnityEngine
 				}
 			}
 			_invokes.RemoveAll(i => i.Cancelled);
+		}
+	}
+
+	// Hidden host of the plug-in stand-ins' coroutines (ads playing, server answers), kept across scene loads.
+	internal sealed class PluginRunner : MonoBehaviour
+	{
+		static PluginRunner _instance;
+
+		internal static void Run(IEnumerator routine)
+		{
+			if (_instance == null)
+			{
+				GameObject go = new GameObject("PluginRunner");
+				DontDestroyOnLoad(go);
+				_instance = go.AddComponent<PluginRunner>();
+			}
+			_instance.StartCoroutine(routine);
 		}
 	}
 }

@@ -21,10 +21,6 @@ namespace UnityEngine
 		internal bool _dontDestroy;  // root kept across scene loads
 		string _tag = "Untagged";
 
-		public GameObject() : this("New Game Object")
-		{
-		}
-
 		public GameObject(string name)
 		{
 			_name = name;
@@ -32,12 +28,6 @@ namespace UnityEngine
 			_transform = new Transform();
 			Attach(_transform);
 			Engine._objects.Add(this);
-		}
-
-		public GameObject(string name, params Type[] components) : this(name)
-		{
-			foreach (Type t in components)
-				AddComponent(t);
 		}
 
 		internal void Attach(Component c)
@@ -94,9 +84,8 @@ namespace UnityEngine
 		public Component AddComponent(Type componentType)
 		{
 			foreach (RequireComponent r in componentType.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (Type required in new[] { r.m_Type0, r.m_Type1 })
-					if (required != null && GetComponent(required) == null)
-						AddComponent(required);
+				if (GetComponent(r._type) == null)
+					AddComponent(r._type);
 			var c = (Component)Activator.CreateInstance(componentType, true);
 			Attach(c);
 			Engine.SyncComponent(c);
@@ -168,31 +157,12 @@ namespace UnityEngine
 			return default(T);
 		}
 
-		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-
-		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-
 		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
 			if (!Engine.Send(this, methodName, value) && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
-		}
-
-		public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-
-		public void BroadcastMessage(string methodName, object value) { BroadcastMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-
-		public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
-
-		public void BroadcastMessage(string methodName, object value, SendMessageOptions options)
-		{
-			bool received = false;
-			foreach (GameObject go in GetComponentsInChildren<Transform>(false).ToGameObjects())
-				received |= Engine.Send(go, methodName, value);
-			if (!received && options == SendMessageOptions.RequireReceiver)
-				Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
 		}
 
 		public static GameObject Find(string name)
@@ -215,34 +185,6 @@ namespace UnityEngine
 					return go;
 			}
 			return null;
-		}
-
-		public static GameObject FindWithTag(string tag)
-		{
-			GameObject[] all = FindGameObjectsWithTag(tag);
-			return all.Length > 0 ? all[0] : null;
-		}
-
-		public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
-
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			var list = new List<GameObject>();
-			foreach (GameObject go in Engine._objects.ToArray())
-				if (go.IsLive && go.activeInHierarchy && go._tag == tag)
-					list.Add(go);
-			return list.ToArray();
-		}
-	}
-
-	static class TransformArrayExtensions
-	{
-		internal static List<GameObject> ToGameObjects(this Transform[] transforms)
-		{
-			var list = new List<GameObject>();
-			foreach (Transform t in transforms)
-				list.Add(t._gameObject);
-			return list;
 		}
 	}
 }

@@ -59,12 +59,6 @@ namespace UnityEngine
 
 		public static bool GetMouseButtonDown(int button) { return button == 0 && _down; }
 
-		public static bool GetMouseButtonUp(int button) { return button == 0 && _up; }
-
-		public static bool GetKey(KeyCode key) { return key == KeyCode.Mouse0 ? _held : _keysDown.Contains(key); }
-
-		public static bool GetKeyDown(KeyCode key) { return key == KeyCode.Mouse0 ? _down : _keysDown.Contains(key); }
-
 		public static bool GetKeyUp(KeyCode key) { return key == KeyCode.Mouse0 ? _up : _keysUp.Contains(key); }
 	}
 }

@@ -12,8 +12,6 @@ namespace UnityEngine
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine, null); }
 
-		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-
 		public Coroutine StartCoroutine(string methodName, object value)
 		{
 			MethodInfo method = Engine.FindMethod(GetType(), methodName, value);
@@ -40,31 +38,13 @@ namespace UnityEngine
 					Engine.StopCoroutine(co);
 		}
 
-		public void StopCoroutine(Coroutine routine)
-		{
-			if (routine != null && routine._owner == this)
-				Engine.StopCoroutine(routine);
-		}
-
 		public void StopAllCoroutines()
 		{
 			foreach (Coroutine co in _coroutines.ToArray())
 				Engine.StopCoroutine(co);
 		}
 
-		public void Invoke(string methodName, float time) { Engine.Invoke(this, methodName, time, 0f); }
-
 		public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.Invoke(this, methodName, time, repeatRate); }
-
-		public void CancelInvoke() { Engine.CancelInvoke(this, null); }
-
-		public void CancelInvoke(string methodName) { Engine.CancelInvoke(this, methodName); }
-
-		public bool IsInvoking() { return Engine.IsInvoking(this, null); }
-
-		public bool IsInvoking(string methodName) { return Engine.IsInvoking(this, methodName); }
-
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public class YieldInstruction

@@ -1,20 +1,15 @@
-// Stand-in for Unity's UnityEngine.ParticleSystem (engine, not available here): playing state only, no particles.
+// Stand-in for Unity's UnityEngine.ParticleSystem (engine, not available here): no particles.
 namespace UnityEngine
 {
 	public sealed class ParticleSystem : Component
 	{
-		public bool isPlaying { get; private set; }
-
-		public void Play() { isPlaying = true; }
-
-		public void Stop() { isPlaying = false; }
-
 		public void Emit(int count)
 		{
 		}
 
-		// Fast-forwards and pauses, as Unity does.
-		public void Simulate(float t, bool withChildren, bool restart) { isPlaying = false; }
+		public void Simulate(float t, bool withChildren, bool restart)
+		{
+		}
 
 		public int GetSafeCollisionEventSize() { return 0; }
 

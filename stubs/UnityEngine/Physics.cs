@@ -1,4 +1,4 @@
-// Stand-in for Unity's 3D physics (UnityEngine.Rigidbody, Collider, BoxCollider, SphereCollider, CapsuleCollider, Collision, Physics) (engine, not available here).
+// Stand-in for Unity's 3D physics (UnityEngine.Rigidbody, Collider, BoxCollider, Collision, Physics) (engine, not available here).
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
@@ -106,7 +106,7 @@ namespace UnityEngine
 			float invMass = _mass > 0f ? 1f / _mass : 0f;
 			if (_useGravity)
 			{
-				_velocity += Physics.gravity * dt;
+				_velocity += Physics.Gravity * dt;
 			}
 			_velocity += _force * (invMass * dt);
 			_velocity *= 1f / (1f + _drag * dt);
@@ -206,73 +206,18 @@ namespace UnityEngine
 		}
 	}
 
-	public class SphereCollider : Collider
-	{
-		Vector3 _center = Vector3.zero;
-		float _radius = 0.5f;
-
-		public Vector3 center { get { return _center; } set { _center = value; } }
-		public float radius { get { return _radius; } set { _radius = value; } }
-
-		internal override Vector3 LocalCenter
-		{
-			get { return _center; }
-		}
-
-		internal override Vector3 HalfExtents(Vector3 absScale)
-		{
-			float r = Math.Abs(_radius) * Math.Max(absScale.x, Math.Max(absScale.y, absScale.z));
-			return new Vector3(r, r, r);
-		}
-	}
-
-	/// <summary>
-	/// Upright (along y): radius across x and z, height along y (at least the diameter).
-	/// </summary>
-	public class CapsuleCollider : Collider
-	{
-		Vector3 _center = Vector3.zero;
-		float _radius = 0.5f;
-		float _height = 2f;
-
-		public Vector3 center { get { return _center; } set { _center = value; } }
-		public float radius { get { return _radius; } set { _radius = value; } }
-		public float height { get { return _height; } set { _height = value; } }
-
-		internal override Vector3 LocalCenter
-		{
-			get { return _center; }
-		}
-
-		internal override Vector3 HalfExtents(Vector3 absScale)
-		{
-			float r = Math.Abs(_radius) * Math.Max(absScale.x, absScale.z);
-			float h = Math.Max(Math.Abs(_height) * absScale.y * 0.5f, r);
-			return new Vector3(r, h, r);
-		}
-	}
-
 	public struct ContactPoint
 	{
 		Vector3 _point;
-		Vector3 _normal;
-		Collider _thisCollider;
 		Collider _otherCollider;
 
-		internal ContactPoint(Vector3 point, Vector3 normal, Collider thisCollider, Collider otherCollider)
+		internal ContactPoint(Vector3 point, Collider otherCollider)
 		{
 			_point = point;
-			_normal = normal;
-			_thisCollider = thisCollider;
 			_otherCollider = otherCollider;
 		}
 
 		public Vector3 point { get { return _point; } }
-		/// <summary>
-		/// Points from the other collider towards this one.
-		/// </summary>
-		public Vector3 normal { get { return _normal; } }
-		public Collider thisCollider { get { return _thisCollider; } }
 		public Collider otherCollider { get { return _otherCollider; } }
 	}
 
@@ -283,23 +228,15 @@ namespace UnityEngine
 	{
 		Collider _collider;
 		Rigidbody _rigidbody;
-		Vector3 _relativeVelocity;
 		ContactPoint[] _contacts;
 
-		internal Collision(Collider collider, Rigidbody rigidbody, Vector3 relativeVelocity, ContactPoint contact)
+		internal Collision(Collider collider, Rigidbody rigidbody, ContactPoint contact)
 		{
 			_collider = collider;
 			_rigidbody = rigidbody;
-			_relativeVelocity = relativeVelocity;
 			_contacts = new ContactPoint[] { contact };
 		}
 
-		public Collider collider { get { return _collider; } }
-		public Rigidbody rigidbody { get { return _rigidbody; } }
-		/// <summary>
-		/// The other body's velocity minus this body's, at the first touch.
-		/// </summary>
-		public Vector3 relativeVelocity { get { return _relativeVelocity; } }
 		public ContactPoint[] contacts { get { return _contacts; } }
 		/// <summary>
 		/// The other side's rigidbody object if it has one, else the collider's.
@@ -311,39 +248,19 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		Vector3 _point;
-		Vector3 _normal;
 		float _distance;
 		Collider _collider;
 
-		internal RaycastHit(Vector3 point, Vector3 normal, float distance, Collider collider)
+		internal RaycastHit(Vector3 point, float distance, Collider collider)
 		{
 			_point = point;
-			_normal = normal;
 			_distance = distance;
 			_collider = collider;
 		}
 
-		public Vector3 point { get { return _point; } set { _point = value; } }
-		public Vector3 normal { get { return _normal; } set { _normal = value; } }
-		public float distance { get { return _distance; } set { _distance = value; } }
+		public Vector3 point { get { return _point; } }
+		public float distance { get { return _distance; } }
 		public Collider collider { get { return _collider; } }
-		public Rigidbody rigidbody { get { return _collider != null ? _collider.attachedRigidbody : null; } }
-
-		/// <summary>
-		/// The rigidbody's transform if the collider has one, else the collider's.
-		/// </summary>
-		public Transform transform
-		{
-			get
-			{
-				if (_collider == null)
-				{
-					return null;
-				}
-				Rigidbody rb = _collider.attachedRigidbody;
-				return rb != null ? rb.transform : _collider.transform;
-			}
-		}
 	}
 
 	public struct ParticleCollisionEvent
@@ -372,7 +289,7 @@ namespace UnityEngine
 		const float FRICTION = 0.6f;
 		const int MAX_SUB_STEPS = 16;
 
-		static Vector3 _gravity = new Vector3(0f, -9.81f, 0f);
+		internal static readonly Vector3 Gravity = new Vector3(0f, -9.81f, 0f);
 		static Dictionary<PairKey, Contact> _contacts = new Dictionary<PairKey, Contact>();
 
 		static Physics()
@@ -380,8 +297,6 @@ namespace UnityEngine
 			// A reset engine forgets the old scene's contacts.
 			Engine.Resetting += delegate { _contacts.Clear(); };
 		}
-
-		public static Vector3 gravity { get { return _gravity; } set { _gravity = value; } }
 
 		class Contact
 		{
@@ -395,11 +310,6 @@ namespace UnityEngine
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
 		{
 			return Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, DEFAULT_RAYCAST_LAYERS);
-		}
-
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
-		{
-			return Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask);
 		}
 
 		/// <summary>
@@ -447,21 +357,19 @@ namespace UnityEngine
 				Vector3 max;
 				c.GetWorldBox(out min, out max);
 				float t;
-				Vector3 normal;
-				if (RayBox(origin, dir, min, max, out t, out normal) && t <= maxDistance)
+				if (RayBox(origin, dir, min, max, out t) && t <= maxDistance)
 				{
-					hits.Add(new RaycastHit(origin + dir * t, normal, t, c));
+					hits.Add(new RaycastHit(origin + dir * t, t, c));
 				}
 			}
 			return hits;
 		}
 
-		// Slab test; t is the entry distance, normal the face entered.
-		static bool RayBox(Vector3 o, Vector3 d, Vector3 min, Vector3 max, out float t, out Vector3 normal)
+		// Slab test; t is the entry distance.
+		static bool RayBox(Vector3 o, Vector3 d, Vector3 min, Vector3 max, out float t)
 		{
 			float tMin = float.NegativeInfinity;
 			float tMax = float.PositiveInfinity;
-			normal = Vector3.zero;
 			t = 0f;
 			for (int axis = 0; axis < 3; axis++)
 			{
@@ -488,7 +396,6 @@ namespace UnityEngine
 				if (t1 > tMin)
 				{
 					tMin = t1;
-					normal = Set(Vector3.zero, axis, da > 0f ? -1f : 1f);
 				}
 				if (t2 < tMax)
 				{
@@ -644,11 +551,8 @@ namespace UnityEngine
 					float hi = Math.Min(Get(maxs[i], axis), Get(maxs[j], axis));
 					point = Set(point, axis, (lo + hi) * 0.5f);
 				}
-				Vector3 normalToA = SeparationNormal(mins[i], maxs[i], mins[j], maxs[j]);
-				Vector3 va = ra != null ? ra.velocity : Vector3.zero;
-				Vector3 vb = rb != null ? rb.velocity : Vector3.zero;
-				c.toA = new Collision(b, rb, vb - va, new ContactPoint(point, normalToA, a, b));
-				c.toB = new Collision(a, ra, va - vb, new ContactPoint(point, -normalToA, b, a));
+				c.toA = new Collision(b, rb, new ContactPoint(point, b));
+				c.toB = new Collision(a, ra, new ContactPoint(point, a));
 			}
 			return c;
 		}
@@ -770,7 +674,7 @@ namespace UnityEngine
 				{
 					continue;
 				}
-				Vector3 move = (rb.velocity + gravity * dt) * dt;
+				Vector3 move = (rb.velocity + Gravity * dt) * dt;
 				for (int axis = 0; axis < 3; axis++)
 				{
 					steps = Math.Max(steps, Math.Abs(Get(move, axis)) / Get(smallest, axis));

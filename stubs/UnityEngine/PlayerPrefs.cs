@@ -53,8 +53,6 @@ namespace UnityEngine
 
 		public static void DeleteKey(string key) { Prefs.Remove(key); }
 
-		public static void DeleteAll() { Prefs.Clear(); }
-
 		public static int GetInt(string key) { return GetInt(key, 0); }
 
 		public static int GetInt(string key, int defaultValue) { return Prefs.TryGetValue(key, out object v) && v is int i ? i : defaultValue; }

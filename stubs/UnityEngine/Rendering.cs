@@ -30,8 +30,6 @@ namespace UnityEngine
 		public Sprite sprite { get; set; }
 
 		public Color color { get; set; } = new Color(1f, 1f, 1f, 1f);
-
-		public bool flipX { get; set; }
 	}
 
 	public sealed class TextMesh : Component
@@ -41,11 +39,7 @@ namespace UnityEngine
 
 	public sealed class Sprite : Object
 	{
-		public Texture2D texture { get; private set; }
-
-		public Rect rect { get; private set; }
-
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { texture = texture, rect = rect, name = texture != null ? texture.name : "" }; }
+		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { name = texture != null ? texture.name : "" }; }
 	}
 
 	public class Texture : Object
@@ -65,10 +59,7 @@ namespace UnityEngine
 		{
 			this.width = width;
 			this.height = height;
-			format = textureFormat;
 		}
-
-		public TextureFormat format { get; private set; }
 
 		public void ReadPixels(Rect source, int destX, int destY)
 		{

@@ -10,11 +10,7 @@ namespace UnityEngine
 	{
 		readonly byte[] _bytes;
 
-		public TextAsset(string text) { _bytes = Encoding.UTF8.GetBytes(text); }
-
 		internal TextAsset(byte[] bytes) { _bytes = bytes; }
-
-		public byte[] bytes { get { return _bytes; } }
 
 		public string text { get { return new UTF8Encoding(false).GetString(_bytes).TrimStart('\uFEFF'); } }
 
@@ -27,7 +23,7 @@ namespace UnityEngine
 
 		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
 
-		public static Object Load(string path, Type systemTypeInstance)
+		static Object Load(string path, Type systemTypeInstance)
 		{
 			if (Engine._prefabs.TryGetValue(path, out GameObject prefab) && prefab != null)
 			{

@@ -5,7 +5,5 @@ namespace UnityEngine.SceneManagement
 	public static class SceneManager
 	{
 		public static void LoadScene(int sceneBuildIndex) { Engine.RequestSceneLoad(); }
-
-		public static void LoadScene(string sceneName) { Engine.RequestSceneLoad(); }
 	}
 }

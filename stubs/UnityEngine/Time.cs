@@ -6,10 +6,10 @@ namespace UnityEngine
 		internal static double _time;
 		internal static double _unscaledTime;
 		internal static double _levelLoadTime;
+		internal static int _frameCount;
 		static float _deltaTime;
 		static float _unscaledDeltaTime;
 		static float _timeScale = 1f;
-		static int _frameCount;
 
 		internal static void Reset()
 		{
@@ -32,17 +32,11 @@ namespace UnityEngine
 
 		public static float deltaTime { get { return _deltaTime; } }
 
-		public static float fixedDeltaTime { get { return _deltaTime; } }
-
 		public static float unscaledTime { get { return (float)_unscaledTime; } }
 
 		public static float unscaledDeltaTime { get { return _unscaledDeltaTime; } }
 
-		public static float realtimeSinceStartup { get { return (float)_unscaledTime; } }
-
 		public static float timeSinceLevelLoad { get { return (float)(_time - _levelLoadTime); } }
-
-		public static int frameCount { get { return _frameCount; } }
 
 		public static float timeScale
 		{

@@ -60,16 +60,6 @@ namespace UnityEngine
 
 		public Transform GetChild(int index) { return _children[index]; }
 
-		public int GetSiblingIndex() { return _parent == null ? 0 : _parent._children.IndexOf(this); }
-
-		public void SetSiblingIndex(int index)
-		{
-			if (_parent == null)
-				return;
-			_parent._children.Remove(this);
-			_parent._children.Insert(System.Math.Max(0, System.Math.Min(index, _parent._children.Count)), this);
-		}
-
 		public IEnumerator GetEnumerator() { return new List<Transform>(_children).GetEnumerator(); }
 
 		// Find by name, or by a path of names ("a/b") below this transform.
@@ -90,14 +80,6 @@ namespace UnityEngine
 				t = next;
 			}
 			return t;
-		}
-
-		public bool IsChildOf(Transform parent)
-		{
-			for (Transform t = this; t != null; t = t._parent)
-				if (ReferenceEquals(t, parent))
-					return true;
-			return false;
 		}
 
 		public Vector3 localPosition
@@ -144,14 +126,14 @@ namespace UnityEngine
 
 		public Vector3 lossyScale
 		{
-			get { return _parent == null ? _localScale : Multiply(_parent.lossyScale, _localScale); }
+			get { return _parent == null ? _localScale : Vector3.Scale(_parent.lossyScale, _localScale); }
 		}
 
 		public Vector3 forward { get { return rotation * new Vector3(0f, 0f, 1f); } }
 
 		public Vector3 TransformPoint(Vector3 position)
 		{
-			Vector3 p = _localPosition + _localRotation * Multiply(_localScale, position);
+			Vector3 p = _localPosition + _localRotation * Vector3.Scale(_localScale, position);
 			return _parent == null ? p : _parent.TransformPoint(p);
 		}
 
@@ -171,8 +153,6 @@ namespace UnityEngine
 		}
 
 		static Quaternion Inverse(Quaternion q) { return new Quaternion(-q.x, -q.y, -q.z, q.w); }
-
-		static Vector3 Multiply(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
 
 		static Vector3 Divide(Vector3 a, Vector3 b)
 		{

@@ -25,10 +25,6 @@ namespace UnityEngine
 
 		public string error { get; private set; }
 
-		public bool isDone { get { return true; } }
-
-		public float progress { get { return 1f; } }
-
 		public byte[] bytes { get { return _bytes ?? new byte[0]; } }
 
 		public string text { get { return Encoding.UTF8.GetString(bytes); } }

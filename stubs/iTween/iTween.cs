@@ -9,7 +9,6 @@ public class iTween : MonoBehaviour
 	private string _kind;
 	private Hashtable _args;
 	private float _time;
-	private float _delay;
 	private string _easeType;
 	private bool _ignoreTimeScale;
 	private bool _isLocal;
@@ -34,7 +33,7 @@ public class iTween : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Keys (any case): position, x, y, islocal, time, delay, easetype, ignoretimescale, oncomplete.
+	/// Keys (any case): position, y, islocal, time, easetype, ignoretimescale, oncomplete.
 	/// </summary>
 	public static void MoveTo(GameObject target, Hashtable args)
 	{
@@ -42,7 +41,7 @@ public class iTween : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Keys (any case): from, to (floats), time, delay, easetype, ignoretimescale, onupdate (gets the value), oncomplete.
+	/// Keys (any case): from, to (floats), time, easetype, ignoretimescale, onupdate (gets the value), oncomplete.
 	/// </summary>
 	public static void ValueTo(GameObject target, Hashtable args)
 	{
@@ -71,7 +70,6 @@ public class iTween : MonoBehaviour
 		tween._kind = kind;
 		tween._args = cleanArgs;
 		tween._time = cleanArgs.ContainsKey("time") ? Convert.ToSingle(cleanArgs["time"]) : 1f;
-		tween._delay = cleanArgs.ContainsKey("delay") ? Convert.ToSingle(cleanArgs["delay"]) : 0f;
 		tween._easeType = cleanArgs.ContainsKey("easetype") ? cleanArgs["easetype"].ToString() : "easeOutExpo";
 		tween._ignoreTimeScale = cleanArgs.ContainsKey("ignoretimescale") && (bool)cleanArgs["ignoretimescale"];
 		tween._isLocal = cleanArgs.ContainsKey("islocal") && (bool)cleanArgs["islocal"];
@@ -86,17 +84,13 @@ public class iTween : MonoBehaviour
 
 		float deltaTime = _ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime;
 		_elapsed += deltaTime;
-		if (_elapsed < _delay)
-		{
-			return;
-		}
 		if (!_isStarted)
 		{
 			_isStarted = true;
 			Begin();
 		}
 
-		float percent = _time <= 0f ? 1f : Math.Min(1f, (_elapsed - _delay) / _time);
+		float percent = _time <= 0f ? 1f : Math.Min(1f, _elapsed / _time);
 		float eased = Ease(_easeType, percent);
 		if (_kind == "move")
 		{
@@ -129,7 +123,6 @@ public class iTween : MonoBehaviour
 		{
 			_from = _isLocal ? transform.localPosition : transform.position;
 			_to = _args.ContainsKey("position") ? (Vector3)_args["position"] : _from;
-			if (_args.ContainsKey("x")) _to.x = Convert.ToSingle(_args["x"]);
 			if (_args.ContainsKey("y")) _to.y = Convert.ToSingle(_args["y"]);
 		}
 		else
