@@ -11,6 +11,7 @@ using UnityEngine;
 ///   clock S           S seconds of real time pass with no frames (time away)
 ///   tap PATH          a touch on the object (under the UIRoot: NGUI press and click)
 ///   drag PATH DX DY [S]  press on the object, move DX, DY world units over S seconds (0.5), release
+///                     (both refuse an object out of its camera's view)
 ///   key NAME          press and release a key (Escape is back)
 ///   show              the screen as text
 ///   quit              the game quits (OnApplicationQuit, saves), no more commands are read
@@ -132,6 +133,7 @@ public class Commands
 	/// </summary>
 	void Tap(GameObject go)
 	{
+		OnScreenOrRefuse(go);
 		if (IsUI(go))
 		{
 			UICamera.Tap(go);
@@ -171,6 +173,7 @@ public class Commands
 		float seconds = numbers == 3 ? Number(words[first + 2]) : 0.5f;
 
 		GameObject go = Find(path);
+		OnScreenOrRefuse(go);
 		Vector3 start = go.transform.position;
 		int steps = Math.Max(1, (int)Math.Round(seconds / FRAME));
 
@@ -185,6 +188,15 @@ public class Commands
 		}
 		Engine.PointerUp();
 		Engine.Frame();
+	}
+
+	/// <summary>
+	/// No player can touch what is out of its camera's view.
+	/// </summary>
+	static void OnScreenOrRefuse(GameObject go)
+	{
+		if (!OnScreen(go))
+			throw new CommandException("'" + PathOf(go.transform) + "' is off screen");
 	}
 
 	static Vector3 ScreenPoint(Vector3 world)

@@ -95,11 +95,11 @@ public static partial class Scene
 
 	static void BuildBottom()
 	{
-		UIBottom bottom = Obj("UIBottom", uiRoot, 0f, -580f).AddComponent<UIBottom>();
+		UIBottom bottom = Obj("UIBottom", uiRoot, 0f, -650f).AddComponent<UIBottom>();
 		GameObject go = bottom.gameObject;
 		bottom.handbookButtonGO = Button(go, "HandbookButton", bottom, "OnHandbookClick", -300f, 0f);
 		bottom.handbookGuideGO = Obj("HandbookGuide", bottom.handbookButtonGO, 0f, 80f, typeof(UISprite));
-		// Slid between y 62 (shown) and y -48 (hidden) by UIBottom.
+		// Slid between y 62 (shown) and y -48 (hidden) by UIBottom: on screen at -588, below it at -698.
 		GameObject menuButtons = Obj("MenuButtons", go, 0f, -48f);
 		bottom.menuButtonsHolderTF = menuButtons.transform;
 		Button(menuButtons, "MenuButton", bottom, "OnMenuClick", 0f, 0f);

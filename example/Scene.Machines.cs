@@ -17,8 +17,10 @@ public static partial class Scene
 		// Triggers, as nothing bumps into the machines: the food spawns inside the tube.
 		Box(foodTube, 1f, 2f, 1f, true);
 		FoodTubeController tube = foodTube.AddComponent<FoodTubeController>();
-		Sprite(Obj("arrowGO", foodTube, 0f, -1.4f));
-		Sprite(Obj("lightsGO", foodTube, 0f, -0.8f));
+		tube.arrowGO = Obj("arrowGO", foodTube, 0f, -1.4f);
+		Sprite(tube.arrowGO);
+		tube.lightsGO = Obj("lightsGO", foodTube, 0f, -0.8f);
+		Sprite(tube.lightsGO);
 		Fill(tube);
 
 		GameObject shower = Obj("Shower", machines, 0f, 24f);

@@ -22,6 +22,7 @@ public static partial class Scene
 		Obj("GameEventManager", managers).AddComponent<GameEventManager>();
 		Obj("UpgradeManager", managers).AddComponent<UpgradeManager>();
 		Obj("InGameInputController", managers).AddComponent<InGameInputController>();
+		Obj("NotificationLocalManager", managers).AddComponent<NotificationLocalManager>();
 
 		// What lives through scene reloads (sign-in, ads, music) is made once from a prefab.
 		Obj("PermanentsManager", managers).AddComponent<PermanentsManager>().permanentsPrefab = BuildPermanents();

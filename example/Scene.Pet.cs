@@ -25,6 +25,13 @@ public static partial class Scene
 		pet.layer = LayerMask.NameToLayer("Pet");
 		Rigidbody rb = pet.AddComponent<Rigidbody>();
 		rb.useGravity = true;
+		// From the game's forces: a killer's knock-back is two impulses of 60, 60 (KillerController),
+		// a poop burst twenty of 1.5, 1.5 (PetAI.DoPoop), a leg a steady push of some 40 (PetMovement)
+		// against the ground's friction (0.6 g). Mass 3 and drag 3 carry him about 13 m (five body
+		// lengths) on a knock-back and a quarter of that on a burst, as the impulses compare, and a
+		// leg still walks him on, at about 1 m/s. Mass 1 and no drag threw him hundreds of metres.
+		rb.mass = 3f;
+		rb.drag = 3f;
 		Box(pet, 2.4f, 3f, 1f);
 		pet.AddComponent<MyPet>();
 		Fill(pet.AddComponent<PetMovement>());
@@ -33,7 +40,12 @@ public static partial class Scene
 		Set(accessories, "_mouthHolderTF", Obj("MouthHolder", pet, 1.2f, 0.9f).transform);
 		Set(accessories, "_eyeHolderTF", Obj("EyeHolder", pet, 0.4f, 1f).transform);
 
+		// The project's physics settings: a killer meets the Pet layer alone, which holds only his
+		// root box (what is under PetAnim is on Default, his limbs on Limb), so a hit reports once.
 		GameObject petAnim = Obj("PetAnim", pet);
+		petAnim.layer = 0;
+		Physics.IgnoreLayerCollision(LayerMask.NameToLayer(LAYER_KILLER), 0);
+		Physics.IgnoreLayerCollision(LayerMask.NameToLayer(LAYER_KILLER), LayerMask.NameToLayer(LAYER_LIMB));
 		PetAI petAI = petAnim.AddComponent<PetAI>();
 		PetAnimationController animController = petAnim.AddComponent<PetAnimationController>();
 		animController.anim = PetAnimation(petAnim);

@@ -29,8 +29,11 @@ public static partial class Scene
 			string name = poopType == PoopType.GoldenPoop ? "GoldenPoop" : "Poop";
 			GameObject poop = Obj(name);
 			Sprite(poop);
-			poop.AddComponent<Rigidbody>();
-			Box(poop, 0.6f, 0.5f, 0.5f);
+			// Heavy enough that PetAI.DoPoop's throw (300 N for a frame) lands it beside Brian or on
+			// him, in view, as ClutterManager spawns poop "on the screen".
+			poop.AddComponent<Rigidbody>().mass = 3f;
+			// Deeper than Brian's body box (2), so a touch on a poop resting on him finds the poop.
+			Box(poop, 0.6f, 0.5f, 2.5f);
 			poop.AddComponent<PoopController>().poopType = poopType;
 			Engine.Prefab(poop, "Prefabs/Poop/" + name);
 		}

@@ -99,6 +99,7 @@ public static partial class Scene
 	{
 		GameObject go = Obj(name, parent, parent != null ? x - LAND_WIDTH / 2f : x, y);
 		go.tag = TAG_KILLER;
+		go.layer = LayerMask.NameToLayer(LAYER_KILLER);
 		Box(go, width, height, 2f, true);
 		Sprite(go);
 		go.AddComponent<KillerController>();

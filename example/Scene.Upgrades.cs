@@ -5,7 +5,7 @@ public static partial class Scene
 	/// <summary>
 	/// The menu's upgrade page (UIUpgrade, J15) on Scene.Menu's UpgradePanel (off screen at x 1000
 	/// until the menu's upgrade button): a scroll view with a grid of slots, one per UpgradeDatabase
-	/// row, and a back button. The boost panel of a running upgrade sits on the menu, hidden until
+	/// row, and a back button. The boost panel of a running upgrade sits on the menu's panel, hidden until
 	/// the upgrade button is tapped while one runs.
 	/// </summary>
 	static void BuildUpgrades()
@@ -19,7 +19,7 @@ public static partial class Scene
 		upgrade.slotPrefab = UpgradeSlotPrefab();
 		Button(go, "BackButton", menu, "HideUpgradeMenu", 300f, 520f);
 
-		GameObject boost = Obj("BoostPanel", menu.gameObject);
+		GameObject boost = Obj("BoostPanel", go.transform.parent.Find("Panel").gameObject);
 		upgrade.boostPanelGO = boost;
 		upgrade.upgradeNameLabel = Label(boost, "UpgradeName", string.Empty, 0f, 150f);
 		upgrade.boostTimerLabel = Label(boost, "BoostTimer", string.Empty, 0f, 50f);

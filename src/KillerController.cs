@@ -9,14 +9,9 @@ public class KillerController : MonoBehaviour {
 
 	public void Trigger ()
 	{
-		// Each of the pet's colliders inside the killer reports the hit: only the first one counts
-		// until the killer is gone.
-		if (!enabled)
-			return;
 		// Any mutation acts as a spare life: one is removed and the pet is knocked back instead of
 		// dying.
 		if (MutationManager.mutationSeedCount > 0 || MutationManager.mutationCount > 0) {
-			enabled = false;
 			MutationManager.RemoveLastMutation ();
 			StartCoroutine (SlowMotionHitCoroutine());
 			MyPet.rb.AddForce (new Vector3(0.5f, 0.5f, 0f) * 120f, ForceMode.Impulse);
@@ -33,7 +28,6 @@ public class KillerController : MonoBehaviour {
 		yield return new WaitForSeconds (0.2f);
 
 		gameObject.SetActive (false);
-		enabled = true;
 		Time.timeScale = 1;
 		MyPet.ai.DoNormal ();
 		

@@ -7,7 +7,7 @@ using UnityEngine.Events;
 /// default, each kind of reminder is off until the player accepts it. When the game goes to the
 /// background or quits, the managers are asked to schedule their reminders
 /// (scheduleNotificationsEvent); when it comes back they are cancelled. The device is not here:
-/// scheduling and cancelling are printed.
+/// scheduling and cancelling are printed on the console, as the plug-in stand-ins print.
 /// </summary>
 public class NotificationLocalManager : MonoBehaviour
 {
@@ -90,12 +90,12 @@ public class NotificationLocalManager : MonoBehaviour
 	/// </summary>
 	public static void ScheduleFixedTimeNotifications(string title, string message, DateTime fireTime, bool isRepeating = false, int badgeNumber = 1)
 	{
-		Debug.Log(string.Format("NotificationLocalManager:ScheduleFixedTimeNotifications - title={0}, message={1}, fireTime={2:yyyy-MM-dd HH:mm:ss}, isRepeating={3}, badgeNumber={4}",
+		Console.WriteLine(string.Format("Notifications: scheduled '{0}': {1} at {2:yyyy-MM-dd HH:mm:ss}, repeating {3}, badge {4}",
 			title, message, fireTime, isRepeating, badgeNumber));
 	}
 
 	private static void CancelAllNotifications()
 	{
-		Debug.Log("NotificationLocalManager:CancelAllNotifications");
+		Console.WriteLine("Notifications: all cancelled");
 	}
 }

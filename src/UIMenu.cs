@@ -81,6 +81,7 @@ public class UIMenu : UIBase
         }
         else
         {
+            _upgradeMenuPanelGO.transform.localPosition = Vector3.right * 1000f;
             TimeManager.ResumeTime();
         }
     }

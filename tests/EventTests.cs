@@ -18,7 +18,7 @@ public class EventTests
 	/// </summary>
 	static void Start(GameHarness game, string good, string bad)
 	{
-		game.Run("wait 1", "tap UITop/SkipTutorialButton", "wait 1");
+		game.Run("wait 1", "tap UITop/SkipTutorialButton", "wait 2");
 		game.Do(() =>
 		{
 			MyPet.ai.godMode = true;

@@ -16,7 +16,7 @@ public class EvolutionTests
 	static GameHarness GameWithScore(int points)
 	{
 		var game = new GameHarness();
-		game.Run("wait 3", "tap UIRoot/UITop/SkipTutorialButton", "wait 1");
+		game.Run("wait 3", "tap UIRoot/UITop/SkipTutorialButton", "wait 2");
 		game.Do(() => ScoreManager.AddScore(points));
 		return game;
 	}

@@ -35,7 +35,7 @@ public class FeedTests
 	{
 		using (var game = new GameHarness())
 		{
-			game.Run("wait 1");
+			game.Run("wait 4");
 			DropFood(game, 3, 1.7f, 8f);
 			game.Run("wait 1.5");
 			Assert.Equal("Bloated", NeedsTests.CauseOfDeath(game));
@@ -44,7 +44,7 @@ public class FeedTests
 		{
 			StartHunger(game, 2);
 			// The tube left where it comes in drops the food on his head.
-			game.Run("drag FoodTube 0 -1", "wait 2");
+			game.Run("wait 0.5", "drag FoodTube 0 -1", "wait 2");
 			Assert.Equal("Concussion", NeedsTests.CauseOfDeath(game));
 		}
 	}

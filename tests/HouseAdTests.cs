@@ -122,7 +122,7 @@ public class HouseAdTests
 	static GameHarness GameWithTwoSyringes()
 	{
 		var game = new GameHarness();
-		game.Run("wait 1", "tap UIRoot/UITop/SkipTutorialButton", "wait 1");
+		game.Run("wait 1", "tap UIRoot/UITop/SkipTutorialButton", "wait 2");
 		game.Do(() => SyringeManager.AddSyringe(SyringeManager.GetRandomSyringeByType(MutationType.Wing, 1)));
 		Assert.Equal(2, game.Eval(() => SyringeManager.ownedSyringeCount));
 		return game;

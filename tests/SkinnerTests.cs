@@ -78,7 +78,8 @@ public class SkinnerTests
 			string unlocked = game.Run("tap UIRoot/UITop/SkipTutorialButton", "wait 2", "show");
 			Assert.True(game.Eval(() => SkinnerManager.isSkinnerUnlocked));
 			Assert.Contains(TIMER + "44", unlocked);
-			Assert.Contains(TIMER + "34", game.Run("wait 10", "show"));
+			// Real time counts it down; the game's time stays short of the first need.
+			Assert.Contains(TIMER + "34", game.Run("clock 9", "wait 1", "show"));
 
 			// Not open yet: a tap does nothing.
 			game.Run("tap " + BUTTON);
@@ -97,8 +98,10 @@ public class SkinnerTests
 			Assert.DoesNotContain("SkinnerBox/Box at", gone);
 			Assert.DoesNotContain("UISkinnerSyringePopUp/SyringeItem", gone);
 
-			// The second one holds 15 coins, popping out of the box one by one.
+			// The second one holds 15 coins, popping out of the box one by one (the need that came
+			// meanwhile, which hides the bottom buttons, ended first).
 			int coins = game.Eval(() => MoneyManager.coins);
+			game.Do(() => MechanicManager.StopSystem());
 			OpenBox(game);
 			game.Run("wait 3");
 			Assert.Equal(coins + 15, game.Eval(() => MoneyManager.coins));

@@ -16,7 +16,7 @@ public class SyringeTests
 	static GameHarness GameWithStorageOpen()
 	{
 		var game = new GameHarness();
-		game.Run("wait 3", "tap UIRoot/UITop/SkipTutorialButton", "wait 1", "tap UIRoot/UIBottom/MenuButtons/SyringeButton", "wait 0.5");
+		game.Run("wait 3", "tap UIRoot/UITop/SkipTutorialButton", "wait 4", "tap UIRoot/UIBottom/MenuButtons/SyringeButton", "wait 0.5");
 		Assert.True(game.Eval(() => UISyringes.isInstanceShown));
 		return game;
 	}

@@ -21,7 +21,7 @@ public class TutorialTests
 
 			WaitForNeed(game, "HygeneSystem");
 			Assert.Equal("Hygene", CurrentTutorial(game));
-			game.Run("wait 1", "tap Shower");
+			game.Run("wait 2", "tap Shower");
 			NeedsTests.WaitForState(game, "Clean");
 			game.Run("tap Shower");
 
@@ -33,7 +33,7 @@ public class TutorialTests
 
 			WaitForNeed(game, "HungerSystem");
 			Assert.Equal("Hunger", CurrentTutorial(game));
-			game.Run("wait 1", "drag FoodTube 1.7 -1");
+			game.Run("wait 2", "drag FoodTube 1.7 -1");
 			WaitForNeed(game, "SyringeSystem");
 			Assert.Equal("Sickness", CurrentTutorial(game));
 

@@ -41,9 +41,9 @@ public class UpgradeTests
 			shown = game.Run("tap " + FIRST_BUY, "wait 1.5", "tap " + UPGRADE_BUTTON, "show");
 			Assert.Equal(10, game.Eval(() => MoneyManager.coins));
 			Assert.Contains("UIRoot/UIMenu/UpgradePanel/Title: Upgrades (off screen)", shown);
-			Assert.Contains("UIRoot/UIMenu/BoostPanel/UpgradeName: Upgrading\\nStomach", shown);
-			Assert.Contains("UIRoot/UIMenu/BoostPanel/BoostTimer: Time Left \\n0:00:5", shown);
-			Assert.Contains("UIRoot/UIMenu/BoostPanel/BoostButton/BoostCost: $10", shown);
+			Assert.Contains("UIRoot/UIMenu/Panel/BoostPanel/UpgradeName: Upgrading\\nStomach", shown);
+			Assert.Contains("UIRoot/UIMenu/Panel/BoostPanel/BoostTimer: Time Left \\n0:00:5", shown);
+			Assert.Contains("UIRoot/UIMenu/Panel/BoostPanel/BoostButton/BoostCost: $10", shown);
 
 			// Stomach level 1 takes a minute: the starvation time grows from 10 to 11 s.
 			game.Run("wait 60");
@@ -64,16 +64,16 @@ public class UpgradeTests
 			game.Run("tap " + FIRST_BUY, "wait 1.5", "tap " + UPGRADE_BUTTON);
 
 			// Not enough for the boost: the box, the upgrade still runs.
-			string shown = game.Run("tap UIRoot/UIMenu/BoostPanel/BoostButton", "show");
+			string shown = game.Run("tap UIRoot/UIMenu/Panel/BoostPanel/BoostButton", "show");
 			Assert.Contains("Not enough Coin", shown);
 			Assert.Equal(0, game.Eval(() => PetData.stomachLevel));
 
 			game.Do(() => MoneyManager.AddCoins(15));
-			game.Run("tap UIRoot/UIMessageBox/Panel/CancelButton", "tap UIRoot/UIMenu/BoostPanel/BoostButton", "wait 0.5");
+			game.Run("tap UIRoot/UIMessageBox/Panel/CancelButton", "tap UIRoot/UIMenu/Panel/BoostPanel/BoostButton", "wait 0.5");
 			Assert.Equal(1, game.Eval(() => PetData.stomachLevel));
 			Assert.Equal(5, game.Eval(() => MoneyManager.coins));
 			Assert.False(game.Eval(() => UpgradeManager.currentUpgradeData != null));
-			Assert.DoesNotContain("  UIRoot/UIMenu/BoostPanel", game.Run("show"));
+			Assert.DoesNotContain("  UIRoot/UIMenu/Panel/BoostPanel", game.Run("show"));
 		}
 	}
 

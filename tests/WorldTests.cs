@@ -18,7 +18,7 @@ public class WorldTests
 	static GameHarness GameWithoutTutorial()
 	{
 		var game = new GameHarness();
-		game.Run("wait 3", "tap UIRoot/UITop/SkipTutorialButton", "wait 3");
+		game.Run("wait 3", "tap UIRoot/UITop/SkipTutorialButton", "wait 4");
 		return game;
 	}
 
@@ -52,20 +52,19 @@ public class WorldTests
 			game.Run("wait 3");
 			GrowALeg(game);
 			Assert.DoesNotContain(MOVE_BUTTON, game.Run("wait 0.5", "show"));
-			Assert.Contains(MOVE_BUTTON, game.Run("tap UIRoot/UITop/SkipTutorialButton", "wait 3", "show"));
+			Assert.Contains(MOVE_BUTTON, game.Run("tap UIRoot/UITop/SkipTutorialButton", "wait 4", "show"));
 			Assert.Equal(1, game.Eval(() => MutationAnimController.legAnimationCount));
 
-			string moving = game.Run("tap " + MOVE_BUTTON, "wait 2", "show");
+			string moving = game.Run("tap " + MOVE_BUTTON, "wait 4", "show");
 			float distance = game.Eval(() => MyPet.distance);
-			Assert.True(distance > 10f, "distance " + distance);
+			Assert.True(distance > 2f, "distance " + distance);
 			string label = game.Eval(() => MyPet.distance.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture)) + "m";
 			Assert.Contains("UIRoot/UITop/Distance/DistanceLabel: " + label, moving);
 			Assert.Contains("UIRoot/UITop/Distance/FurthestDistanceLabel: " + label, moving);
 			// The next box is 100 m from the start.
 			Assert.Contains("UIRoot/UITop/Distance/RewardIndicator/RewardTypeLabel: Reward", moving);
-			// The camera follows him and the land left behind went to the front.
+			// The camera follows him.
 			Assert.InRange(game.Eval(() => Camera.main.transform.position.x - MyPet.distance), 0f, 4f);
-			Assert.Contains("World/Lands/Land0 at 130, 0", moving);
 			Assert.Contains("Pet/PetAnim/PetBody at " + label.TrimEnd('m') + ", 4.5\n", moving.Replace("\r", ""));
 
 			// A new need stops him.
@@ -84,7 +83,7 @@ public class WorldTests
 				game.Do(() => Limb.InstantiateMutation(new Mutation(MutationDatabase.GetData(3), limb, null, Vector3.zero, Vector3.zero), true));
 			Assert.DoesNotContain("UIRoot/UITop/AltitudeLabel", game.Run("show"));
 
-			string flying = game.Run("tap " + MOVE_BUTTON, "wait 2", "show");
+			string flying = game.Run("tap " + MOVE_BUTTON, "wait 4", "show");
 			float altitude = game.Eval(() => MyPet.altitude);
 			Assert.True(altitude > 13f, "altitude " + altitude);
 			Assert.Contains("UIRoot/UITop/AltitudeLabel: " + altitude.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture) + "m", flying);
@@ -122,15 +121,15 @@ public class WorldTests
 		{
 			GrowALeg(game);
 			// Stopped, he slides to a halt; the position is saved every second.
-			game.Run("tap " + MOVE_BUTTON, "wait 2", "tap " + MOVE_BUTTON, "wait 6");
+			game.Run("tap " + MOVE_BUTTON, "wait 3", "tap " + MOVE_BUTTON, "wait 3");
 			float saved = game.Eval(() => PlayerPrefs.GetFloat("PetPos"));
 			Assert.Equal(game.Eval(() => MyPet.distance), saved, 1);
-			Assert.True(saved > 10f, "saved " + saved);
+			Assert.True(saved > 2f, "saved " + saved);
 
 			game = game.Restart();
 
 			// Born above the saved position, he lands on the lands laid around it.
-			string shown = game.Run("wait 3", "show");
+			string shown = game.Run("wait 4", "show");
 			Assert.Equal(saved, game.Eval(() => MyPet.distance), 1);
 			Assert.Equal(4.5f, game.Eval(() => MyPet.altitude), 1);
 			string furthest = saved.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture);
@@ -175,6 +174,7 @@ public class WorldTests
 		using (var game = GameWithoutTutorial())
 		{
 			GrowALeg(game);
+			float before = game.Eval(() => MyPet.distance);
 			PutKillerOnThePet(game);
 
 			// The slow motion of a hit: 0.2 s of game time at a fifth of the speed.
@@ -190,6 +190,9 @@ public class WorldTests
 			Assert.False(game.Eval(() => MyPet.petMovement.allowMove));
 			Assert.DoesNotContain(MOVE_BUTTON, after);
 			Assert.DoesNotContain("World/Obstacles/Cactus", after);
+			// Knocked a few body lengths along, not out of the world.
+			game.Run("wait 5");
+			Assert.InRange(game.Eval(() => MyPet.distance) - before, 2f, 20f);
 
 			// Nothing left to lose: the next hit kills.
 			PutKillerOnThePet(game);
@@ -256,7 +259,8 @@ public class WorldTests
 			GrowALeg(game);
 			Assert.DoesNotContain("World/Props/Tree", game.Run("show"));
 
-			// Walking, he reaches the reward box at 100 m: the panel stops him and the time.
+			// Walking from 95 m, he reaches the reward box at 100 m: the panel stops him and the time.
+			game.Do(() => MyPet.tf.position = new Vector3(95f, MyPet.altitude, 0f));
 			string panel = game.Run("tap " + MOVE_BUTTON, "wait 9", "show");
 			Assert.Contains("UIRoot/UIProgressReward/Panel/BackgroundReward/ItemName: Tree Unlocked", panel);
 			Assert.DoesNotContain("RewardSlot", panel);

@@ -427,7 +427,7 @@ namespace UnityEngine
 
 	public struct LayerMask
 	{
-		// The project's layers: Unity's built-in ones and the game's own (Pet, Limb); -1 for any other name.
+		// The project's layers: Unity's built-in ones and the game's own (Pet, Limb, Killer); -1 for any other name.
 		public static int NameToLayer(string layerName)
 		{
 			switch (layerName)
@@ -439,6 +439,7 @@ namespace UnityEngine
 				case "UI": return 5;
 				case "Pet": return 8;
 				case "Limb": return 9;
+				case "Killer": return 10;
 				default: return -1;
 			}
 		}

@@ -291,6 +291,8 @@ namespace UnityEngine
 
 		internal static readonly Vector3 Gravity = new Vector3(0f, -9.81f, 0f);
 		static Dictionary<PairKey, Contact> _contacts = new Dictionary<PairKey, Contact>();
+		// The layer collision matrix: bit b of _ignored[a] set when layers a and b never meet.
+		static readonly int[] _ignored = new int[32];
 
 		static Physics()
 		{
@@ -305,6 +307,16 @@ namespace UnityEngine
 			public bool trigger;
 			public Collision toA;
 			public Collision toB;
+		}
+
+		/// <summary>
+		/// The project's layer collision matrix: colliders on the two layers send each other no
+		/// trigger or collision and pass through each other.
+		/// </summary>
+		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+		{
+			_ignored[layer1] = ignore ? _ignored[layer1] | (1 << layer2) : _ignored[layer1] & ~(1 << layer2);
+			_ignored[layer2] = ignore ? _ignored[layer2] | (1 << layer1) : _ignored[layer2] & ~(1 << layer1);
 		}
 
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
@@ -473,6 +485,10 @@ namespace UnityEngine
 							continue;
 						}
 						if (roots[i] != null && roots[i] == roots[j])
+						{
+							continue;
+						}
+						if ((_ignored[cols[i].gameObject.layer] & (1 << cols[j].gameObject.layer)) != 0)
 						{
 							continue;
 						}
