@@ -6,17 +6,19 @@ using System.Text;
 using UnityEngine;
 
 /// <summary>
-/// The typed commands a player plays with, one per line ('#' starts a comment):
+/// The typed commands a player plays with, one per line ('#' at the start or after a space starts a comment):
 ///   wait S            run the game for S seconds
 ///   clock S           S seconds of real time pass with no frames (time away)
 ///   tap PATH          a touch on the object (under the UIRoot: NGUI press and click)
 ///   drag PATH DX DY [S]  press on the object, move DX, DY world units over S seconds (0.5), release
 ///   key NAME          press and release a key (Escape is back)
+///   type PATH TEXT    the text typed into the input field (its onChange runs)
 ///   show              the screen as text
 ///   quit              the game quits (OnApplicationQuit, saves), no more commands are read
 /// PATH is an object's name or a path of names from a root ("UIRoot/UIBottom/MenuButton");
 /// clones are "Name(Clone)"; the first active match wins. Each command is echoed as "> command";
 /// an unknown command or path prints an error line and the next command runs.
+/// "Name#N" in a path is the N-th active of the same-named siblings ("Grid/Item#3").
 /// </summary>
 public class Commands
 {
@@ -51,7 +53,10 @@ public class Commands
 	/// </summary>
 	public void Run(string line)
 	{
+		// A '#' inside a name picks a sibling ("Item#3"); at the start or after a space it starts a comment.
 		int comment = line.IndexOf('#');
+		while (comment > 0 && !char.IsWhiteSpace(line[comment - 1]))
+			comment = line.IndexOf('#', comment + 1);
 		if (comment >= 0)
 			line = line.Substring(0, comment);
 		line = line.Trim();
@@ -83,6 +88,9 @@ public class Commands
 					Engine.Frame();
 					Engine.Frame();
 					break;
+				case "type":
+					Type(words, rest);
+					break;
 				case "show":
 					_output.Write(Show());
 					break;
@@ -90,7 +98,7 @@ public class Commands
 					Engine.Quit();
 					break;
 				default:
-					Error("unknown command '" + words[0] + "' (wait, clock, tap, drag, key, show, quit)");
+					Error("unknown command '" + words[0] + "' (wait, clock, tap, drag, key, type, show, quit)");
 					break;
 			}
 		}
@@ -187,6 +195,21 @@ public class Commands
 		Engine.Frame();
 	}
 
+	/// <summary>
+	/// type PATH TEXT: the input field's value becomes TEXT and its onChange runs, as NGUI does
+	/// when the player types.
+	/// </summary>
+	static void Type(string[] words, string rest)
+	{
+		if (words.Length < 2)
+			throw new CommandException("usage: type PATH TEXT");
+		UIInput input = Find(words[1]).GetComponent<UIInput>();
+		if (input == null)
+			throw new CommandException("no input field at '" + words[1] + "'");
+		input.value = rest.Substring(words[1].Length).Trim();
+		EventDelegate.Execute(input.onChange);
+	}
+
 	static Vector3 ScreenPoint(Vector3 world)
 	{
 		Camera camera = Camera.main;
@@ -202,6 +225,7 @@ public class Commands
 	/// <summary>
 	/// The first active object matching the path: its name alone, or names from a root down.
 	/// A path may also start at any object ("UIBottom/MenuButton"). Roots are searched depth-first.
+	/// "Name#N" is the N-th active of the same-named siblings ("Grid/Item#3").
 	/// </summary>
 	public static GameObject Find(string path)
 	{
@@ -221,7 +245,7 @@ public class Commands
 	{
 		if (!t.gameObject.activeInHierarchy)
 			return null;
-		if (t.name == names[0])
+		if (Matches(t, names[0]))
 		{
 			GameObject found = Descend(t, names, 1);
 			if (found != null)
@@ -242,7 +266,7 @@ public class Commands
 			return t.gameObject;
 		foreach (Transform child in Children(t))
 		{
-			if (child.name == names[index] && child.gameObject.activeInHierarchy)
+			if (Matches(child, names[index]) && child.gameObject.activeInHierarchy)
 			{
 				GameObject found = Descend(child, names, index + 1);
 				if (found != null)
@@ -250,6 +274,28 @@ public class Commands
 			}
 		}
 		return null;
+	}
+
+	static bool Matches(Transform t, string name)
+	{
+		if (t.name == name)
+			return true;
+		int hash = name.LastIndexOf('#');
+		int n;
+		if (hash < 0 || t.name != name.Substring(0, hash) || !int.TryParse(name.Substring(hash + 1), out n))
+			return false;
+		var siblings = new List<Transform>();
+		if (t.parent != null)
+			siblings = Children(t.parent);
+		else
+			foreach (GameObject root in Engine.Roots)
+				siblings.Add(root.transform);
+		foreach (Transform sibling in siblings)
+		{
+			if (sibling.name == t.name && sibling.gameObject.activeInHierarchy && --n == 0)
+				return sibling == t;
+		}
+		return false;
 	}
 
 	static List<Transform> Children(Transform t)
@@ -281,8 +327,9 @@ public class Commands
 	#region Show
 
 	/// <summary>
-	/// The screen as text: the game's state, each active label (path: text), each active world
-	/// object with a renderer (path at x, y), then what can be tapped.
+	/// The screen as text: the game's state, each active label (path: text), each active UI
+	/// sprite (path: fill amount), each active world object with a renderer (path at x, y), then
+	/// what can be tapped.
 	/// </summary>
 	public string Show()
 	{
@@ -290,13 +337,17 @@ public class Commands
 		text.AppendLine(State());
 
 		var labels = new List<string>();
+		var sprites = new List<string>();
 		var world = new List<string>();
 		var tappable = new List<string>();
 		foreach (GameObject root in Engine.Roots)
-			Walk(root.transform, labels, world, tappable);
+			Walk(root.transform, labels, sprites, world, tappable);
 
 		text.AppendLine("labels:");
 		foreach (string line in labels)
+			text.AppendLine("  " + line);
+		text.AppendLine("sprites:");
+		foreach (string line in sprites)
 			text.AppendLine("  " + line);
 		text.AppendLine("world:");
 		foreach (string line in world)
@@ -326,7 +377,7 @@ public class Commands
 		return state.ToString();
 	}
 
-	static void Walk(Transform t, List<string> labels, List<string> world, List<string> tappable)
+	static void Walk(Transform t, List<string> labels, List<string> sprites, List<string> world, List<string> tappable)
 	{
 		GameObject go = t.gameObject;
 		if (!go.activeInHierarchy)
@@ -337,6 +388,9 @@ public class Commands
 		UILabel label = go.GetComponent<UILabel>();
 		if (label != null && label.enabled && !string.IsNullOrEmpty(label.text))
 			labels.Add(path + ": " + label.text.Replace("\n", "\\n") + (OnScreen(go) ? "" : " (off screen)"));
+		UISprite sprite = go.GetComponent<UISprite>();
+		if (sprite != null && sprite.enabled)
+			sprites.Add(path + ": " + F(sprite.fillAmount) + (OnScreen(go) ? "" : " (off screen)"));
 
 		Renderer renderer = go.GetComponent<Renderer>();
 		if (!ui && renderer != null && renderer.enabled)
@@ -350,11 +404,11 @@ public class Commands
 
 		Collider collider = go.GetComponent<Collider>();
 		bool hasCollider = collider != null && collider.enabled;
-		if (hasCollider || (ui && go.GetComponent<UIButton>() != null))
+		if (hasCollider || (ui && collider == null && go.GetComponent<UIButton>() != null))
 			tappable.Add(OnScreen(go) ? path : path + " (off screen)");
 
 		foreach (Transform child in Children(t))
-			Walk(child, labels, world, tappable);
+			Walk(child, labels, sprites, world, tappable);
 	}
 
 	/// <summary>

@@ -100,6 +100,7 @@ public static partial class Scene
 		Set(box, "_textLabel", Label(panel, "Text", string.Empty, 0f, 0f));
 		UIInput input = Obj("Input", panel, 0f, 0f).AddComponent<UIInput>();
 		input.label = Label(input.gameObject, "Label", string.Empty);
+		input.onChange.Add(new EventDelegate(box, "OnInputChange"));
 		Set(box, "_textInput", input);
 		GameObject confirm = Button(panel, "ConfirmButton", box, "OnConfirmClick", 100f, -150f);
 		confirm.AddComponent<UISprite>();

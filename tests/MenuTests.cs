@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using Xunit;
 
 /// <summary>
@@ -8,6 +10,7 @@ public class MenuTests
 	const string MENU_BUTTON = "UIRoot/UIBottom/MenuButtons/MenuButton";
 	const string MENU = "UIRoot/UIMenu/Panel/";
 	const string SETTINGS = "UIRoot/UISettings/Panel/";
+	const string INPUT = "UIRoot/UIInputBox/Panel/";
 
 	/// <summary>
 	/// A game past its tutorials (skipped), with no need: the menu button is there.
@@ -149,19 +152,41 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void ThreeQuickTapsOnTheSettingsTitleOpenTheRedeemCodeBox()
+	public void ThreeQuickTapsOnTheSettingsTitleOpenTheRedeemCodeBoxAndAValidCodeGivesItsCoins()
 	{
-		using (var game = ReadyGame())
+		string server = Path.Combine(Path.GetTempPath(), "brian-tests", Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(Path.Combine(server, "redeem_codes"));
+		File.WriteAllText(Path.Combine(server, "redeem_codes", "BRIAN1.json"), "{\"coins\": 30}");
+		Environment.SetEnvironmentVariable("GAME_SERVER_DIR", server);
+		try
 		{
-			Open(game, "SettingsButton");
+			using (var game = ReadyGame())
+			{
+				Open(game, "SettingsButton");
 
-			// Too slow: the count starts again.
-			string shown = game.Run("tap " + SETTINGS + "Title", "tap " + SETTINGS + "Title", "wait 1.2", "tap " + SETTINGS + "Title", "show");
-			Assert.DoesNotContain("Redeem Code", shown);
+				// Too slow: the count starts again.
+				string shown = game.Run("tap " + SETTINGS + "Title", "tap " + SETTINGS + "Title", "wait 1.2", "tap " + SETTINGS + "Title", "show");
+				Assert.DoesNotContain("Redeem Code", shown);
 
-			shown = game.Run("tap " + SETTINGS + "Title", "tap " + SETTINGS + "Title", "show");
-			Assert.Contains("UIRoot/UIInputBox/Panel/Title: Redeem Code", shown);
-			Assert.Contains("UIRoot/UIInputBox/Panel/Subtitle: Enter your code", shown);
+				shown = game.Run("tap " + SETTINGS + "Title", "tap " + SETTINGS + "Title", "show");
+				Assert.Contains("UIRoot/UIInputBox/Panel/Title: Redeem Code", shown);
+				Assert.Contains("UIRoot/UIInputBox/Panel/Subtitle: Enter your code", shown);
+
+				// Typed in small letters, the code is sent in capitals.
+				shown = game.Run("type " + INPUT + "Input brian1", "tap " + INPUT + "ConfirmButton", "wait 0.5", "show");
+				Assert.Contains("UIRoot/UIMessageBox/Panel/Content: Code redeemed!", shown);
+				Assert.Equal(30, game.Eval(() => MoneyManager.coins));
+
+				shown = game.Run("tap UIRoot/UIMessageBox/Panel/CancelButton", "tap " + SETTINGS + "Title", "tap " + SETTINGS + "Title", "tap " + SETTINGS + "Title",
+					"type " + INPUT + "Input nope", "tap " + INPUT + "ConfirmButton", "wait 0.5", "show");
+				Assert.Contains("UIRoot/UIMessageBox/Panel/Content: Invalid code.", shown);
+				Assert.Equal(30, game.Eval(() => MoneyManager.coins));
+			}
+		}
+		finally
+		{
+			Environment.SetEnvironmentVariable("GAME_SERVER_DIR", null);
+			Directory.Delete(server, true);
 		}
 	}
 }

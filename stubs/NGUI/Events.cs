@@ -20,8 +20,12 @@ public class UICamera : MonoBehaviour
 	}
 
 	// Host call: a touch on go, as NGUI delivers it (OnPress(true), OnPress(false), OnClick; a UIButton on go runs onClick).
+	// A disabled collider is not hit: nothing is delivered.
 	public static void Tap(GameObject go)
 	{
+		Collider collider = go.GetComponent<Collider>();
+		if (collider != null && !collider.enabled)
+			return;
 		currentCamera = mainCamera;
 		go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
 		go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);

@@ -1,5 +1,6 @@
 // Stand-in for NGUI's widgets and panels (UIRect, UIWidget, sprites, textures, labels, UIPanel, UIRoot, UIAnchor,
 // UIInput); NGUI is a UI plug-in not available here. Widgets keep their state; nothing is drawn.
+using System.Collections.Generic;
 using UnityEngine;
 
 public abstract class UIRect : MonoBehaviour
@@ -161,6 +162,8 @@ public class UIInput : MonoBehaviour
 
 	public UILabel label;
 	public KeyboardType keyboardType = KeyboardType.Default;
+	// Run when the player types (the example's type command).
+	public List<EventDelegate> onChange = new List<EventDelegate>();
 
 	[SerializeField] private string _value = string.Empty;
 
