@@ -480,6 +480,8 @@ public class GameSaveManager : MonoBehaviour
         {
             serverGameSaveDownloadedEvent();
         }
+        // The cloud copy then holds what only this device had seen, e.g. a spend just before quit.
+        SaveOnline(SyncBehaviour.ForceSync);
     }
 
     void DoSaveOnline()

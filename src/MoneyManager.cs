@@ -19,6 +19,13 @@ public static class MoneyManager {
 	/// </summary>
 	static MoneyManager() {
 		coins = GameSaveManager.GetInt(GS_COINS, DEFAULT_COINS);
+		GameSaveManager.serverGameSaveDownloadedEvent += OnServerGameSaveDownloaded;
+    }
+
+    // The cloud's save merged after sign-in may hold other coins than those read above.
+    static void OnServerGameSaveDownloaded() {
+        coins = GameSaveManager.GetInt(GS_COINS, DEFAULT_COINS);
+        OnMoneyUpdated();
     }
     
 #region delegates

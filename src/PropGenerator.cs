@@ -25,6 +25,19 @@ public class PropGenerator : MonoBehaviour
         _maxProps = propGOs.Length;
         _numUnlockedProps = GameSaveManager.GetInt(GS_NUM_UNLOCKED_PROPS, 0, true);
         Init();
+        GameSaveManager.serverGameSaveDownloadedEvent += OnServerGameSaveDownloaded;
+    }
+
+    private void OnDestroy()
+    {
+        GameSaveManager.serverGameSaveDownloadedEvent -= OnServerGameSaveDownloaded;
+    }
+
+    // The cloud's save merged after sign-in may hold more unlocked props than read in Awake.
+    private void OnServerGameSaveDownloaded()
+    {
+        _numUnlockedProps = GameSaveManager.GetInt(GS_NUM_UNLOCKED_PROPS, 0, true);
+        Init();
     }
 
     private void FixedUpdate()

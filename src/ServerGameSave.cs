@@ -1,13 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
 
 /// <summary>
 /// Progress kept on this device and in the Play Games snapshot. GameSaveManager reads and writes
 /// the public fields by name, so each field is named after its key and starts at the value a new
-/// player has.
+/// player has. Each write (the local file or the snapshot) records its time in savedAt.
 /// </summary>
 [Serializable]
 public class ServerGameSave
@@ -22,6 +23,7 @@ public class ServerGameSave
 	public int numUnlockedSlots = Constants.DEFAULT_UNLOCK_SLOTS;
 	public Dictionary<int, int> ownedSyringes = new Dictionary<int, int>();
 	public List<int> finishedTutorials = new List<int>();
+	public DateTime savedAt = new DateTime();
 
 	/// <summary>
 	/// Fills in the collections an older or empty save lacks.
@@ -38,6 +40,12 @@ public class ServerGameSave
 		}
 	}
 
+	[OnSerializing]
+	private void OnSerializing(StreamingContext context)
+	{
+		savedAt = UnbiasedTime.Instance.Now();
+	}
+
 	public byte[] ToBytes()
 	{
 		BinaryFormatter bf = new BinaryFormatter();
@@ -49,10 +57,11 @@ public class ServerGameSave
 	}
 
 	/// <summary>
-	/// Takes in a save from the cloud: progress never goes back (the larger count, every finished
-	/// tutorial, every owned syringe with the most charges, the ad removal), and a game already
-	/// started elsewhere is no fresh install. The collections are changed in place, as callers hold
-	/// on to them. Answers whether anything changed.
+	/// Takes in a save from the cloud: what is spent (coins, lives) comes from the cloud only when it
+	/// was written after this save (a fresh install's never was written); other progress never goes back
+	/// (the larger count, every finished tutorial, every owned syringe with the most charges, the ad
+	/// removal), and a game already started elsewhere is no fresh install. The collections are
+	/// changed in place, as callers hold on to them. Answers whether anything changed.
 	/// </summary>
 	public bool Merge(byte[] data)
 	{
@@ -78,10 +87,11 @@ public class ServerGameSave
 		other.Validate();
 
 		bool changed = false;
-		if (other.coins > coins) { coins = other.coins; changed = true; }
+		bool newer = other.savedAt > savedAt;
+		if (newer && other.coins != coins) { coins = other.coins; changed = true; }
 		if (other.removedAd && !removedAd) { removedAd = true; changed = true; }
 		if (!other.freshInstall && freshInstall) { freshInstall = false; changed = true; }
-		if (other.numAllowableResets > numAllowableResets) { numAllowableResets = other.numAllowableResets; changed = true; }
+		if (newer && other.numAllowableResets != numAllowableResets) { numAllowableResets = other.numAllowableResets; changed = true; }
 		if (other.numUnlockedProps > numUnlockedProps) { numUnlockedProps = other.numUnlockedProps; changed = true; }
 		if (other.numUnlockedSlots > numUnlockedSlots) { numUnlockedSlots = other.numUnlockedSlots; changed = true; }
 
@@ -109,8 +119,8 @@ public class ServerGameSave
 
 	public override string ToString()
 	{
-		return string.Format("[ServerGameSave: coins={0}, removedAd={1}, freshInstall={2}, numAllowableResets={3}, numUnlockedProps={4}, numUnlockedSlots={5}, ownedSyringes={6}, finishedTutorials={7}]",
+		return string.Format("[ServerGameSave: coins={0}, removedAd={1}, freshInstall={2}, numAllowableResets={3}, numUnlockedProps={4}, numUnlockedSlots={5}, ownedSyringes={6}, finishedTutorials={7}, savedAt={8}]",
 			coins, removedAd, freshInstall, numAllowableResets, numUnlockedProps, numUnlockedSlots,
-			ownedSyringes == null ? 0 : ownedSyringes.Count, finishedTutorials == null ? 0 : finishedTutorials.Count);
+			ownedSyringes == null ? 0 : ownedSyringes.Count, finishedTutorials == null ? 0 : finishedTutorials.Count, savedAt);
 	}
 }

@@ -79,6 +79,14 @@ public static class SyringeManager
 		else{
 			AddLockSlots(missingCount);
 		}
+
+		GameSaveManager.serverGameSaveDownloadedEvent += OnServerGameSaveDownloaded;
+	}
+
+	// The cloud's save merged after sign-in may hold more unlocked slots than counted above.
+	private static void OnServerGameSaveDownloaded()
+	{
+		UnlockSlots(GameSaveManager.GetInt(GS_NUM_UNLOCKED_SLOTS, 8, true) - unlockedSlotCount, true, SyncBehaviour.NoSync);
 	}
 
 	public static event UnityAction syringeSlotRemovedEvent;

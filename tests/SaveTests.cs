@@ -1,13 +1,17 @@
 using System;
+using System.IO;
 using Xunit;
 
 /// <summary>
 /// Saving and loading: progress written on quit and read on the next run; Play Games sign-in,
-/// its cloud snapshot merged into the save, achievements and the leaderboard kept and loaded back.
+/// its cloud snapshot merged into the save (a spend on this device kept, a new device given the
+/// cloud's progress), achievements and the leaderboard kept and loaded back.
 /// </summary>
 public class SaveTests
 {
 	const string PAGES = "UIRoot/UIShops/Panel/ScrollView/Pages/";
+	const string ENERGY = "UIRoot/UIEnergy/Panel/ScrollView/Grid/";
+	const string GRID = "UIRoot/UISyringes/Panel/ScrollView/Grid/";
 
 	[Fact]
 	public void CoinsAndABoughtSyringeSurviveQuitAndANewRun()
@@ -41,39 +45,69 @@ public class SaveTests
 	}
 
 	[Fact]
-	public void TheCloudSaveIsMergedAfterSignInAndTheLargerProgressWins()
+	public void ASpendJustBeforeQuitStaysSpentAfterTheRelaunch()
 	{
 		GameHarness game = new GameHarness();
 		try
 		{
 			game.Run("wait 1");
-			game.Do(() => MoneyManager.AddCoins(30));
-			// Another device's snapshot: fewer coins, but the tutorials done, a syringe and more slots.
-			game.Do(() =>
-			{
-				var cloud = new ServerGameSave();
-				cloud.coins = 10;
-				cloud.freshInstall = false;
-				cloud.numUnlockedSlots = 12;
-				cloud.ownedSyringes.Add(5, 3);
-				cloud.finishedTutorials.AddRange(new[] { 0, 1, 2, 3, 4, 5, 6 });
-				Prime31.PlayGameServices.saveSnapshot("GameSave", true, cloud.ToBytes(), "test", Prime31.GPGSnapshotConflictPolicy.MostRecentlyModified);
-			});
+			game.Do(() => MoneyManager.AddCoins(100));
+			// The snapshot follows within 30 s: 100 coins and 10 lives in the cloud.
+			game.Run("wait 25");
+			Assert.Equal(1, Snapshots(game));
+			// Energy for 50 coins and a life, then quit at once: the snapshot waits, the quit saves.
+			game.Run("tap UIRoot/UITop/EnergyBar", "wait 0.5", "tap " + ENERGY + "Item2", "wait 0.5");
+			game.Do(() => BuyPetManager.UpdateAllowableBuyPetCount(-1));
+			Assert.Equal(50, game.Eval(() => MoneyManager.coins));
+			Assert.Equal(1, Snapshots(game));
 
 			game = game.Restart();
-			game.Run("wait 1");
 
-			Assert.Equal(30, game.Eval(() => ServerGameSave.instance.coins));
-			Assert.Equal(12, game.Eval(() => ServerGameSave.instance.numUnlockedSlots));
-			Assert.Equal(3, game.Eval(() => ServerGameSave.instance.ownedSyringes[5]));
-			Assert.Equal(7, game.Eval(() => ServerGameSave.instance.finishedTutorials.Count));
-			// The tutorials are checked again: all done, the tutorial manager is gone.
-			Assert.False(game.Eval(() => UnityEngine.Object.FindObjectOfType<TutorialManager>() != null));
-			Assert.DoesNotContain("Cannot read the cloud save", game.log);
+			string shown = game.Run("wait 1", "show");
+			Assert.Contains("UIRoot/UIGameplay/Coins: 50", shown);
+			Assert.Equal(50, game.Eval(() => ServerGameSave.instance.coins));
+			Assert.Equal(9, game.Eval(() => BuyPetManager.allowableBuyPetCount));
 		}
 		finally
 		{
 			game.Dispose();
+		}
+	}
+
+	[Fact]
+	public void ANewDeviceShowsTheCloudsCoinsAndSlotsAndKeepsThemAfterItsNextChange()
+	{
+		string device = Path.Combine(Path.GetTempPath(), "brian-tests", Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(device);
+		GameHarness game = new GameHarness();
+		try
+		{
+			// The first device: 45 coins, a slot unlocked for 25, the snapshot sent, then quit.
+			game.Run("wait 3", "tap UIRoot/UITop/SkipTutorialButton", "wait 1", "tap UIRoot/UIBottom/MenuButtons/SyringeButton", "wait 0.5");
+			game.Do(() => MoneyManager.AddCoins(45));
+			game.Run("tap " + GRID + "SyringeSlot_Z_08", "tap UIRoot/UIMessageBox/Panel/ConfirmButton", "tap UIRoot/UISyringes/Panel/HideButton", "wait 20", "quit");
+			File.Copy(Path.Combine(game.persistentDataPath, "playgames.json"), Path.Combine(device, "playgames.json"));
+			game.Dispose();
+
+			// A new device holding only the Play Games data.
+			game = new GameHarness(1, device);
+			string shown = game.Run("wait 1", "tap UIRoot/UIBottom/MenuButtons/SyringeButton", "wait 0.5", "show");
+			Assert.Contains("UIRoot/UIGameplay/Coins: 20", shown);
+			Assert.Contains(GRID + "SyringeSlot_Y_08/Name: EMPTY", shown);
+			Assert.Contains(GRID + "SyringeSlot_Z_09/Name: UNLOCK", shown);
+			Assert.DoesNotContain("SyringeSlot_Y_09", shown);
+
+			// Its own syringe sold for 20: the sum is shown and saved.
+			shown = game.Run("tap " + GRID + "SyringeSlot_C_00", "tap SellAllButton", "tap UIRoot/UIMessageBox/Panel/ConfirmButton", "wait 0.5", "show");
+			Assert.Contains("UIRoot/UIGameplay/Coins: 40", shown);
+			game = game.Restart();
+			Assert.Contains("UIRoot/UIGameplay/Coins: 40", game.Run("wait 1", "show"));
+			Assert.Equal(9, game.Eval(() => SyringeManager.unlockedSlotCount));
+		}
+		finally
+		{
+			game.Dispose();
+			Directory.Delete(device, true);
 		}
 	}
 
