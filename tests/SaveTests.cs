@@ -83,7 +83,7 @@ public class SaveTests
 		try
 		{
 			// The first device: 45 coins, a slot unlocked for 25, the snapshot sent, then quit.
-			game.Run("wait 3", "tap UIRoot/UITop/SkipTutorialButton", "wait 1", "tap UIRoot/UIBottom/MenuButtons/SyringeButton", "wait 0.5");
+			game.Run("wait 3", "tap UIRoot/UITop/SkipTutorialButton", "wait 2", "tap UIRoot/UIBottom/MenuButtons/SyringeButton", "wait 0.5");
 			game.Do(() => MoneyManager.AddCoins(45));
 			game.Run("tap " + GRID + "SyringeSlot_Z_08", "tap UIRoot/UIMessageBox/Panel/ConfirmButton", "tap UIRoot/UISyringes/Panel/HideButton", "wait 20", "quit");
 			File.Copy(Path.Combine(game.persistentDataPath, "playgames.json"), Path.Combine(device, "playgames.json"));
@@ -91,7 +91,7 @@ public class SaveTests
 
 			// A new device holding only the Play Games data.
 			game = new GameHarness(1, device);
-			string shown = game.Run("wait 1", "tap UIRoot/UIBottom/MenuButtons/SyringeButton", "wait 0.5", "show");
+			string shown = game.Run("wait 2", "tap UIRoot/UIBottom/MenuButtons/SyringeButton", "wait 0.5", "show");
 			Assert.Contains("UIRoot/UIGameplay/Coins: 20", shown);
 			Assert.Contains(GRID + "SyringeSlot_Y_08/Name: EMPTY", shown);
 			Assert.Contains(GRID + "SyringeSlot_Z_09/Name: UNLOCK", shown);
