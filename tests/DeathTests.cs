@@ -16,7 +16,7 @@ public class DeathTests
 	/// </summary>
 	static void Starve(GameHarness game)
 	{
-		game.Run("tap UITop/SkipTutorialButton", "wait 2");
+		game.SkipTutorial();
 		game.Do(() => MyPet.ai.DoDie(DiagnosisType.Starvation, false));
 		game.Run("wait 4");
 	}

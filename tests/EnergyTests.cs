@@ -82,7 +82,7 @@ public class EnergyTests
 	{
 		using (var game = new GameHarness())
 		{
-			game.Run("tap UITop/SkipTutorialButton", "wait 2", "clock 86500", "wait 8");
+			game.SkipTutorial().Run("clock 86500", "wait 8");
 			Assert.Equal("Dead Dead", DeathTests.Where(game));
 
 			// The scene is built again: the expiry is found at its start.

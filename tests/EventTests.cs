@@ -1,4 +1,3 @@
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -18,21 +17,13 @@ public class EventTests
 	/// </summary>
 	static void Start(GameHarness game, string good, string bad)
 	{
-		game.Run("wait 1", "tap UITop/SkipTutorialButton", "wait 2");
+		game.SkipTutorial();
 		game.Do(() =>
 		{
 			MyPet.ai.godMode = true;
 			EventDatabase.positiveEventItems.RemoveAll(e => e.eventType.ToString() != good);
 			EventDatabase.negativeEventItems.RemoveAll(e => e.eventType.ToString() != bad);
 		});
-	}
-
-	/// <summary>
-	/// The hour of play is up (its deadline moved to now: an hour of frames is too slow here).
-	/// </summary>
-	static void HourIsUp(GameHarness game)
-	{
-		game.Do(() => typeof(GameEventManager).GetField("_eventTime", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, Time.time));
 	}
 
 	/// <summary>The card of that type picked, and its offer shown.</summary>
@@ -52,13 +43,13 @@ public class EventTests
 	}
 
 	[Fact]
-	public void AfterAnHourAPickedCardsFreeOutcomeAppliesAndTimeRunsAgain()
+	public void APickedCardsFreeOutcomeAppliesAndTimeRunsAgain()
 	{
 		using (var game = new GameHarness())
 		{
 			Start(game, "ExtraMoney", "Confusion");
-			HourIsUp(game);
-			string dealt = game.Run("wait 1", "show");
+			// R readies the event at once (an hour of play is too slow here).
+			string dealt = game.Run("key R", "wait 1", "show");
 			Assert.Contains("state: GameEvent", dealt);
 			Assert.Contains("UIRoot/UIEvent/Panel/Title: Pick a card!", dealt);
 			Assert.Contains(CARDS + "CardConfusion/FaceDown/Back: ?", dealt);
@@ -96,8 +87,7 @@ public class EventTests
 		using (var game = new GameHarness())
 		{
 			Start(game, "ExtraMoney", "Obesity");
-			HourIsUp(game);
-			game.Run("wait 1");
+			game.Run("key R", "wait 1");
 			Assert.Contains(OFFER + "Title: Lucky Find", Pick(game, "ExtraMoney"));
 
 			// The video's find is a quarter of the wallet (1000), not the free tenth.

@@ -15,8 +15,7 @@ public class EvolutionTests
 	/// </summary>
 	static GameHarness GameWithScore(int points)
 	{
-		var game = new GameHarness();
-		game.Run("wait 3", "tap UIRoot/UITop/SkipTutorialButton", "wait 2");
+		var game = new GameHarness().SkipTutorial();
 		game.Do(() => ScoreManager.AddScore(points));
 		return game;
 	}

@@ -88,11 +88,9 @@ public class FeedTests
 	/// </summary>
 	static void StartHunger(GameHarness game, int amount)
 	{
+		game.EndTutorialsBefore("Hunger");
 		game.Do(() =>
 		{
-			TutorialManager.EndTutorialByType(TutorialType.Boredom);
-			TutorialManager.EndTutorialByType(TutorialType.Hygene);
-			TutorialManager.EndTutorialByType(TutorialType.Sleep);
 			HungerSystem.instance.minRequiredSatisfactionPoints = amount;
 			HungerSystem.instance.maxRequiredSatisfactionPoints = amount;
 		});

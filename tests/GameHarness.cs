@@ -69,6 +69,29 @@ public sealed class GameHarness : IDisposable
 	}
 
 	/// <summary>
+	/// Skips the tutorials (the scene starts again) and waits for the bottom buttons to slide in.
+	/// Brian lands some two seconds later.
+	/// </summary>
+	public GameHarness SkipTutorial()
+	{
+		Run("wait 1", "tap UIRoot/UITop/SkipTutorialButton", "wait 2");
+		return this;
+	}
+
+	/// <summary>
+	/// Ends the tutorials before the given one ("Hygene", "Sleep", "Hunger", "Sickness"), so that
+	/// its need comes first.
+	/// </summary>
+	public void EndTutorialsBefore(string tutorial)
+	{
+		Do(() =>
+		{
+			for (TutorialType t = TutorialType.Boredom; t.ToString() != tutorial; t++)
+				TutorialManager.EndTutorialByType(t);
+		});
+	}
+
+	/// <summary>
 	/// Quits this game (saving it), disposes it and starts the app again on the same folder and
 	/// seed; the new harness owns the folder from then on.
 	/// </summary>

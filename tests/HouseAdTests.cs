@@ -121,8 +121,7 @@ public class HouseAdTests
 	/// </summary>
 	static GameHarness GameWithTwoSyringes()
 	{
-		var game = new GameHarness();
-		game.Run("wait 1", "tap UIRoot/UITop/SkipTutorialButton", "wait 2");
+		var game = new GameHarness().SkipTutorial();
 		game.Do(() => SyringeManager.AddSyringe(SyringeManager.GetRandomSyringeByType(MutationType.Wing, 1)));
 		Assert.Equal(2, game.Eval(() => SyringeManager.ownedSyringeCount));
 		return game;

@@ -17,9 +17,7 @@ public class MenuTests
 	/// </summary>
 	static GameHarness ReadyGame()
 	{
-		var game = new GameHarness();
-		game.Run("wait 10", "tap UIRoot/UITop/SkipTutorialButton", "wait 2");
-		return game;
+		return new GameHarness().SkipTutorial();
 	}
 
 	/// <summary>

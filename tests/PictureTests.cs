@@ -40,7 +40,7 @@ public class PictureTests
 	{
 		using (var game = new GameHarness())
 		{
-			string taken = game.Run("wait 2", "tap UIRoot/UITop/SkipTutorialButton", "wait 2", "tap UIRoot/UITop/CameraButton", "wait 0.5", "show");
+			string taken = game.SkipTutorial().Run("tap UIRoot/UITop/CameraButton", "wait 0.5", "show");
 			Assert.Contains(SHARE + "SaveButton\n", taken);
 			Assert.True(game.Eval(() => MyPet.ai.isPetPaused));
 			string file = Path.Combine(game.persistentDataPath, "1I0.png");
@@ -84,7 +84,7 @@ public class PictureTests
 	{
 		using (var game = new GameHarness())
 		{
-			game.Run("wait 2", "tap UIRoot/UITop/SkipTutorialButton", "wait 2");
+			game.SkipTutorial();
 			for (int i = 0; i < 3; i++)
 				TakeAndSave(game);
 			Assert.Contains(ALBUM + "PictureCount: 3/3", OpenAlbum(game));
@@ -114,7 +114,7 @@ public class PictureTests
 		GameHarness game = new GameHarness();
 		try
 		{
-			game.Run("wait 2", "tap UIRoot/UITop/SkipTutorialButton", "wait 2");
+			game.SkipTutorial();
 			TakeAndSave(game);
 			game = game.Restart();
 
@@ -154,7 +154,7 @@ public class PictureTests
 		using (var game = new GameHarness())
 		{
 			const string SLOT = "UIRoot/UISyringes/Panel/ScrollView/Grid/SyringeSlot_C_00";
-			game.Run("wait 3", "tap UIRoot/UITop/SkipTutorialButton", "wait 4", "tap UIRoot/UIBottom/MenuButtons/SyringeButton", "wait 0.5",
+			game.SkipTutorial().Run("wait 2", "tap UIRoot/UIBottom/MenuButtons/SyringeButton", "wait 0.5",
 				"tap " + SLOT, "tap " + SLOT + "/UseButton", "wait 1", "drag Syringe 0 -5", "wait 2", "tap UIRoot/UIMessageBox/Panel/CancelButton", "wait 1");
 			Assert.Equal(0, AlbumCount(game));
 			game.Run("clock 60", "wait 2");
@@ -169,7 +169,7 @@ public class PictureTests
 		GameHarness game = new GameHarness();
 		try
 		{
-			game.Run("wait 2", "tap UIRoot/UITop/SkipTutorialButton", "wait 2");
+			game.SkipTutorial();
 			Assert.DoesNotContain(HANDBOOK_BUTTON_SHOWN, game.Run("show"));
 			game.Do(() => HandBookManager.UpdateHandbook(HandbookType.Bored));
 			game.Do(() => HandBookManager.UpdateHandbook(HandbookType.Bored));

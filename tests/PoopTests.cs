@@ -18,7 +18,7 @@ public class PoopTests
 	/// </summary>
 	static void StartHunger(GameHarness game, int amount)
 	{
-		game.Run("wait 1", "tap UITop/SkipTutorialButton", "wait 2");
+		game.SkipTutorial();
 		game.Do(() =>
 		{
 			foreach (NeedSystem system in Object.FindObjectsOfType<NeedSystem>())
@@ -78,7 +78,7 @@ public class PoopTests
 	{
 		using (var game = new GameHarness())
 		{
-			game.Run("wait 1", "tap UITop/SkipTutorialButton", "wait 2");
+			game.SkipTutorial();
 			game.Do(() => MyPet.ai.DoPoop("GoldenPoop"));
 			// A second after it comes out the coin is paid and flies up; the label waits for it.
 			string flying = game.Run("wait 1.2", "show");
@@ -109,7 +109,7 @@ public class PoopTests
 	{
 		using (var game = new GameHarness())
 		{
-			game.Run("wait 1", "tap UITop/SkipTutorialButton", "wait 2");
+			game.SkipTutorial();
 			string empty = game.Run("tap UIActionButtons/PoopButton", "wait 0.5", "show");
 			Assert.Contains(METER + "0/20", empty);
 			Assert.DoesNotContain("I'm Pooping!", empty);
@@ -143,7 +143,7 @@ public class PoopTests
 	{
 		using (var game = new GameHarness())
 		{
-			game.Run("wait 1", "tap UITop/SkipTutorialButton", "wait 2");
+			game.SkipTutorial();
 			string menu = game.Run("tap UIBottom/MenuButtons/MenuButton", "wait 0.5", "show");
 			Assert.Contains(VIDEO_POOP + "/VideoPoopLabel: Video Poop", menu);
 			string ad = game.Run("tap " + VIDEO_POOP, "wait 1", "show");
@@ -183,7 +183,7 @@ public class PoopTests
 		GameHarness game = new GameHarness();
 		try
 		{
-			game.Run("wait 1", "tap UITop/SkipTutorialButton", "wait 2");
+			game.SkipTutorial();
 			game.Do(() => ClutterManager.UpdatePoopMeter(2));
 			game.Run("clock 400");
 			game = game.Restart();

@@ -19,7 +19,7 @@ public class SaveTests
 		GameHarness game = new GameHarness();
 		try
 		{
-			game.Run("wait 2", "tap UIRoot/UITop/SkipTutorialButton", "wait 2");
+			game.SkipTutorial();
 			game.Do(() => MoneyManager.AddCoins(100));
 			game.Run("tap UIRoot/UIBottom/MenuButtons/MenuButton", "wait 0.5", "tap UIRoot/UIMenu/Panel/ScrollView/Grid/ShopButton", "wait 0.5");
 			game.Run("tap " + PAGES + "SyringeShop/Slot1", "wait 0.5");
@@ -83,7 +83,7 @@ public class SaveTests
 		try
 		{
 			// The first device: 45 coins, a slot unlocked for 25, the snapshot sent, then quit.
-			game.Run("wait 3", "tap UIRoot/UITop/SkipTutorialButton", "wait 2", "tap UIRoot/UIBottom/MenuButtons/SyringeButton", "wait 0.5");
+			game.SkipTutorial().Run("tap UIRoot/UIBottom/MenuButtons/SyringeButton", "wait 0.5");
 			game.Do(() => MoneyManager.AddCoins(45));
 			game.Run("tap " + GRID + "SyringeSlot_Z_08", "tap UIRoot/UIMessageBox/Panel/ConfirmButton", "tap UIRoot/UISyringes/Panel/HideButton", "wait 20", "quit");
 			File.Copy(Path.Combine(game.persistentDataPath, "playgames.json"), Path.Combine(device, "playgames.json"));

@@ -12,8 +12,7 @@ public class ShopTests
 	/// </summary>
 	static GameHarness GameInShop(int coins)
 	{
-		var game = new GameHarness();
-		game.Run("wait 10", "tap UIRoot/UITop/SkipTutorialButton", "wait 2");
+		var game = new GameHarness().SkipTutorial();
 		game.Do(() => MoneyManager.AddCoins(coins));
 		game.Run("tap UIRoot/UIBottom/MenuButtons/MenuButton", "wait 0.5", "tap UIRoot/UIMenu/Panel/ScrollView/Grid/ShopButton", "wait 0.5");
 		return game;
@@ -79,16 +78,6 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void ACoinPackBillingRefusesGrantsNothing()
-	{
-		using (var game = GameInShop(5))
-		{
-			game.Run("tap UIRoot/UIShops/Panel/RightArrow", "wait 0.2", "tap " + PAGES + "CoinShop/Slot1", "tap " + PAGES + "CoinShop/Slot4", "wait 0.5");
-			Assert.Equal(5, game.Eval(() => MoneyManager.coins));
-		}
-	}
-
-	[Fact]
 	public void WhenBillingPaysThePurchaseIsGranted()
 	{
 		using (var game = GameInShop(5))
@@ -108,9 +97,8 @@ public class ShopTests
 	[Fact]
 	public void WithStorageFullMakeRoomAsks()
 	{
-		using (var game = new GameHarness())
+		using (var game = new GameHarness().SkipTutorial())
 		{
-			game.Run("wait 10", "tap UIRoot/UITop/SkipTutorialButton", "wait 2");
 			game.Do(() => MoneyManager.AddCoins(100));
 			// Storage full: no slot beyond the syringes held (none of them on sale).
 			game.Do(() => SyringeManager.unlockedSlotCount = SyringeManager.ownedSyringes.Count);

@@ -97,17 +97,10 @@ public class ShowerSleepTests
 	/// </summary>
 	static void StartNeed(GameHarness game, string tutorial, int points)
 	{
+		game.EndTutorialsBefore(tutorial);
 		game.Do(() =>
 		{
-			NeedSystem system;
-			TutorialManager.EndTutorialByType(TutorialType.Boredom);
-			if (tutorial == "Hygene")
-				system = HygeneSystem.instance;
-			else
-			{
-				TutorialManager.EndTutorialByType(TutorialType.Hygene);
-				system = SleepSystem.instance;
-			}
+			NeedSystem system = tutorial == "Hygene" ? (NeedSystem)HygeneSystem.instance : SleepSystem.instance;
 			system.minRequiredSatisfactionPoints = points;
 			system.maxRequiredSatisfactionPoints = points;
 		});

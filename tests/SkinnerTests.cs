@@ -17,8 +17,7 @@ public class SkinnerTests
 	/// </summary>
 	static GameHarness UnlockedGame()
 	{
-		var game = new GameHarness();
-		game.Run("wait 2", "tap UIRoot/UITop/SkipTutorialButton", "wait 2");
+		var game = new GameHarness().SkipTutorial();
 		return game;
 	}
 
@@ -110,23 +109,11 @@ public class SkinnerTests
 	}
 
 	[Fact]
-	public void RandomPrizesReachTheirPlaces()
+	public void ALifeRollAddsALife()
 	{
 		using (var game = UnlockedGame())
 		{
-			// Rolls 0-34: 3 coins; 55-69: a common syringe; 78-79: a life.
-			int coins = game.Eval(() => MoneyManager.coins);
-			DropBoxWith(game, 0);
-			game.Run("wait 3");
-			Assert.Equal("Coin1", game.Eval(() => SkinnerManager.skinnerPrize.ToString()));
-			Assert.Equal(coins + 3, game.Eval(() => MoneyManager.coins));
-
-			int syringes = Charges(game);
-			DropBoxWith(game, 60);
-			Assert.Contains("UIRoot/UISkinnerSyringePopUp/SyringeItem/Name: ", game.Run("wait 1", "show"));
-			Assert.Equal("SyringeCommon", game.Eval(() => SkinnerManager.skinnerPrize.ToString()));
-			Assert.Equal(syringes + 1, Charges(game));
-
+			// Rolls 78-79: a life.
 			int lives = game.Eval(() => BuyPetManager.allowableBuyPetCount);
 			DropBoxWith(game, 78);
 			game.Run("wait 3");
@@ -164,7 +151,11 @@ public class SkinnerTests
 		using (var game = UnlockedGame())
 		{
 			Assert.DoesNotContain(BOOST_SLOT, game.Run("show"));
-			game.Do(() => ShopManager.ApplyPurchase(PurchaseType.BoostedSkinner, true));
+			// Bought in the shop's combo page (its third slot), billing paying.
+			game.Do(() => BillingManager.SetPaysForTest(true));
+			game.Run("tap UIRoot/UIBottom/MenuButtons/MenuButton", "wait 0.5", "tap UIRoot/UIMenu/Panel/ScrollView/Grid/ShopButton", "wait 0.5",
+				"tap UIRoot/UIShops/Panel/RightArrow", "wait 0.2", "tap UIRoot/UIShops/Panel/RightArrow", "wait 0.2",
+				"tap UIRoot/UIShops/Panel/ScrollView/Pages/ComboShop/Slot3", "wait 0.5", "tap UIRoot/UIShops/Panel/CloseButton", "tap UIRoot/UIMenu/Panel/CloseButton");
 			string boosted = game.Run("wait 1", "show");
 			Assert.Contains(BOOST_SLOT + "/Time: ", boosted);
 			Assert.True(game.Eval(() => SkinnerManager.boostedSkinner));

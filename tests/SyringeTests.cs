@@ -15,8 +15,8 @@ public class SyringeTests
 	/// </summary>
 	static GameHarness GameWithStorageOpen()
 	{
-		var game = new GameHarness();
-		game.Run("wait 3", "tap UIRoot/UITop/SkipTutorialButton", "wait 4", "tap UIRoot/UIBottom/MenuButtons/SyringeButton", "wait 0.5");
+		var game = new GameHarness().SkipTutorial();
+		game.Run("wait 2", "tap UIRoot/UIBottom/MenuButtons/SyringeButton", "wait 0.5");
 		Assert.True(game.Eval(() => UISyringes.isInstanceShown));
 		return game;
 	}
@@ -171,13 +171,7 @@ public class SyringeTests
 	/// </summary>
 	static void StartSickness(GameHarness game)
 	{
-		game.Do(() =>
-		{
-			TutorialManager.EndTutorialByType(TutorialType.Boredom);
-			TutorialManager.EndTutorialByType(TutorialType.Hygene);
-			TutorialManager.EndTutorialByType(TutorialType.Sleep);
-			TutorialManager.EndTutorialByType(TutorialType.Hunger);
-		});
+		game.EndTutorialsBefore("Sickness");
 		NeedsTests.WaitForState(game, "Sick");
 	}
 }

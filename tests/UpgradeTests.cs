@@ -15,8 +15,7 @@ public class UpgradeTests
 	/// </summary>
 	static GameHarness GameOnUpgradePage(int coins)
 	{
-		var game = new GameHarness();
-		game.Run("wait 10", "tap UIRoot/UITop/SkipTutorialButton", "wait 2");
+		var game = new GameHarness().SkipTutorial();
 		game.Do(() => MoneyManager.AddCoins(coins));
 		game.Run("tap UIRoot/UIBottom/MenuButtons/MenuButton", "wait 0.5", "tap " + UPGRADE_BUTTON, "wait 0.5");
 		return game;

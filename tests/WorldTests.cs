@@ -13,12 +13,12 @@ public class WorldTests
 	const string OK_BUTTON = "UIRoot/UIProgressReward/Panel/OkButton";
 
 	/// <summary>
-	/// A game past its tutorials (the skip button reloads the scene), the pet standing at x 0.
+	/// A game past its tutorials (the skip button reloads the scene), Brian landed at x 0.
 	/// </summary>
 	static GameHarness GameWithoutTutorial()
 	{
-		var game = new GameHarness();
-		game.Run("wait 3", "tap UIRoot/UITop/SkipTutorialButton", "wait 4");
+		GameHarness game = new GameHarness().SkipTutorial();
+		game.Run("wait 2");
 		return game;
 	}
 
@@ -68,7 +68,8 @@ public class WorldTests
 			Assert.Contains("Pet/PetAnim/PetBody at " + label.TrimEnd('m') + ", 4.5\n", moving.Replace("\r", ""));
 
 			// A new need stops him.
-			game.Do(() => typeof(PetAI).GetMethod("SetRandomNeed", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(MyPet.ai, null));
+			for (int i = 0; i < 60 && !game.Eval(() => MyPet.inNeed); i++)
+				game.Run("wait 1");
 			Assert.False(game.Eval(() => MyPet.petMovement.isMoving));
 			Assert.DoesNotContain("Exception", game.log);
 		}
@@ -230,11 +231,7 @@ public class WorldTests
 		using (var game = new GameHarness())
 		{
 			game.Run("wait 3");
-			game.Do(() =>
-			{
-				for (TutorialType t = TutorialType.Boredom; t < TutorialType.None; t++)
-					TutorialManager.EndTutorialByType(t);
-			});
+			game.EndTutorialsBefore("None");
 			Assert.True(game.Eval(() => RewardManager.isFirstReward));
 
 			// Just short of the reward box at 100 m.
