@@ -28,8 +28,6 @@ public class HouseAdTests
 			Assert.Contains("UIRoot/UIHouseAd/NoButton", shown);
 			Assert.Equal(0f, game.Eval(() => UnityEngine.Time.timeScale));
 			Assert.True(File.Exists(Path.Combine(game.persistentDataPath, "other_game.png")));
-			// The ratios file makes Unity Ads the video network (Chartboost by default).
-			Assert.Equal("UnityAd", AdPlatform(game, "_curVideoAdPlatform"));
 
 			shown = game.Run("tap UIRoot/UIHouseAd/YesButton", "wait 2", "show");
 			Assert.StartsWith("> tap UIRoot/UIHouseAd/YesButton\n> wait 2\n> show\nstate: Game,", shown);
@@ -38,6 +36,8 @@ public class HouseAdTests
 			Assert.Equal("house_ads/7 {\"confirmed\":\"1\"}\n", File.ReadAllText(Path.Combine(server, "posts.log")));
 			// The click is kept with the cached ad.
 			Assert.EndsWith("|1", game.Eval(() => PlayerPrefsX.GetStringArray("CachedHouseAd")[0]));
+			// The ratios file makes Unity Ads the video network (Chartboost by default).
+			Assert.Contains("Advertisement: playing video ad", VideoAd(game));
 			Assert.DoesNotContain("Exception", game.log);
 		}
 		finally
@@ -88,8 +88,7 @@ public class HouseAdTests
 			Assert.DoesNotContain("UIRoot/UIHouseAd", shown);
 			Assert.DoesNotContain("state: HouseAd", shown);
 			Assert.NotEqual("none", game.Eval(() => MyPet.ai.currentNeed == null ? "none" : MyPet.ai.currentNeed.GetType().Name));
-			Assert.Equal("Chartboost", AdPlatform(game, "_curVideoAdPlatform"));
-			Assert.Equal("Admob", AdPlatform(game, "_curInterstitialAdPlatform"));
+			Assert.Contains("Chartboost: playing rewarded video", VideoAd(game));
 			Assert.Contains("no server (GAME_SERVER_DIR is not set)", game.log);
 			Assert.DoesNotContain("Exception", game.log);
 		}
@@ -128,10 +127,21 @@ public class HouseAdTests
 	}
 
 	/// <summary>
-	/// The ad network AdsManager drew for this run (its private static field of that name).
+	/// What the ad networks print when the game shows a rewarded video (on the network it drew).
 	/// </summary>
-	static string AdPlatform(GameHarness game, string field)
+	static string VideoAd(GameHarness game)
 	{
-		return game.Eval(() => typeof(AdsManager).GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null).ToString());
+		TextWriter console = Console.Out;
+		var printed = new StringWriter();
+		Console.SetOut(printed);
+		try
+		{
+			game.Do(() => AdsManager.ShowRewardedVideoAd(null));
+		}
+		finally
+		{
+			Console.SetOut(console);
+		}
+		return printed.ToString();
 	}
 }

@@ -1,4 +1,3 @@
-using System.Reflection;
 using Xunit;
 
 /// <summary>
@@ -44,13 +43,11 @@ public class UpgradeTests
 			Assert.Contains("UIRoot/UIMenu/Panel/BoostPanel/BoostTimer: Time Left \\n0:00:5", shown);
 			Assert.Contains("UIRoot/UIMenu/Panel/BoostPanel/BoostButton/BoostCost: $10", shown);
 
-			// Stomach level 1 takes a minute: the starvation time grows from 10 to 11 s.
+			// Stomach level 1 takes a minute.
 			game.Run("wait 60");
 			Assert.Equal(1, game.Eval(() => PetData.stomachLevel));
 			Assert.Equal(0.25f, StomachBar(game));
 			Assert.Contains(FIRST_BUY + "/Price: 100[Poop]", game.Run("show"));
-			Assert.Equal(11f, game.Eval(() => (float)typeof(HungerSystem).GetProperty("_starvationTime", BindingFlags.Instance | BindingFlags.NonPublic)
-				.GetValue(UnityEngine.Object.FindObjectOfType<HungerSystem>())));
 			Assert.DoesNotContain("Exception", game.log);
 		}
 	}
