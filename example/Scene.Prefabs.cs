@@ -35,23 +35,10 @@ public static partial class Scene
 			Engine.Prefab(poop, "Prefabs/Poop/" + name);
 		}
 
-		// The coin that flies from a golden poop to the coin counter (under UIPopUps).
-		GameObject popUp = Obj("PoopUpUI");
-		PopUpItem popUpItem = popUp.AddComponent<PopUpItem>();
-		popUpItem._popGO = Obj("Pop", popUp);
-		Label(popUpItem._popGO, "Text", "+1");
-		popUpItem._popGO.SetActive(false);
-		popUpItem._popUpType = PopUpType.Poop;
-		Engine.Prefab(popUp, PoopController.PATH_POOP_UP);
-
-		// The point that flies from the pet to the score counter.
-		GameObject pointUp = Obj("PointUpUI");
-		PopUpItem pointUpItem = pointUp.AddComponent<PopUpItem>();
-		pointUpItem._popGO = Obj("Pop", pointUp);
-		Label(pointUpItem._popGO, "Text", "+exp");
-		pointUpItem._popGO.SetActive(false);
-		pointUpItem._popUpType = PopUpType.Point;
-		Engine.Prefab(pointUp, "Text/PointUpUI");
+		// The coin that flies from a golden poop to the coin counter (under UIPopUps), and the point
+		// that flies from the pet to the score counter.
+		PopUpPrefab("PoopUpUI", "+1", PopUpType.Poop, PoopController.PATH_POOP_UP);
+		PopUpPrefab("PointUpUI", "+exp", PopUpType.Point, "Text/PointUpUI");
 
 		GameObject seed = Obj("MutationSeed");
 		seed.AddComponent<MutationSeedController>();
@@ -97,5 +84,19 @@ public static partial class Scene
 				break;
 		}
 		return part;
+	}
+
+	/// <summary>
+	/// A pop-up that flies to its counter (PopUpItem), its text on a hidden Pop child.
+	/// </summary>
+	static void PopUpPrefab(string name, string text, PopUpType type, string path)
+	{
+		GameObject popUp = Obj(name);
+		PopUpItem popUpItem = popUp.AddComponent<PopUpItem>();
+		popUpItem._popGO = Obj("Pop", popUp);
+		Label(popUpItem._popGO, "Text", text);
+		popUpItem._popGO.SetActive(false);
+		popUpItem._popUpType = type;
+		Engine.Prefab(popUp, path);
 	}
 }

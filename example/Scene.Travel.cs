@@ -192,7 +192,7 @@ public static partial class Scene
 	/// <summary>
 	/// The panel a reward or bonus box opens (UIProgressReward, hidden until then): a slot per
 	/// reward (icon, amount, the syringe's preview) or the background prop won, and OK, which
-	/// gives them. The back key does not close it (the rewards would be lost).
+	/// gives them. The back key does not close it.
 	/// </summary>
 	static void BuildRewardPanel()
 	{

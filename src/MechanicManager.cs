@@ -6,8 +6,9 @@ using UnityEngine;
 /// Registry of the need systems. While tutorials run, the next need is the current tutorial's
 /// need; afterwards it is drawn among the enabled systems, weighted by NeedSystem.frequency.
 /// Every NEXT_CYCLE_COUNT needs complete a cycle (each cycle adds 5 s to PetAI's wait), sickness
-/// joins the draw once SICKNESS_CYCLE_COUNT cycles have passed since the last one, and the cycle
-/// count starts again CYCLE_RESET_SECONDS of real time after its first cycle.
+/// joins the draw once SICKNESS_CYCLE_COUNT cycles have passed since the last one and while the
+/// pet can take a mutation, and the cycle count starts again CYCLE_RESET_SECONDS of real time
+/// after its first cycle.
 /// </summary>
 public static class MechanicManager
 {
@@ -165,7 +166,7 @@ public static class MechanicManager
             if (system == null || !system.isEnabled || system.frequency <= 0)
                 continue;
 
-            if (system is SyringeSystem && _cyclesSinceSickness < Constants.SICKNESS_CYCLE_COUNT)
+            if (system is SyringeSystem && (_cyclesSinceSickness < Constants.SICKNESS_CYCLE_COUNT || !MutationManager.mutatable))
                 continue;
 
             candidates.Add(system);

@@ -3,8 +3,8 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// Static registries of leg and wing parts and their summed speeds. They outlive scenes, so
-/// destroyed entries compare equal to null and the loops skip them.
+/// Static registries of leg and wing parts and their summed speeds. They outlive scenes; a part
+/// leaves them when it is destroyed, so they hold live parts only.
 /// </summary>
 public class MutationAnimController : MonoBehaviour {
     private static List<MutationAnimController> _legsAnim = new List<MutationAnimController>();

@@ -19,17 +19,12 @@ public class PetAnimationController : MonoBehaviour
     private const float NORMAL_DELAY = 2f;
 
     public Animation anim;
-    /// <summary>
-    /// Optional: one body per level; DoLevelUp shows the one for the level (the last for higher
-    /// levels).
-    /// </summary>
-    public GameObject[] levelGOs;
     public bool debugMode;
 
     private IEnumerator _actionCoroutine;
 
-    public PetAnimState animState { get; private set; }
-    public bool isDead { get { return animState.ToString().StartsWith(DIE_PREFIX); } }
+    private PetAnimState _animState;
+    private bool isDead { get { return _animState.ToString().StartsWith(DIE_PREFIX); } }
 
     void Awake()
     {
@@ -44,7 +39,7 @@ public class PetAnimationController : MonoBehaviour
             return;
 
         // A running action finishes first and then plays the new state.
-        animState = state;
+        _animState = state;
         if (_actionCoroutine == null)
             Play(state.ToString());
     }
@@ -67,8 +62,8 @@ public class PetAnimationController : MonoBehaviour
     public void Die(int dieInt)
     {
         StopAction();
-        animState = (PetAnimState)dieInt;
-        Play(animState.ToString());
+        _animState = (PetAnimState)dieInt;
+        Play(_animState.ToString());
     }
 
     public void DoPoke()
@@ -78,26 +73,16 @@ public class PetAnimationController : MonoBehaviour
 
     public void DoRevive()
     {
-        animState = PetAnimState.beingCalmed;
+        _animState = PetAnimState.beingCalmed;
         PlayAction(CLIP_REVIVE);
     }
 
     /// <summary>
-    /// Shows the body of the level; isLevelUp also plays the level-up clip (false when the pet is
-    /// born at its saved level).
+    /// Plays the level-up clip when isLevelUp (false when the pet is born at its saved level); lvl
+    /// is not used.
     /// </summary>
     public void DoLevelUp(int lvl, bool isLevelUp)
     {
-        if (levelGOs != null && levelGOs.Length > 0)
-        {
-            int index = Mathf.Min(lvl, levelGOs.Length - 1);
-            for (int i = 0; i < levelGOs.Length; i++)
-            {
-                if (levelGOs[i] != null)
-                    levelGOs[i].SetActive(i == index);
-            }
-        }
-
         if (isLevelUp)
             PlayAction(CLIP_LEVEL_UP);
     }
@@ -131,7 +116,7 @@ public class PetAnimationController : MonoBehaviour
         yield return new WaitForSeconds(state != null ? state.length : 0f);
 
         _actionCoroutine = null;
-        Play(animState.ToString());
+        Play(_animState.ToString());
     }
 
     private void StopAction()

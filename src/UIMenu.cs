@@ -45,7 +45,7 @@ public class UIMenu : UIBase
     }
 
     /// <summary>
-    /// Opens only when the state changes to SetState.
+    /// Opens only when the state changes to MainMenu.
     /// </summary>
     void CheckShow(State state)
     {

@@ -32,13 +32,13 @@ public class EnergyTests
 			string dead = game.Run("clock 43300", "wait 8", "show");
 			Assert.Equal("Dead Dead", DeathTests.Where(game));
 			Assert.Contains("UIRoot/UIDiagnosis/Panel/Title: No Energy!", dead);
-			Assert.Contains(SHOP + "ScrollView/Grid/Item2/Description: One day of energy", dead);
-			Assert.Contains(SHOP + "ScrollView/Grid/Item2/Cost: 50[Poop]", dead);
+			Assert.Contains(SHOP + "ScrollView/Grid/Item1/Description: One day of energy", dead);
+			Assert.Contains(SHOP + "ScrollView/Grid/Item1/Cost: 50[Poop]", dead);
 			Assert.DoesNotContain(SHOP + "BackButton", dead);
 			Assert.Equal(0f, Bar(game));
 
 			game.Do(() => MoneyManager.AddCoins(60));
-			string bought = game.Run("tap UIEnergy/Panel/ScrollView/Grid/Item2", "wait 1", "show");
+			string bought = game.Run("tap UIEnergy/Panel/ScrollView/Grid/Item1", "wait 1", "show");
 			Assert.Equal(10, game.Eval(() => MoneyManager.coins));
 			Assert.InRange(Bar(game), 0.99f, 1f);
 			Assert.DoesNotContain(SHOP, bought);
@@ -59,20 +59,20 @@ public class EnergyTests
 			string shop = game.Run("wait 2", "tap UITop/EnergyBar", "show");
 			Assert.Contains(SHOP + "BackButton", shop);
 
-			string refused = game.Run("tap UIEnergy/Panel/ScrollView/Grid/Item4", "show");
+			string refused = game.Run("tap UIEnergy/Panel/ScrollView/Grid/Item3", "show");
 			Assert.Contains("UIRoot/UIMessageBox/Panel/Title: Not enough Coin", refused);
-			Assert.Contains(SHOP + "ScrollView/Grid/Item4", refused);
+			Assert.Contains(SHOP + "ScrollView/Grid/Item3", refused);
 			Assert.Equal(86400, game.Eval(() => EnergyManager.expireTotalSeconds));
 
 			// A week bought: the one-day and three-day items are shorter than the time left.
 			game.Do(() => MoneyManager.AddCoins(250));
-			game.Run("tap UIMessageBox/Panel/CancelButton", "tap UIEnergy/Panel/ScrollView/Grid/Item4", "tap UIMessageBox/Panel/CancelButton");
+			game.Run("tap UIMessageBox/Panel/CancelButton", "tap UIEnergy/Panel/ScrollView/Grid/Item3", "tap UIMessageBox/Panel/CancelButton");
 			Assert.Equal(604800, game.Eval(() => EnergyManager.expireTotalSeconds));
 			Assert.Equal(0, game.Eval(() => MoneyManager.coins));
 			string again = game.Run("tap UITop/EnergyBar", "show");
-			Assert.Contains(SHOP + "ScrollView/Grid/Item4/Description: A week of energy", again);
-			Assert.Contains("UIRoot/UIEnergy/Item2/Description: One day of energy (off screen)", again);
-			Assert.Contains("UIRoot/UIEnergy/Item3/Description: Three days of energy (off screen)", again);
+			Assert.Contains(SHOP + "ScrollView/Grid/Item3/Description: A week of energy", again);
+			Assert.Contains("UIRoot/UIEnergy/Item1/Description: One day of energy (off screen)", again);
+			Assert.Contains("UIRoot/UIEnergy/Item2/Description: Three days of energy (off screen)", again);
 			Assert.DoesNotContain("Exception", game.log);
 		}
 	}
@@ -90,7 +90,7 @@ public class EnergyTests
 			Assert.Equal(2, game.Eval(() => PetData.petNumber));
 			Assert.Equal("Dead Dead", DeathTests.Where(game));
 			Assert.Contains("UIRoot/UIDiagnosis/Panel/Title: No Energy!", reborn);
-			Assert.Contains(SHOP + "ScrollView/Grid/Item2", reborn);
+			Assert.Contains(SHOP + "ScrollView/Grid/Item1", reborn);
 			Assert.DoesNotContain(SHOP + "BackButton", reborn);
 			Assert.DoesNotContain("Exception", game.log);
 		}

@@ -166,6 +166,38 @@ public class SyringeTests
 		}
 	}
 
+	[Fact]
+	public void APetAtTheMostMutationsIsNeverMadeSick()
+	{
+		using (var game = GameWithStorageOpen())
+		{
+			// Sickness is drawn while a mutation can be taken, and never once the level's two are grown.
+			Assert.Contains("SyringeSystem", SixtyNeeds(game));
+
+			Inject(game);
+			game.Run("clock 60", "wait 2", "tap UIRoot/UIBottom/MenuButtons/SyringeButton", "wait 0.5");
+			Inject(game);
+			game.Run("clock 60", "wait 2");
+			Assert.Equal(2, game.Eval(() => MutationManager.mutationCount));
+			Assert.DoesNotContain("SyringeSystem", SixtyNeeds(game));
+			Assert.DoesNotContain("Exception", game.log);
+		}
+	}
+
+	/// <summary>
+	/// The needs drawn sixty times in a row after the tutorials (several sickness cycles).
+	/// </summary>
+	static string SixtyNeeds(GameHarness game)
+	{
+		return game.Eval(() =>
+		{
+			string names = string.Empty;
+			for (int i = 0; i < 60; i++)
+				names += MechanicManager.GetRandomSystem().GetType().Name + " ";
+			return names;
+		});
+	}
+
 	/// <summary>
 	/// Ends the tutorials before sickness's, so the first need is sickness, and waits for it.
 	/// </summary>

@@ -44,12 +44,7 @@ namespace UnityEngine.Advertisements
 
 		private static IEnumerator PlayCoroutine(string placementId, ShowOptions showOptions)
 		{
-			float seconds = 0f;
-			while (seconds < AD_SECONDS)
-			{
-				yield return null;
-				seconds += Time.unscaledDeltaTime;
-			}
+			yield return PluginRunner.WaitUnscaled(AD_SECONDS);
 			Console.WriteLine("Advertisement: video ad '" + placementId + "' finished");
 			if (showOptions != null && showOptions.resultCallback != null)
 			{

@@ -6,12 +6,6 @@ public static class BillingManager
 {
 	private static bool _paysForTest = false;
 
-	static BillingManager()
-	{
-		// A new run (Engine.Reset) is unpaid again.
-		UnityEngine.Engine.Resetting += delegate { _paysForTest = false; };
-	}
-
 	/// <summary>
 	/// Only a test calls this; until it does, every purchase is refused as unpaid.
 	/// </summary>

@@ -16,18 +16,6 @@ namespace Prime31
 		public static event Action<string, string> didFinishRewardedVideoEvent;
 		public static event Action<int> didCompleteRewardedVideoEvent;
 
-		static Chartboost()
-		{
-			// A new run (Engine.Reset) starts with no subscriber.
-			Engine.Resetting += delegate
-			{
-				didFinishInterstitialEvent = null;
-				didFailToLoadRewardedVideoEvent = null;
-				didFinishRewardedVideoEvent = null;
-				didCompleteRewardedVideoEvent = null;
-			};
-		}
-
 		public static void init(string appIdAndroid, string appSignatureAndroid, string appIdIOS, string appSignatureIOS, bool shouldRequestInterstitialsInFirstSession)
 		{
 			Debug.Log("Chartboost:init - appId=" + appIdAndroid);
@@ -79,12 +67,7 @@ namespace Prime31
 
 		private static IEnumerator PlayCoroutine(string location, bool isRewardedVideo)
 		{
-			float seconds = 0f;
-			while (seconds < AD_SECONDS)
-			{
-				yield return null;
-				seconds += Time.unscaledDeltaTime;
-			}
+			yield return PluginRunner.WaitUnscaled(AD_SECONDS);
 
 			if (isRewardedVideo)
 			{

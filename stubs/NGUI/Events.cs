@@ -53,7 +53,7 @@ public class EventDelegate
 		// ... or any other value.
 		public object value;
 
-		public object Argument()
+		internal object Argument()
 		{
 			if (obj != null)
 				return obj;
@@ -86,7 +86,7 @@ public class EventDelegate
 		}
 	}
 
-	public bool Execute()
+	internal bool Execute()
 	{
 		if (target == null || string.IsNullOrEmpty(methodName))
 			return false;
@@ -126,7 +126,7 @@ public class EventDelegate
 		return null;
 	}
 
-	public static void Execute(List<EventDelegate> list)
+	internal static void Execute(List<EventDelegate> list)
 	{
 		if (list == null)
 			return;

@@ -55,22 +55,6 @@ namespace Prime31
 		public static event Action saveSnapshotSucceededEvent;
 		public static event Action<string> saveSnapshotFailedEvent;
 
-		static GPGManager()
-		{
-			// A new run (Engine.Reset) starts with no subscriber.
-			Engine.Resetting += delegate
-			{
-				authenticationSucceededEvent = null;
-				authenticationFailedEvent = null;
-				loadScoresSucceededEvent = null;
-				loadCurrentPlayerLeaderboardScoreSucceededEvent = null;
-				reloadDataForKeySucceededEvent = null;
-				loadSnapshotSucceededEvent = null;
-				saveSnapshotSucceededEvent = null;
-				saveSnapshotFailedEvent = null;
-			};
-		}
-
 		internal static void OnAuthenticationSucceeded(string playerId)
 		{
 			if (authenticationSucceededEvent != null)
@@ -126,12 +110,6 @@ namespace Prime31
 		private const string FILENAME = "playgames.json";
 
 		private static bool _isSignedIn = false;
-
-		static PlayGameServices()
-		{
-			// A new run (Engine.Reset) starts signed out.
-			Engine.Resetting += delegate { _isSignedIn = false; };
-		}
 
 		/// <summary>
 		/// What the service keeps for the player, as stored in the file.

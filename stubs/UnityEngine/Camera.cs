@@ -26,9 +26,9 @@ namespace UnityEngine
 
 		public float orthographicSize { get; set; } = 5f;
 
-		public float nearClipPlane { get; set; } = 0.3f;
+		internal float nearClipPlane { get; set; } = 0.3f;
 
-		public float farClipPlane { get; set; } = 1000f;
+		internal float farClipPlane { get; set; } = 1000f;
 
 		public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
 

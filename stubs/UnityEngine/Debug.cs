@@ -13,7 +13,7 @@ namespace UnityEngine
 
 		public static void LogError(object message) { Console.Error.WriteLine("Error: " + Text(message)); }
 
-		public static void LogException(Exception exception) { Console.Error.WriteLine("Exception: " + exception); }
+		internal static void LogException(Exception exception) { Console.Error.WriteLine("Exception: " + exception); }
 
 		public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
 

@@ -16,7 +16,6 @@ namespace UnityEngine
 		internal static readonly Dictionary<string, GameObject> _prefabs = new Dictionary<string, GameObject>();
 		internal static bool _building;
 		internal static int _cloning;
-		internal static event Action Resetting;   // other stand-ins forget their state on Engine.Reset
 
 		static Action _builder;
 		static bool _sceneLoadRequested;
@@ -72,7 +71,6 @@ namespace UnityEngine
 			string clockFile = Path.Combine(Application._persistentDataPath, CLOCK_FILE);
 			if (File.Exists(clockFile) && DateTime.FromBinary(long.Parse(File.ReadAllText(clockFile))) > _clockStart)
 				_clockStart = DateTime.FromBinary(long.Parse(File.ReadAllText(clockFile)));
-			Resetting?.Invoke();
 		}
 
 		public static void LoadScene(Action builder)
@@ -640,6 +638,17 @@ namespace UnityEngine
 				_instance = go.AddComponent<PluginRunner>();
 			}
 			_instance.StartCoroutine(routine);
+		}
+
+		// Seconds of unscaled time: an ad plays on while the game's time is stopped.
+		internal static IEnumerator WaitUnscaled(float seconds)
+		{
+			float waited = 0f;
+			while (waited < seconds)
+			{
+				yield return null;
+				waited += Time.unscaledDeltaTime;
+			}
 		}
 	}
 }

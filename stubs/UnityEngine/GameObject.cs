@@ -157,9 +157,9 @@ namespace UnityEngine
 			return default(T);
 		}
 
-		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
+		internal void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 
-		public void SendMessage(string methodName, object value, SendMessageOptions options)
+		internal void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
 			if (!Engine.Send(this, methodName, value) && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");

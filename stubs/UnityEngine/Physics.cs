@@ -31,7 +31,6 @@ namespace UnityEngine
 		Vector3 _impulse;
 		Vector3 _torque;
 
-		public float mass { get { return _mass; } set { _mass = value; } }
 		public float drag { get { return _drag; } set { _drag = value; } }
 		public bool useGravity { get { return _useGravity; } set { _useGravity = value; } }
 		public bool isKinematic { get { return _isKinematic; } set { _isKinematic = value; } }
@@ -148,7 +147,7 @@ namespace UnityEngine
 		/// <summary>
 		/// The Rigidbody on this object or on the nearest parent that has one.
 		/// </summary>
-		public Rigidbody attachedRigidbody
+		internal Rigidbody attachedRigidbody
 		{
 			get
 			{
@@ -291,12 +290,6 @@ namespace UnityEngine
 
 		internal static readonly Vector3 Gravity = new Vector3(0f, -9.81f, 0f);
 		static Dictionary<PairKey, Contact> _contacts = new Dictionary<PairKey, Contact>();
-
-		static Physics()
-		{
-			// A reset engine forgets the old scene's contacts.
-			Engine.Resetting += delegate { _contacts.Clear(); };
-		}
 
 		class Contact
 		{

@@ -143,9 +143,9 @@ namespace UnityEngine
 			return Divide(Inverse(_localRotation) * (p - _localPosition), _localScale);
 		}
 
-		public Vector3 TransformDirection(Vector3 direction) { return rotation * direction; }
+		internal Vector3 TransformDirection(Vector3 direction) { return rotation * direction; }
 
-		public Vector3 InverseTransformDirection(Vector3 direction) { return Inverse(rotation) * direction; }
+		internal Vector3 InverseTransformDirection(Vector3 direction) { return Inverse(rotation) * direction; }
 
 		public void Rotate(float xAngle, float yAngle, float zAngle)
 		{
