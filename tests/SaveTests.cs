@@ -56,7 +56,7 @@ public class SaveTests
 			game.Run("wait 25");
 			Assert.Equal(1, Snapshots(game));
 			// Energy for 50 coins and a life, then quit at once: the snapshot waits, the quit saves.
-			game.Run("tap UIRoot/UITop/EnergyBar", "wait 0.5", "tap " + ENERGY + "Item2", "wait 0.5");
+			game.Run("tap UIRoot/UITop/EnergyBar", "wait 0.5", "tap " + ENERGY + "Item1", "wait 0.5");
 			game.Do(() => BuyPetManager.UpdateAllowableBuyPetCount(-1));
 			Assert.Equal(50, game.Eval(() => MoneyManager.coins));
 			Assert.Equal(1, Snapshots(game));

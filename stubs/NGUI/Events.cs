@@ -130,7 +130,7 @@ public class EventDelegate
 		return null;
 	}
 
-	internal static void Execute(List<EventDelegate> list)
+	public static void Execute(List<EventDelegate> list)
 	{
 		if (list == null)
 			return;

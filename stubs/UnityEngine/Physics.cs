@@ -31,6 +31,7 @@ namespace UnityEngine
 		Vector3 _impulse;
 		Vector3 _torque;
 
+		public float mass { get { return _mass; } set { _mass = value; } }
 		public float drag { get { return _drag; } set { _drag = value; } }
 		public bool useGravity { get { return _useGravity; } set { _useGravity = value; } }
 		public bool isKinematic { get { return _isKinematic; } set { _isKinematic = value; } }
