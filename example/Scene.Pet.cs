@@ -26,10 +26,11 @@ public static partial class Scene
 		Rigidbody rb = pet.AddComponent<Rigidbody>();
 		rb.useGravity = true;
 		// From the game's forces: a killer's knock-back is two impulses of 60, 60 (KillerController),
-		// a poop burst twenty of 1.5, 1.5 (PetAI.DoPoop), a leg a steady push of some 40 (PetMovement)
-		// against the ground's friction (0.6 g). Mass 3 and drag 3 carry him about 13 m (five body
-		// lengths) on a knock-back and a quarter of that on a burst, as the impulses compare, and a
-		// leg still walks him on, at about 1 m/s. Mass 1 and no drag threw him hundreds of metres.
+		// a poop burst twenty of 1.5, 1.5 (PetAI.DoPoop), a leg a steady push of 15 x its speed
+		// (PetMovement) against the ground's friction (0.6 g). Mass 3 and drag 3 carry him about 13 m
+		// (five body lengths) on a knock-back and a quarter of that on a burst, as the impulses
+		// compare, and one leg still walks him on, at about 1 m/s (the reward box at 100 m in some
+		// two minutes of walking). Mass 1 and no drag threw him hundreds of metres.
 		rb.mass = 3f;
 		rb.drag = 3f;
 		Box(pet, 2.4f, 3f, 1f);

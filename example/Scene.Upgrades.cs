@@ -19,7 +19,7 @@ public static partial class Scene
 		upgrade.slotPrefab = UpgradeSlotPrefab();
 		Button(go, "BackButton", menu, "HideUpgradeMenu", 300f, 520f);
 
-		GameObject boost = Obj("BoostPanel", go.transform.parent.Find("Panel").gameObject);
+		GameObject boost = Obj("BoostPanel", menu.transform.Find("Panel").gameObject);
 		upgrade.boostPanelGO = boost;
 		upgrade.upgradeNameLabel = Label(boost, "UpgradeName", string.Empty, 0f, 150f);
 		upgrade.boostTimerLabel = Label(boost, "BoostTimer", string.Empty, 0f, 50f);
