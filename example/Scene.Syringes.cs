@@ -13,7 +13,7 @@ public static partial class Scene
 	{
 		UISyringes syringes = Obj("UISyringes", uiRoot).AddComponent<UISyringes>();
 		GameObject panel = Panel(syringes);
-		syringes.scrollView = Obj("ScrollView", panel, 0f, 100f).AddComponent<UIScrollView>();
+		syringes.scrollView = Obj("ScrollView", panel, 0f, 100f, typeof(UIPanel)).AddComponent<UIScrollView>();
 		UIGrid grid = Obj("Grid", syringes.scrollView.gameObject, -240f, 250f).AddComponent<UIGrid>();
 		grid.maxPerLine = 4;
 		grid.cellWidth = 160f;

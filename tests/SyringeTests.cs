@@ -40,6 +40,9 @@ public class SyringeTests
 			string storage = game.Run("show");
 			Assert.Contains(SLOT + "/Name: Chicken_Leg", storage);
 			Assert.Contains(SLOT + "/ChargeCounter/Charges: x20", storage);
+			// Closed and opened twice more, its slots stay where they were (on screen).
+			for (int i = 0; i < 2; i++)
+				game.Run("tap UIRoot/UISyringes/Panel/HideButton", "wait 1", "tap UIRoot/UIBottom/MenuButtons/SyringeButton", "wait 1");
 
 			string injected = Inject(game);
 			Assert.Contains("Status: Leg Mutation!", injected);
