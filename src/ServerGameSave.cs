@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
@@ -57,9 +58,9 @@ public class ServerGameSave
 	}
 
 	/// <summary>
-	/// Takes in a save from the cloud: what is spent (coins, lives) comes from the cloud only when it
-	/// was written after this save (a fresh install's never was written); other progress never goes back
-	/// (the larger count, every finished tutorial, every owned syringe with the most charges, the ad
+	/// Takes in a save from the cloud: what is spent (coins, lives, the owned syringes and their
+	/// charges) comes from the cloud only when it was written after this save (a fresh install's never
+	/// was written); other progress never goes back (the larger count, every finished tutorial, the ad
 	/// removal), and a game already started elsewhere is no fresh install. The collections are
 	/// changed in place, as callers hold on to them. Answers whether anything changed.
 	/// </summary>
@@ -95,14 +96,14 @@ public class ServerGameSave
 		if (other.numUnlockedProps > numUnlockedProps) { numUnlockedProps = other.numUnlockedProps; changed = true; }
 		if (other.numUnlockedSlots > numUnlockedSlots) { numUnlockedSlots = other.numUnlockedSlots; changed = true; }
 
-		foreach (KeyValuePair<int, int> pair in other.ownedSyringes)
+		if (newer && (other.ownedSyringes.Count != ownedSyringes.Count || other.ownedSyringes.Except(ownedSyringes).Any()))
 		{
-			int charges;
-			if (!ownedSyringes.TryGetValue(pair.Key, out charges) || pair.Value > charges)
+			ownedSyringes.Clear();
+			foreach (KeyValuePair<int, int> pair in other.ownedSyringes)
 			{
 				ownedSyringes[pair.Key] = pair.Value;
-				changed = true;
 			}
+			changed = true;
 		}
 
 		foreach (int id in other.finishedTutorials)

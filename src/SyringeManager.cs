@@ -83,10 +83,30 @@ public static class SyringeManager
 		GameSaveManager.serverGameSaveDownloadedEvent += OnServerGameSaveDownloaded;
 	}
 
-	// The cloud's save merged after sign-in may hold more unlocked slots than counted above.
+	// The cloud's save merged after sign-in may hold more unlocked slots than counted above, and
+	// other syringes and charges than read above.
 	private static void OnServerGameSaveDownloaded()
 	{
 		UnlockSlots(GameSaveManager.GetInt(GS_NUM_UNLOCKED_SLOTS, 8, true) - unlockedSlotCount, true, SyncBehaviour.NoSync);
+		foreach (Syringe syringe in ownedSyringes.ToList())
+		{
+			int charges;
+			if (!_persistentOwnedSyringes.TryGetValue(syringe.mutationId, out charges))
+				ownedSyringes.Remove(syringe);
+			syringe.charge = charges;
+			if (syringeUpdateEvent != null)
+				syringeUpdateEvent(syringe);
+		}
+		foreach (KeyValuePair<int, int> pair in _persistentOwnedSyringes)
+		{
+			if (ownedSyringes.Any(syringe => syringe.mutationId == pair.Key))
+				continue;
+			Syringe item = new Syringe(MutationDatabase.GetData(pair.Key), pair.Value);
+			item.id = ownedSyringes.Count;
+			ownedSyringes.Add(item);
+			if (syringeAddedEvent != null)
+				syringeAddedEvent(item);
+		}
 	}
 
 	public static event UnityAction syringeSlotRemovedEvent;

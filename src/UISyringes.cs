@@ -122,6 +122,13 @@ public class UISyringes : UIStorage {
 		foreach (var slot in _slots) {
 			if (slot.syringe == null) continue;
 
+			if (slot.syringe == syringe && !SyringeManager.ownedSyringes.Contains(syringe)) {
+				// A syringe the cloud's save no longer holds leaves its slot empty.
+				slot.InitSlot(null, false);
+				_unlockedSlots.Add(slot);
+				RepositionGrid();
+				break;
+			}
 			if (slot.syringe == syringe) {
 				slot.UpdateChargeCounter();
 				break;

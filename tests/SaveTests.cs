@@ -75,33 +75,41 @@ public class SaveTests
 	}
 
 	[Fact]
-	public void ANewDeviceShowsTheCloudsCoinsAndSlotsAndKeepsThemAfterItsNextChange()
+	public void ANewDeviceShowsTheCloudsCoinsSlotsAndSyringesAndKeepsThemAfterItsNextChange()
 	{
 		string device = Path.Combine(Path.GetTempPath(), "brian-tests", Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(device);
 		GameHarness game = new GameHarness();
 		try
 		{
-			// The first device: 45 coins, a slot unlocked for 25, the snapshot sent, then quit.
-			game.SkipTutorial().Run("tap UIRoot/UIBottom/MenuButtons/SyringeButton", "wait 0.5");
-			game.Do(() => MoneyManager.AddCoins(45));
-			game.Run("tap " + GRID + "SyringeSlot_Z_08", "tap UIRoot/UIMessageBox/Panel/ConfirmButton", "tap UIRoot/UISyringes/Panel/HideButton", "wait 20", "quit");
+			// The first device: 100 coins, a slot unlocked for 25, a charge of the starter syringe
+			// used, a syringe bought, the snapshot sent, then quit.
+			game.SkipTutorial().Run("wait 2", "tap UIRoot/UIBottom/MenuButtons/SyringeButton", "wait 0.5");
+			game.Do(() => MoneyManager.AddCoins(100));
+			game.Run("tap " + GRID + "SyringeSlot_Z_08", "tap UIRoot/UIMessageBox/Panel/ConfirmButton");
+			game.Run("tap " + GRID + "SyringeSlot_C_00", "tap UseButton", "wait 1", "drag Syringe 0 -5", "wait 2", "tap UIRoot/UIMessageBox/Panel/CancelButton", "wait 1");
+			game.Run("tap UIRoot/UIBottom/MenuButtons/MenuButton", "wait 0.5", "tap UIRoot/UIMenu/Panel/ScrollView/Grid/ShopButton", "wait 0.5", "tap " + PAGES + "SyringeShop/Slot1", "wait 0.5");
+			int coins = game.Eval(() => MoneyManager.coins);
+			string bought = game.Eval(() => SyringeManager.ownedSyringes[1].name);
+			game.Run("wait 20", "quit");
 			File.Copy(Path.Combine(game.persistentDataPath, "playgames.json"), Path.Combine(device, "playgames.json"));
 			game.Dispose();
 
-			// A new device holding only the Play Games data.
+			// A new device holding only the Play Games data: the cloud's syringes at once, the used charge gone.
 			game = new GameHarness(1, device);
 			string shown = game.Run("wait 2", "tap UIRoot/UIBottom/MenuButtons/SyringeButton", "wait 0.5", "show");
-			Assert.Contains("UIRoot/UIGameplay/Coins: 20", shown);
+			Assert.Contains("UIRoot/UIGameplay/Coins: " + coins, shown);
+			Assert.Contains(GRID + "SyringeSlot_C_00/ChargeCounter/Charges: x19", shown);
+			Assert.Contains(GRID + "SyringeSlot_C_01/Name: " + bought, shown);
 			Assert.Contains(GRID + "SyringeSlot_Y_08/Name: EMPTY", shown);
 			Assert.Contains(GRID + "SyringeSlot_Z_09/Name: UNLOCK", shown);
 			Assert.DoesNotContain("SyringeSlot_Y_09", shown);
 
-			// Its own syringe sold for 20: the sum is shown and saved.
+			// The starter syringe sold for 19: the sum is shown and saved.
 			shown = game.Run("tap " + GRID + "SyringeSlot_C_00", "tap SellAllButton", "tap UIRoot/UIMessageBox/Panel/ConfirmButton", "wait 0.5", "show");
-			Assert.Contains("UIRoot/UIGameplay/Coins: 40", shown);
+			Assert.Contains("UIRoot/UIGameplay/Coins: " + (coins + 19), shown);
 			game = game.Restart();
-			Assert.Contains("UIRoot/UIGameplay/Coins: 40", game.Run("wait 1", "show"));
+			Assert.Contains("UIRoot/UIGameplay/Coins: " + (coins + 19), game.Run("wait 1", "show"));
 			Assert.Equal(9, game.Eval(() => SyringeManager.unlockedSlotCount));
 		}
 		finally
