@@ -87,7 +87,7 @@ public class SaveTests
 			game.SkipTutorial().Run("wait 2", "tap UIRoot/UIBottom/MenuButtons/SyringeButton", "wait 0.5");
 			game.Do(() => MoneyManager.AddCoins(100));
 			game.Run("tap " + GRID + "SyringeSlot_Z_08", "tap UIRoot/UIMessageBox/Panel/ConfirmButton");
-			game.Run("tap " + GRID + "SyringeSlot_C_00", "tap UseButton", "wait 1", "drag Syringe 0 -5", "wait 2", "tap UIRoot/UIMessageBox/Panel/CancelButton", "wait 1");
+			SyringeTests.Inject(game);
 			game.Run("tap UIRoot/UIBottom/MenuButtons/MenuButton", "wait 0.5", "tap UIRoot/UIMenu/Panel/ScrollView/Grid/ShopButton", "wait 0.5", "tap " + PAGES + "SyringeShop/Slot1", "wait 0.5");
 			int coins = game.Eval(() => MoneyManager.coins);
 			string bought = game.Eval(() => SyringeManager.ownedSyringes[1].name);

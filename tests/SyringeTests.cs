@@ -25,7 +25,7 @@ public class SyringeTests
 	/// Uses the default syringe from the open storage, drags it onto the pet's head and says no to
 	/// the reminder the first seed asks for.
 	/// </summary>
-	static string Inject(GameHarness game)
+	internal static string Inject(GameHarness game)
 	{
 		return game.Run("tap " + SLOT, "tap " + SLOT + "/UseButton", "wait 1",
 			"drag Syringe 0 -5", "wait 2", "tap " + CANCEL, "wait 1", "show");
