@@ -94,9 +94,11 @@ public class ScreenshotCamera : MonoBehaviour {
 
 		_myCamera.targetTexture = null;
 		RenderTexture.active = null;
+		Destroy(rt);
 
 		byte[] bytes = tex.EncodeToPNG();
-		System.IO.FileStream stream = System.IO.File.OpenWrite(filePath);
+		Destroy(tex);
+		System.IO.FileStream stream = System.IO.File.Create(filePath);
 		stream.Write(bytes, 0, bytes.Length);
 		stream.Close();
 	}

@@ -85,13 +85,13 @@ public class ShareManager : MonoBehaviour
 		if (delay <= 0)
 			instance.StartCoroutine (instance.TakeScreenshotCoroutine (false, false, quickShare));
 		else 
-			instance.StartCoroutine (instance.DelayScreenshot (delay));
+			instance.StartCoroutine (instance.DelayScreenshot (delay, quickShare));
 	}
 
-	IEnumerator DelayScreenshot (float delay = 0.25f)
+	IEnumerator DelayScreenshot (float delay = 0.25f, bool quickShare = false)
 	{
 		yield return new WaitForSeconds (delay);
-		instance.StartCoroutine (instance.TakeScreenshotCoroutine (false, false, false));
+		instance.StartCoroutine (instance.TakeScreenshotCoroutine (false, false, quickShare));
 	}
 
 	public static void TakeScreenshot (bool isFullScreenshot = true, bool isDead = true, bool quickShare = false, DiagnosisType diagnosis = DiagnosisType.None)

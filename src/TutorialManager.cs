@@ -45,10 +45,13 @@ public class TutorialManager : MonoBehaviour {
 		CheckTutorialTriggers();
 	}
 
-	// kill the certain callback.
+	// kill the certain callback; a copy destroyed in Awake never subscribed.
 	void OnDestroy()
 	{
-		GameSaveManager.serverGameSaveDownloadedEvent -= CheckTutorialTriggers;
+		if (_instance == this)
+		{
+			GameSaveManager.serverGameSaveDownloadedEvent -= CheckTutorialTriggers;
+		}
 	}
 
 	// check tutorial goals and triggers. 

@@ -51,7 +51,7 @@ public class TutorialMoveTo : TutorialAssistant
         // The step starts only on the first press of the left button or a touch. The distance
         // check then runs every frame until the step is done.
         if (Input.GetMouseButtonDown(0) && !isLogicStart) { DoLogic(); }
-        if (hasLogicDone) { return; }
+        if (hasLogicDone || !isLogicStart) { return; }
         OnLogicUpdate();
         if (hasLogicUpdateDone) { OnLogicDone(); }
     }

@@ -23,6 +23,8 @@ public class TutorialPanel : MonoBehaviour {
 
     private void Init() {
         myTransform = transform;
+        // The parent the panel starts under is the one ResetPanel puts it back under.
+        if (myTransform.parent != null) { defaultParentGO = myTransform.parent.gameObject; }
         // Hand and text are found by fixed child paths, and Init reads their components directly,
         // so the prefab must contain both children.
         handTF = myTransform.Find("Indicator/Hand");
@@ -98,11 +100,13 @@ public class TutorialPanel : MonoBehaviour {
 
     public void SetTextLabel(string text) {
         if (textLabel != null) {
+            textLabel.text = text;
         } else { Debug.LogError("TutorialPanel::SetTransform() >> textLabel is null."); }
     }
 
     public void SetTextLabel(string text, Color color) {
         if (textLabel != null) {
+            textLabel.text = text;
             textLabel.color = color;
         } else { Debug.LogError("TutorialPanel::SetTransform() >> textLabel is null."); }
     }

@@ -57,8 +57,9 @@ public class TutorialSwipe : TutorialAssistant {
     }
 
     protected override void OnLogicUpdate() {
-        // The first frame the button is held records the start point. _hasTouched is never
-        // cleared, so every later press is measured from this first touch.
+        // A release ends the touch, so the next press is measured from its own start point.
+        if (!Input.GetMouseButton(0)) { _hasTouched = false; _hasStartSwipe = false; }
+        // The first frame the button is held records the start point.
         if (Input.GetMouseButton(0) && !_hasTouched) {
             _startSwipePos = Input.mousePosition;
             _currentSwipePos = Input.mousePosition;

@@ -61,8 +61,7 @@ public class UIGameplay : MonoBehaviour
     }
 
     /// <summary>
-    /// Every handler added here is removed in OnDestroy, not OnDisable, so a disabled panel keeps
-    /// updating.
+    /// Every handler added here is removed in OnDisable.
     /// </summary>
     void OnEnable()
     {
@@ -84,7 +83,7 @@ public class UIGameplay : MonoBehaviour
         SetStatus("Hi, I'm Brian!");
     }
 
-    void OnDestroy()
+    void OnDisable()
     {
         LevelManager.evolutionEndedEvent -= UpdateScore;
         ScoreManager.scoreUpdatedEvent -= UpdateScore;

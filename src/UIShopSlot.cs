@@ -9,8 +9,8 @@ public class UIShopSlot : MonoBehaviour {
 
 	public ShopItem	shopItem { get; private set; }
 	/// <summary>
-	/// Refreshes the price each time the slot is shown. It does nothing until UpdateSlot has set
-	/// shopItem.
+	/// Refreshes the price each time the slot is shown (UpdateSlot also sets it). It does nothing
+	/// until UpdateSlot has set shopItem.
 	/// </summary>
 	private void OnEnable() {
 		UpdateIAPCost();
@@ -44,13 +44,13 @@ public class UIShopSlot : MonoBehaviour {
 		if ( _productTitleLabel != null ) {
 			_productTitleLabel.text = shopItem.purchaseData.name;
 		}
-		// Cleared first so that Money items show no cost here; their price is filled in by
-		// UpdateIAPCost.
+		// Cleared first; Money items get their price from UpdateIAPCost.
 		_costValue.text = string.Empty;
 		if ( shopItem.purchaseData.cost.currencyType == CurrencyType.Money ) {
 			if ( _currencySprite != null ) {
 				_currencySprite.gameObject.SetActive( false );
 			}
+			UpdateIAPCost();
 		}
 		else {
 			if ( shopItem.purchaseData.cost.currencyType == CurrencyType.Coin ) {

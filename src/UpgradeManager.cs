@@ -69,7 +69,7 @@ public class UpgradeManager : MonoBehaviour
 			// An unknown type leaves no upgrade running instead of ticking with null data.
 			_checkUpgradeComplete	=	currentUpgradeData!=	null;
 			
-			_upgradeCompleteTime	=	DateTimeUtils.GetPlayerPrefs(split[1]);
+			_upgradeCompleteTime	=	DateTimeUtils.GetDataTimeFromBinaryString(split[1]);
 			
 			PlayerPrefs.DeleteKey("UpgradeData");
 		}

@@ -91,6 +91,8 @@ public class ShopTests
 			shown = game.Run("tap UIRoot/UIShops/Panel/RightArrow", "wait 0.2", "tap " + PAGES + "ComboShop/Slot1", "wait 0.5", "show");
 			Assert.True(game.Eval(() => ShopManager.isUnlimited));
 			Assert.Contains(PAGES + "ComboShop/Slot1/Lock/Label: Owned", shown);
+			// The combo page set up again while shown keeps its prices.
+			Assert.Contains(PAGES + "ComboShop/Slot2/Cost: US$2.99\n", shown);
 		}
 	}
 
