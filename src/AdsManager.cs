@@ -291,12 +291,13 @@ public class AdsManager : MonoBehaviour
         onCompleteRewardedVideoAction = onComplete;
         onCancelRewardedVideoAction   = onCancel;
 		_isRewardedVideoComplete      = false;
+		// The state is saved first, so reward or cancel can restore it.
+		_prevState = StateManager.curState;
 
 		bool isAdReady = Advertisement.IsReady(_instance.unityAdZoneId);
 		bool isChartBoostReady = Chartboost.hasCachedRewardedVideo("None");
 
-		// With neither network ready, the cancel callback fires at once and the state is not saved
-		// first, so the previous stored state is restored.
+		// With neither network ready, the cancel callback fires at once.
 		if (!isAdReady && !isChartBoostReady)
 		{
 			Debug.Log("AdsManager:ShowRewardVideoAd - None of video ads platform is available, cancel show video ad.");
@@ -355,8 +356,6 @@ public class AdsManager : MonoBehaviour
 		}
 		else
 		{
-			// The state is saved before switching, so reward or cancel can restore it.
-			_prevState = StateManager.curState;
 			StateManager.Set(State.VideoAd);
 		}
 	}

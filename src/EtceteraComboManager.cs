@@ -50,7 +50,6 @@ public class EtceteraComboManager : MonoBehaviour
 
 	public static void ScheduleAskForReview()
 	{
-		// Title and message are localized here, but AskForReview passes the raw constants.
 		EtceteraAndroid.askForReview( LAUNCHES_UNTIL_PROMPT, HOURS_UNTIL_FIRST_PROMP, HOURS_BETWEEN_PROMPTS, LocalizeUtils.Localize( ASK_REVIEW_TITLE ), LocalizeUtils.Localize(ASK_REVIEW_MSG), false );
 	}
 
@@ -69,7 +68,7 @@ public class EtceteraComboManager : MonoBehaviour
 
 	public static void AskForReview()
 	{
-		EtceteraAndroid.askForReviewNow( ASK_REVIEW_TITLE, ASK_REVIEW_MSG, false );
+		EtceteraAndroid.askForReviewNow( LocalizeUtils.Localize( ASK_REVIEW_TITLE ), LocalizeUtils.Localize( ASK_REVIEW_MSG ), false );
 	}
 
 	public static void ShowReviewpage()

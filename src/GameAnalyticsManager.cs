@@ -13,15 +13,15 @@ public static class GameAnalyticsManager {
     private static readonly int[] NUM_OWNED_SYRINGE_CATEGORIES = new int[] { 5, 10, 15, 20, 25, 30, 40, 50, 75, 100, 125, 150, 200 };
 
     /// <summary>
-    /// The first run stores the install time and sends "Install". A later run on another calendar
-    /// day sends "Retain" with days counted from the install date, so every such launch reports
-    /// once. A same-day launch sends nothing.
+    /// The first run stores the install time and sends "Install". The first run on each later
+    /// calendar day sends "Retain" with days counted from the install date. Other launches on the
+    /// day of the last report send nothing.
     /// </summary>
     static GameAnalyticsManager() {
         if (PlayerPrefs.HasKey(PREF_INSTALL_DATE_TIME)) {
             // Times are stored as DateTime.ToBinary strings. Comparing .Date ignores the time of
             // day.
-            if (DateTime.FromBinary(long.Parse(PlayerPrefs.GetString(PREF_INSTALL_DATE_TIME))).Date != DateTime.Now.Date) {
+            if (DateTime.FromBinary(long.Parse(PlayerPrefs.GetString(PREF_LAST_SEND_RETAIN_DATE_TIME))).Date != DateTime.Now.Date) {
                 DateTime lastRetains = DateTime.FromBinary(long.Parse(PlayerPrefs.GetString(PREF_INSTALL_DATE_TIME)));
 
                 // Whole calendar days. Installed 23:50 on day 1 and opened 00:10 on day 2 gives
@@ -88,7 +88,7 @@ public static class GameAnalyticsManager {
     }
 
     public static void UseLivesEvent(int numLives) {
-        UnityEngine.Analytics.Analytics.CustomEvent("BonusLives", basicDataDict);
+        UnityEngine.Analytics.Analytics.CustomEvent("UseLives", basicDataDict);
     }
 
     public static void BuyEvolutionEvent(int curCoins, int cost) {

@@ -79,6 +79,14 @@ public class GameSaveManager : MonoBehaviour
         GPGManager.saveSnapshotFailedEvent += OnSaveSnapshotFailed;
     }
 
+    private void OnDestroy()
+    {
+        GPGManager.authenticationSucceededEvent -= OnAuthenticationSucceeded;
+        GPGManager.loadSnapshotSucceededEvent -= OnLoadSnapshotSucceeded;
+        GPGManager.saveSnapshotSucceededEvent -= OnSaveSnapshotSucceeded;
+        GPGManager.saveSnapshotFailedEvent -= OnSaveSnapshotFailed;
+    }
+
     private void Start()
     {
         _isInitialized = true;

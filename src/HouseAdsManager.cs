@@ -91,13 +91,15 @@ public class HouseAdsManager : MonoBehaviour {
 		{
 			// An empty server list clears the cached ads, their images and the shown ids.
 			ClearAll();
+			PreloadHouseAd(new List<HouseAdInfo>());
 		}
 	}
 
 	private void OnGetHouseAdsInfoFail(string error)
 	{
-	  // If the fetch fails, the ad is chosen from whatever was read from the cache.
+	  // If the fetch fails, the ad is chosen from whatever was read from the cache, images included.
 	  if (gameObject != null) {
+  		_isAllTexturesLoaded = true;
   		StartCoroutine(ShowHouseAdCoroutine(GetFirstValidHouseAd()));
     }
 	}
@@ -307,10 +309,11 @@ public class HouseAdsManager : MonoBehaviour {
 				{
 					string filePath = localFilePath;
 
-					File.WriteAllBytes(filePath, www.texture.EncodeToPNG());
+					Texture2D texture = www.texture;
+					File.WriteAllBytes(filePath, texture.EncodeToPNG());
 					if(_debugMode) { Debug.Log(string.Format("Saving to {0}", filePath)); }
 
-					hai.SetTexture(www.texture);
+					hai.SetTexture(texture);
 				}
 				else
 				{
@@ -413,11 +416,16 @@ public class HouseAdsManager : MonoBehaviour {
 			yield break;
 		}
 
-		// Waits for the image, one frame at a time; an image that never loads keeps this waiting
-		// for good.
-		while(hai.texture==null)
+		// Waits for the image, one frame at a time; an image that never loads ends the flow unshown.
+		while(hai.texture==null && !_isAllTexturesLoaded)
 		{
 			yield return null;
+		}
+		if(hai.texture==null)
+		{
+			_isPostClickedReturned = true;
+			DoShowComplete();
+			yield break;
 		}
 
 		yield return null; //For good measure.

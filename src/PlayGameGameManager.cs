@@ -34,8 +34,7 @@ public class PlayGameGameManager : MonoBehaviour
     private static TimeScope _curRetrivingTimeScope = TimeScope.AllTime;
 
     /// <summary>
-    /// Filled in Awake with one false entry per LeaderboardName; a second instance's Awake would
-    /// throw on the duplicate keys.
+    /// Set in Awake to one false entry per LeaderboardName.
     /// </summary>
     private static Dictionary<LeaderboardName, bool> _isMyScoreLoadedDict = new Dictionary<LeaderboardName, bool>();
 
@@ -68,8 +67,17 @@ public class PlayGameGameManager : MonoBehaviour
         // Walks every real leaderboard; _LastDoNotUse is the count and is never added.
         for (int i = 0; i < (int)LeaderboardName._LastDoNotUse; i++)
         {
-            _isMyScoreLoadedDict.Add((LeaderboardName)i, false);
+            _isMyScoreLoadedDict[(LeaderboardName)i] = false;
         }
+    }
+
+    private void OnDestroy()
+    {
+        GPGManager.authenticationSucceededEvent -= this.OnAuthenticationSucceeded;
+        GPGManager.authenticationFailedEvent -= OnAutheticationFailed;
+        GPGManager.loadScoresSucceededEvent -= ProcessTopScores;
+        GPGManager.loadCurrentPlayerLeaderboardScoreSucceededEvent -= ProcessMyScore;
+        GPGManager.reloadDataForKeySucceededEvent -= LoadOnlineAchievements;
     }
 
     // Use this for initialization
@@ -79,9 +87,6 @@ public class PlayGameGameManager : MonoBehaviour
         {
             TryAuthentication();
         }
-        // Runs even when loginOnStart is false, so a silent attempt happens on every start; with
-        // loginOnStart true it is requested twice.
-        PlayGameServices.attemptSilentAuthentication();
     }
 
     public static void TryAuthentication(bool forceMode = false)
@@ -121,8 +126,8 @@ public class PlayGameGameManager : MonoBehaviour
             PlayGameServices.loadCurrentPlayerLeaderboardScore(_instance.leaderboardInfoArray[i], GPGLeaderboardTimeScope.AllTime, false);
         }
 
-        // Runs after isAuthenticated is set, because ReportLeaderboard drops scores while signed
-        // out.
+        // Runs after isAuthenticated is set, because ReportLeaderboard only caches scores while
+        // signed out.
         CheckOfflineHighScores();
     }
 
@@ -236,8 +241,12 @@ public class PlayGameGameManager : MonoBehaviour
 
     public static void ReportLeaderboard(LeaderboardName leaderboardName, long score)
     {
+        // While signed out the score is cached and sent at the next sign-in.
         if (!isAuthenticated)
+        {
+            SetCachedHighScore(leaderboardName, (int)score);
             return;
+        }
 
         int lnInt = (int)leaderboardName;
         // Guards only the upper bound; a negative cast value still indexes out of range.
@@ -260,7 +269,7 @@ public class PlayGameGameManager : MonoBehaviour
     }
     static void SetCachedHighScore(LeaderboardName ln, int value)
     {
-        // Keeps only a higher value, so passing 0 never lowers a stored score.
+        // Keeps only a higher value.
         if (value > GetCachedHighScore(ln))
             PlayerPrefs.SetInt(PREF_CACHED_HIGH_SCORE + ln.ToString(), value);
     }
@@ -276,9 +285,7 @@ public class PlayGameGameManager : MonoBehaviour
                 Debug.Log(string.Format("GameCenterPlayGamesManager:CheckOfflineHighscores - Report a offline {0} score: {1}",
                     ln, cachedHighscore));
                 ReportLeaderboard(ln, cachedHighscore);
-                // Clearing to 0 has no effect, since 0 is never above a positive cached score; the
-                // same score is reported again on each sign-in.
-                SetCachedHighScore(ln, 0);
+                PlayerPrefs.SetInt(PREF_CACHED_HIGH_SCORE + ln.ToString(), 0);
             }
         }
     }
@@ -391,9 +398,7 @@ public class PlayGameGameManager : MonoBehaviour
                         }
                         else
                         {
-                            // Uses a strict comparison, so a total exactly at the requirement is
-                            // not unlocked here.
-                            if (ai.currentCompleted > ai.requirementArray[i])
+                            if (ai.currentCompleted >= ai.requirementArray[i])
                                 PlayGameServices.unlockAchievement(ai.achievementIdAndroidArray[i], true);
                         }
                     }

@@ -1,4 +1,4 @@
-// Stand-in for the Unity Ads SDK (UnityEngine.Advertisements): an ad is always ready; showing one "plays" it for a few
+// Stand-in for the Unity Ads SDK (UnityEngine.Advertisements): an ad is ready (unless a test says not); showing one "plays" it for a few
 // seconds of simulated unscaled time and then reports it finished.
 using System;
 using System.Collections;
@@ -21,6 +21,16 @@ namespace UnityEngine.Advertisements
 	{
 		private const float AD_SECONDS = 5f;
 
+		private static bool _isReadyForTest = true;
+
+		/// <summary>
+		/// Only a test calls this; until it does, an ad is always ready.
+		/// </summary>
+		public static void SetReadyForTest(bool ready)
+		{
+			_isReadyForTest = ready;
+		}
+
 		public static bool isSupported
 		{
 			get { return true; }
@@ -33,7 +43,7 @@ namespace UnityEngine.Advertisements
 
 		public static bool IsReady(string placementId)
 		{
-			return true;
+			return _isReadyForTest;
 		}
 
 		public static void Show(string placementId, ShowOptions showOptions)

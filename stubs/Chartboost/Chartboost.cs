@@ -1,4 +1,4 @@
-// Stand-in for the Prime31 Chartboost plug-in (Chartboost ads): every ad is cached and ready; showing one plays it for
+// Stand-in for the Prime31 Chartboost plug-in (Chartboost ads): every ad is cached and ready (unless a test says not); showing one plays it for
 // a few seconds of simulated unscaled time and then raises the plug-in's events.
 using System;
 using System.Collections;
@@ -10,6 +10,16 @@ namespace Prime31
 	{
 		private const float AD_SECONDS = 5f;
 		private const int REWARD_AMOUNT = 1;
+
+		private static bool _hasRewardedVideoForTest = true;
+
+		/// <summary>
+		/// Only a test calls this; until it does, a rewarded video is always cached.
+		/// </summary>
+		public static void SetRewardedVideoCachedForTest(bool cached)
+		{
+			_hasRewardedVideoForTest = cached;
+		}
 
 		public static event Action<string, string> didFinishInterstitialEvent;
 		public static event Action<string, string> didFailToLoadRewardedVideoEvent;
@@ -45,7 +55,7 @@ namespace Prime31
 
 		public static bool hasCachedRewardedVideo(string location)
 		{
-			return true;
+			return _hasRewardedVideoForTest;
 		}
 
 		public static void showInterstitial(string location)
