@@ -102,6 +102,26 @@ public class EventTests
 	}
 
 	[Fact]
+	public void AVideoNoNetworkHasLeavesTheOfferUp()
+	{
+		using (var game = new GameHarness())
+		{
+			Start(game, "ExtraMoney", "Obesity");
+			game.Do(() =>
+			{
+				UnityEngine.Advertisements.Advertisement.SetReadyForTest(false);
+				Prime31.Chartboost.SetRewardedVideoCachedForTest(false);
+			});
+			game.Run("key R", "wait 1");
+			Pick(game, "ExtraMoney");
+
+			string shown = game.Run("tap UIAskForMoney/SelectionPanel/Buttons/WatchVideoButton", "wait 1", "show");
+			Assert.Contains("state: GameEvent,", shown);
+			Assert.Contains(OFFER + "Buttons/WatchVideoButton", shown);
+		}
+	}
+
+	[Fact]
 	public void TheThirdEventOffersTheJackpotWhicheverCardIsPicked()
 	{
 		using (var game = new GameHarness())

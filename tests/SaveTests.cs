@@ -154,6 +154,24 @@ public class SaveTests
 	}
 
 	[Fact]
+	public void AScoreReportedBeforeSignInIsSentAtSignIn()
+	{
+		using (var game = new GameHarness())
+		{
+			// Signed in once the tutorials are done, not at launch.
+			game.Do(() => UnityEngine.Object.FindObjectOfType<PlayGameGameManager>().loginOnStart = false);
+			game.Run("wait 1");
+			Assert.False(game.Eval(() => PlayGameGameManager.isAuthenticated));
+			game.Do(() => PlayGameGameManager.ReportLeaderboard(LeaderboardName.Distance, 120));
+
+			game.SkipTutorial();
+			Assert.True(game.Eval(() => PlayGameGameManager.isAuthenticated));
+			Assert.Contains("PlayGames: leaderboard leaderboard_Distance: 120", game.Printed("tap UIRoot/UIBottom/MenuButtons/MenuButton", "wait 0.5",
+				"tap UIRoot/UIMenu/Panel/ScrollView/Grid/SettingsButton", "wait 0.5", "tap UIRoot/UISettings/Panel/Contents/LeaderboardsButton"));
+		}
+	}
+
+	[Fact]
 	public void TheCloudSnapshotFollowsAChangeWithinThirtySecondsOrAtOnceWhenForced()
 	{
 		using (var game = new GameHarness())
