@@ -29,11 +29,11 @@ public class LandGenerator : MonoBehaviour
 
     public static void InitLandData(int nextObstacle, float obstaclePos)
     {
-        // A saved position of 0 means no progress, so the index restarts and the position stays at
-        // its default.
+        // A saved position of 0 means no progress, so the index and the position restart.
         if (obstaclePos == 0.0f)
         {
             _nextObstacleIndex = 0;
+            _nextObstaclePos = 0.0f;
         }
         else
         {
@@ -54,10 +54,9 @@ public class LandGenerator : MonoBehaviour
         {
             for (int i = 0; i < _obstacleLands.Length; i ++)
             {
-                // Points the index past every obstacle whose appear distance is already reached;
-                // this can equal Length.
+                // Points the index at the last obstacle whose appear distance is reached.
                 if (_nextObstaclePos >= _obstacleLands[i].firstAppearDist)
-                    _nextObstacleIndex = i + 1;
+                    _nextObstacleIndex = i;
             }
         }
     }
@@ -90,8 +89,9 @@ public class LandGenerator : MonoBehaviour
                 obstacle.transform.position = obstaclePos;
                 obstacle.gameObject.SetActive(true);
                 newXPos += obstacle.width;
-                // Fixed 200 gap for obstacles placed during this initial layout.
+                // Fixed 200 gap for obstacles placed during this initial layout; the next one follows.
                 _nextObstaclePos += 200.0f;
+                _nextObstacleIndex = (_nextObstacleIndex + 1) % _obstacleLands.Length;
             }
 
             Vector3 landPos = _flatLands[i].position;

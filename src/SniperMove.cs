@@ -23,7 +23,7 @@ public class SniperMove : MonoBehaviour {
 	{
 		pos = transform.localPosition;
 		startX = transform.localPosition.x;
-		movespeed = Time.deltaTime * 3f;
+		movespeed = 3f;
 	}
 
 	void Update()
@@ -40,26 +40,26 @@ public class SniperMove : MonoBehaviour {
 		if(transform.localPosition.y > MaxHeight)
 		{
 			transform.localPosition = new Vector3(startX, MaxHeight, 0f);
-			pos.y -= movespeed;
+			pos.y -= movespeed * Time.deltaTime;
 		}
 		if(transform.localPosition.y < MinHeight)
 		{
 			transform.localPosition = new Vector3(startX, MinHeight, 0f);
-			pos.y += movespeed;
+			pos.y += movespeed * Time.deltaTime;
 		}
 
 		if(direction == 0)
 		{
 			if(transform.localPosition.y > MinHeight && transform.localPosition.y < MaxHeight)
 			{
-				pos.y += movespeed;
+				pos.y += movespeed * Time.deltaTime;
 			}
 		}
 		if(direction == 1)
 		{
 			if(transform.localPosition.y < MaxHeight && transform.localPosition.y > MinHeight)
 			{
-				pos.y -= movespeed;
+				pos.y -= movespeed * Time.deltaTime;
 			}
 		}
 

@@ -38,13 +38,14 @@ public static class WorldManager
     }
 
     /// <summary>
-    /// Only the saved prefs are cleared; the static fields and LandGenerator keep their current
-    /// values until the next load.
+    /// The saved prefs and LandGenerator's next obstacle are cleared, so the per-second save keeps
+    /// the fresh world.
     /// </summary>
     public static void ResetWorld()
     {
         PlayerPrefs.SetFloat(PET_POSITION_SAVE, 0.0f);
         PlayerPrefs.SetInt(OBSTACLE_INDEX_SAVE, 0);
         PlayerPrefs.SetFloat(OBSTACLE_POS_SAVE, 0.0f);
+        LandGenerator.InitLandData(0, 0.0f);
     }
 }
