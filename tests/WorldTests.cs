@@ -170,6 +170,20 @@ public class WorldTests
 	}
 
 	[Fact]
+	public void ANewPetMeetsTheFirstObstacleOfAFreshWorld()
+	{
+		using (var game = GameWithoutTutorial())
+		{
+			// The old world had laid its rock; a new pet's world lays it again, not the next one.
+			PutKillerOnThePet(game);
+			string born = game.Run("wait 4", "tap UIRoot/UIDiagnosis/Panel/RestartButton", "wait 3", "show");
+			Assert.Equal("Normal", game.Eval(() => MyPet.ai.currentState.ToString()));
+			Assert.Contains("World/ObstacleLands/RockLand/Rock at 75, ", born);
+			Assert.DoesNotContain("World/ObstacleLands/PondLand", born);
+		}
+	}
+
+	[Fact]
 	public void AKillerKnocksTheNewestMutationOffAndKillsAPetWithoutOne()
 	{
 		using (var game = GameWithoutTutorial())
