@@ -29,11 +29,11 @@ public class LandGenerator : MonoBehaviour
 
     public static void InitLandData(int nextObstacle, float obstaclePos)
     {
-        // A saved position of 0 means no progress, so the index and the position restart.
+        // A saved position of 0 means no progress, so the index restarts and the position stays at
+        // its default.
         if (obstaclePos == 0.0f)
         {
             _nextObstacleIndex = 0;
-            _nextObstaclePos = 0.0f;
         }
         else
         {

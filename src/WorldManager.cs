@@ -46,6 +46,7 @@ public static class WorldManager
         PlayerPrefs.SetFloat(PET_POSITION_SAVE, 0.0f);
         PlayerPrefs.SetInt(OBSTACLE_INDEX_SAVE, 0);
         PlayerPrefs.SetFloat(OBSTACLE_POS_SAVE, 0.0f);
-        LandGenerator.InitLandData(0, 0.0f);
+        LandGenerator._nextObstacleIndex = 0;
+        LandGenerator._nextObstaclePos = 0.0f;
     }
 }
