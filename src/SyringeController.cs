@@ -55,6 +55,7 @@ public class SyringeController : InteractableObject
 	public override void Init()
 	{
 		StopAllCoroutines();
+		inSurgery = false;
 	}
 	
 	public void SetSyringe(Syringe s)
@@ -123,11 +124,12 @@ public class SyringeController : InteractableObject
 		
 		yield return new WaitForSeconds(1.0f);
 
-		// If the pet dies during the one-second animation, the coroutine exits early. In that case
-		// the syringe stays shown and inSurgery stays true.
+		// If the pet dies during the one-second animation, the coroutine exits early; the syringe
+		// stays shown, ready for the next injection.
 		if (MyPet.ai.CheckState(PetState.Dead)) 
 		{
 			Debug.LogWarning("SyringeController:SpawnMutationCoroutine - pet is dead, return");
+			inSurgery = false;
 			yield break;
 		}
 

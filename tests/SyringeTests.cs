@@ -187,6 +187,23 @@ public class SyringeTests
 		}
 	}
 
+	[Fact]
+	public void APetThatDiesDuringAnInjectionIsInjectedAfterItsRevive()
+	{
+		using (var game = new GameHarness())
+		{
+			// The syringe reaches him just before the 15 s run out; he dies within its second.
+			StartSickness(game);
+			game.Run("wait 2.5", "tap " + SLOT, "tap " + SLOT + "/UseButton", "wait 13.8", "drag Syringe 0 -5", "wait 1");
+			Assert.Equal("VitaminDeficiency", NeedsTests.CauseOfDeath(game));
+
+			game.Run("wait 5", "tap UIDiagnosis/Panel/ReviveButton", "wait 1", "tap UIRoot/UIBottom/HandbookButton", "wait 1", "tap UIRoot/UIHandbook/Panel/CloseButton");
+			NeedsTests.WaitForState(game, "Sick");
+			string cured = game.Run("wait 2.5", "tap " + SLOT, "tap " + SLOT + "/UseButton", "wait 1", "drag Syringe 0 -5", "wait 1.2", "show");
+			Assert.Contains("Status: CURED!", cured);
+		}
+	}
+
 	/// <summary>
 	/// The needs drawn sixty times in a row after the tutorials (several sickness cycles).
 	/// </summary>
