@@ -35,7 +35,7 @@ public class LegHandler : MonoBehaviour
                 Debug.Log("LegHandler :: Atleast 1 leg set initialspeed to " + additionalSpeed);
             }
 
-            additionalSpeed += (count - 1) * 15;
+            additionalSpeed += Mathf.Max(count - 1, 0) * 15;
 
             return additionalSpeed;
         }
@@ -60,6 +60,12 @@ public class LegHandler : MonoBehaviour
 
     public void AddNewLeg()
     {
+        // Every holder taken: no leg is made, so none is counted.
+        if (this._availableLegHolderTFs.Count <= 0)
+        {
+            return;
+        }
+
         // The prefab must exist under Resources at this path.
         GameObject newLeg = (GameObject)GameObject.Instantiate(Resources.Load("Prefabs/BodyParts/Leg"));
 

@@ -57,15 +57,14 @@ public class UIStorage : UIBase
     }
 
     /// <summary>
-    /// availableSlots counts free slots, so each add moves one from free to used. Always returns
-    /// null.
+    /// availableSlots counts unlocked slots, used or free, so an add only counts one more used.
+    /// Always returns null.
     /// </summary>
     protected virtual GameObject AddItem()
     {
-        if(availableSlots > 0)
+        if(GetAvailableSlot() > 0)
         {
             usedSlots++;
-            availableSlots--;
 
             if(grid != null)
             {
@@ -97,7 +96,7 @@ public class UIStorage : UIBase
 
     protected virtual void RemoveItem()
     {
-        // Clamped at zero. It frees no available slot.
+        // Clamped at zero. The slot it frees counts as free again.
         usedSlots--;
 
         if(usedSlots < 0)

@@ -93,13 +93,14 @@ public class UISyringes : UIStorage {
 
 	/// <summary>
 	/// Fills the first empty unlocked slot; with none left the syringe goes into a locked slot,
-	/// creating one if needed.
+	/// creating one if needed, which then leaves the locked list.
 	/// </summary>
 	void AddItem(Syringe syringe) {
 		UISyringeSlot slot = GetUnlockedSlot();
 		if (slot == null) {
 			UISyringeSlot lockedSlot = GetLockedSlot();
 			lockedSlot.InitSlot(syringe, false);
+			_lockedSlots.Remove(lockedSlot);
 		} else {
 			slot.InitSlot(syringe, false);
 			_unlockedSlots.Remove(slot);

@@ -34,7 +34,7 @@ public class WingHandler : MonoBehaviour
                 additionalSpeed = 50;
             }
 
-            additionalSpeed += (count - 1) * 10;
+            additionalSpeed += Mathf.Max(count - 1, 0) * 10;
 
             return additionalSpeed;
         }
@@ -58,6 +58,12 @@ public class WingHandler : MonoBehaviour
 
     public void AddNewWing()
     {
+        // Every holder taken: no wing is made, so none is counted.
+        if (this._availableWingHolderTFs.Count <= 0)
+        {
+            return;
+        }
+
         GameObject newWing = (GameObject)GameObject.Instantiate(Resources.Load("Prefabs/BodyParts/Wing"));
 
         this.AddWingToRandomHolder(newWing.transform);
