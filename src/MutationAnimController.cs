@@ -152,11 +152,11 @@ public class MutationAnimController : MonoBehaviour {
             _myAnim = GetComponent<Animation>();
         }
 
-        if (_myAnim.GetClip(moveAnimName) == null) {
+        if (_myAnim.GetClip(idleAnimName) == null) {
             return;
         }
 
-        _myAnim[moveAnimName].normalizedTime = Random.value;
+        _myAnim[idleAnimName].normalizedTime = Random.value;
         _myAnim.Play(idleAnimName);
     }
 }

@@ -60,7 +60,7 @@ public class Syringe : FuseItem {
 
 	public override int GetHashCode ()
 	{
-		return (this.mutationId+this.charge+this.scoreBonus);
+		return this.mutationId;
 	}
 
 	public override string ToString() {

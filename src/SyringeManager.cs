@@ -36,8 +36,8 @@ public static class SyringeManager
 		if (GameManager.freshInstall)
 		{
 			Syringe newMutation = new Syringe();
-			// A fresh install is given one default syringe, written to the save only, not to
-			// _persistentOwnedSyringes read just above.
+			// A fresh install is given one default syringe, written to the save; the save's
+			// dictionary is _persistentOwnedSyringes itself, so the loop below owns it.
 			GameSaveManager.AddIntDictionary(GAMESAVE_OWNED_SYRINGES, newMutation.mutationId, newMutation.charge, true, SyncBehaviour.AutoSync);
 		}
 
@@ -328,7 +328,7 @@ public static class SyringeManager
 	public static void RemoveSyringe(Syringe syringe)
 	{
 		// The save key is the mutation id, so one saved entry per mutation;
-		// _persistentOwnedSyringes holds only what was loaded at start.
+		// _persistentOwnedSyringes is the save's dictionary, so it holds syringes gained since start.
 		if (_persistentOwnedSyringes.ContainsKey(syringe.mutationId))
 			GameSaveManager.RemoveIntDictionary(GAMESAVE_OWNED_SYRINGES, syringe.mutationId, true, SyncBehaviour.ForceSync);
 		else

@@ -156,6 +156,8 @@ public class UISkinnerSyringePopUp : MonoBehaviour
 			transform.position = pos + POP_UP_OFFSET;
 		}
 		
+		// A show still waiting to reveal the item is dropped, so a hide keeps it hidden.
+		StopAllCoroutines();
 		if (show)
 			StartCoroutine(ShowSkinnerCoroutine());
 		else

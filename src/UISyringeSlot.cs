@@ -35,7 +35,7 @@ public class UISyringeSlot : MonoBehaviour, IUISlot
 
 	public bool hasSyringe { get { return syringe != null; } }
 
-	public bool isLocked { get { return lockSprite.enabled; } }
+	public bool isLocked { get { return lockSprite.gameObject.activeSelf; } }
 
 	private bool _isAvailable { get { return syringe != null; } }
 
@@ -277,7 +277,7 @@ public class UISyringeSlot : MonoBehaviour, IUISlot
 		// waiting; unlimited syringes cannot otherwise be sold.
 		if ((syringe.charge >= 1 && syringe.charge < 999) || hasOverflowSyringe)
 		{
-			float yPos = hasOverflowSyringe ? primaryButtonGO.transform.localPosition.x : -70.4f;
+			float yPos = hasOverflowSyringe ? primaryButtonGO.transform.localPosition.y : -70.4f;
 			button2GO.transform.localPosition = new Vector3(0, yPos, 0);
 			
 			button2GO.SetActive(show);
