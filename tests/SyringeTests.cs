@@ -1,3 +1,4 @@
+using UnityEngine;
 using Xunit;
 
 /// <summary>
@@ -184,6 +185,37 @@ public class SyringeTests
 			Assert.Equal(2, game.Eval(() => MutationManager.mutationCount));
 			Assert.DoesNotContain("SyringeSystem", SixtyNeeds(game));
 			Assert.DoesNotContain("Exception", game.log);
+		}
+	}
+
+	[Fact]
+	public void APetThatDiesDuringAnInjectionIsInjectedAfterItsRevive()
+	{
+		using (var game = new GameHarness())
+		{
+			// The syringe reaches him just before the 15 s run out; he dies within its second.
+			StartSickness(game);
+			game.Run("wait 2.5", "tap " + SLOT, "tap " + SLOT + "/UseButton", "wait 13.8", "drag Syringe 0 -5", "wait 1");
+			Assert.Equal("VitaminDeficiency", NeedsTests.CauseOfDeath(game));
+
+			game.Run("wait 5", "tap UIDiagnosis/Panel/ReviveButton", "wait 1", "tap UIRoot/UIBottom/HandbookButton", "wait 1", "tap UIRoot/UIHandbook/Panel/CloseButton");
+			NeedsTests.WaitForState(game, "Sick");
+			string cured = game.Run("wait 2.5", "tap " + SLOT, "tap " + SLOT + "/UseButton", "wait 1", "drag Syringe 0 -5", "wait 1.2", "show");
+			Assert.Contains("Status: CURED!", cured);
+		}
+	}
+
+	[Fact]
+	public void ASeedSavedByNameTakesItsPositionFromTheThirdField()
+	{
+		using (var game = new GameHarness())
+		{
+			string position = game.Eval(() =>
+			{
+				Vector3 p = new MutationSeed("Chicken_Leg|Head|(1, 2, 3)|(0, 90, 0)|0|0|0").position;
+				return p.x + " " + p.y + " " + p.z;
+			});
+			Assert.Equal("1 2 3", position);
 		}
 	}
 
