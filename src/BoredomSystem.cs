@@ -173,9 +173,15 @@ public class BoredomSystem : NeedSystem
             }
         }
 
-        // Every accepted pat opens the cooldown. The coroutine waits before re-enabling, so
-        // clearing the flag after starting it still leaves it false for the whole interval.
-        base.StartCoroutine(AllowPatHeadCoroutine());
+        // Every accepted pat opens the cooldown, replacing the one an earlier pat opened. The
+        // coroutine waits before re-enabling, so clearing the flag after starting it still leaves
+        // it false for the whole interval.
+        if (_boredomRoutine != null)
+        {
+            base.StopCoroutine(_boredomRoutine);
+        }
+        _boredomRoutine = AllowPatHeadCoroutine();
+        base.StartCoroutine(_boredomRoutine);
         this._allowPatHead = false;
     }
 

@@ -119,16 +119,17 @@ public class EnergyManager : MonoBehaviour
         if (IsEnergyLessThan(0) && isNoEnergy == false)
             NoEnergy();
 
-        // Also covers expiry found at Start, where isNoEnergy is set without NoEnergy running.
-        if (MyPet.ai.CheckState(PetState.Dead) == false && isNoEnergy == true)
+        // Otherwise a pet revived while out of energy dies of it again; NoEnergy above starts its
+        // own death, so this is skipped in the call that runs it.
+        else if (MyPet.ai.CheckState(PetState.Dead) == false && isNoEnergy == true)
             DoDeathFromNoEnergy();
 	}
 
     void UpdateEnergyBar()
     {
-        // Fraction of the bought duration still left, e.g. 150 s left of 600 s gives 0.25. After
-        // NoEnergy sets the total to 0 this divides by zero.
-        float ratio = ((float)secondsRemaining / (float)expireTotalSeconds);
+        // Fraction of the bought duration still left, e.g. 150 s left of 600 s gives 0.25; none
+        // once NoEnergy has set the total to 0.
+        float ratio = expireTotalSeconds > 0 ? ((float)secondsRemaining / (float)expireTotalSeconds) : 0f;
         isLowEnergy = IsEnergyLessThan(LOW_ENERGY_SECONDS_THRESHOLD) ? true : false;
         if (energyBarUpdatedEvent != null)
             energyBarUpdatedEvent(ratio);

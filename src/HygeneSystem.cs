@@ -34,6 +34,7 @@ public class HygeneSystem : NeedSystem
 		base.Reset();
 		_showerInvulnerable = true;
 		_showerRoutineRunning = false;
+		StopShowerInvulnerableTimer();
 		stateType = PetState.Dirty;
 	}
 	

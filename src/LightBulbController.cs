@@ -60,7 +60,7 @@ public class LightBulbController : InteractableObject
         hidePosition = Camera.main.transform.InverseTransformPoint(hidePosition);
 
         var newPosition = isShown ? originalPosition : hidePosition;
-        LeanTween.moveLocal(gameObject, newPosition, 0.25f).setEase(LeanTweenType.easeOutCubic);
+        LeanTween.moveLocal(gameObject, newPosition, 0.25f).setEase(LeanTweenType.easeOutCubic).setOnComplete(OnReachedTargetPosition);
     }
 
     private void OnReachedTargetPosition()

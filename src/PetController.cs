@@ -47,12 +47,13 @@ public class PetController : InteractableObject
         
         _deltaPos = touchPos - _touchStartPos;
 
-        // Total path length dragged, not the distance from the start; it is never reset here.
+        // Total path length dragged, not the distance from the start.
         _dragDist += _deltaPos.magnitude;
 
-        // Once past 1 unit, every later drag step also calls OnDragComplete.
+        // Each unit dragged calls OnDragComplete once, and counts again from zero.
         if(_dragDist > 1f)
         {
+            _dragDist = 0f;
             OnDragComplete();
         }
 

@@ -13,6 +13,7 @@ public class PoopController : InteractableObject {
 
 	Rigidbody _myRB;
 	Collider _myCollider;
+	bool _isCollected;
 
 	protected override void Awake() {
 		base.Awake();
@@ -34,6 +35,9 @@ public class PoopController : InteractableObject {
 	}
 
 	void OnMouseUp() {
+		// A tap before the coin is paid pays it now, as the destroy stops the coroutine.
+		if (!_isCollected)
+			CollectPoop();
 		ClutterManager.DespawnPoop(this);
 	}
 
@@ -46,11 +50,12 @@ public class PoopController : InteractableObject {
 		yield return null;
 		_myCollider.enabled = true;
 		yield return new WaitForSeconds(1f);
-		// Coin is paid one second after spawn whether or not the dropping was tapped.
+		// Coin is paid one second after spawn, or at a tap before that.
 		CollectPoop();
 	}
 
 	void CollectPoop() {
+		_isCollected = true;
 		if (poopType != PoopType.GoldenPoop) {
 			return;
 		}

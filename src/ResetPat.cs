@@ -29,8 +29,6 @@ public class ResetPat : MonoBehaviour
         tempVec.x = x;
         tempVec.y = y;
         tempVec.z = z;
-        // The saved values are local but are written to the world position; they match only when
-        // the parent sits at the origin.
-        transform.position = tempVec;
+        transform.localPosition = tempVec;
     }
 }

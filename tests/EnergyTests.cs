@@ -31,6 +31,8 @@ public class EnergyTests
 
 			string dead = game.Run("clock 43300", "wait 8", "show");
 			Assert.Equal("Dead Dead", DeathTests.Where(game));
+			// He is killed once, not by a second death started in the same second.
+			Assert.Single(game.log.Split('\n'), l => l.Contains("DoDie(NoEnergy"));
 			Assert.Contains("UIRoot/UIDiagnosis/Panel/Title: No Energy!", dead);
 			Assert.Contains(SHOP + "ScrollView/Grid/Item1/Description: One day of energy", dead);
 			Assert.Contains(SHOP + "ScrollView/Grid/Item1/Cost: 50[Poop]", dead);

@@ -100,6 +100,12 @@ public class PoopTests
 			game.Do(() => Object.FindObjectOfType<PoopController>().transform.position = new Vector3(0f, -9f, 0f));
 			game.Run("wait 1");
 			Assert.Equal(0, Count(game, "Poop"));
+
+			// A golden one tapped before its second is up pays its coin all the same.
+			game.Do(() => MyPet.ai.DoPoop("GoldenPoop"));
+			game.Run("wait 0.3", "tap GoldenPoop(Clone)", "wait 1.5");
+			Assert.Equal(0, Count(game, "GoldenPoop"));
+			Assert.Equal(2, game.Eval(() => MoneyManager.coins));
 			Assert.DoesNotContain("Exception", game.log);
 		}
 	}

@@ -38,6 +38,12 @@ public class LTDescr
 		this.easeType = easeType;
 		return this;
 	}
+
+	public LTDescr setOnComplete(Action onComplete)
+	{
+		this.onComplete = onComplete;
+		return this;
+	}
 }
 
 public class LeanTween : MonoBehaviour
