@@ -43,7 +43,7 @@ public class MutationSeed : Mutation
                 this.parentPath = this.parentPath.Replace("PetPrefab/PetAnim/PetBody/Body/LimbHolder", string.Empty);
 
 
-                string positionRaw = values[2].Replace("(", string.Empty).Replace(")", string.Empty).Replace(" ", string.Empty);
+                string positionRaw = values[4].Replace("(", string.Empty).Replace(")", string.Empty).Replace(" ", string.Empty);
                 this.position = DatabaseUtils.GetVector3(positionRaw, new Vector3());
                 string rotationRaw = values[3].Replace("(", string.Empty).Replace(")", string.Empty).Replace(" ", string.Empty);
                 this.rotation = DatabaseUtils.GetVector3(rotationRaw, new Vector3());

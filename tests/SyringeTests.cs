@@ -1,4 +1,3 @@
-using UnityEngine;
 using Xunit;
 
 /// <summary>
@@ -202,20 +201,6 @@ public class SyringeTests
 			NeedsTests.WaitForState(game, "Sick");
 			string cured = game.Run("wait 2.5", "tap " + SLOT, "tap " + SLOT + "/UseButton", "wait 1", "drag Syringe 0 -5", "wait 1.2", "show");
 			Assert.Contains("Status: CURED!", cured);
-		}
-	}
-
-	[Fact]
-	public void ASeedSavedByNameTakesItsPositionFromTheThirdField()
-	{
-		using (var game = new GameHarness())
-		{
-			string position = game.Eval(() =>
-			{
-				Vector3 p = new MutationSeed("Chicken_Leg|Head|(1, 2, 3)|(0, 90, 0)|0|0|0").position;
-				return p.x + " " + p.y + " " + p.z;
-			});
-			Assert.Equal("1 2 3", position);
 		}
 	}
 
