@@ -47,7 +47,7 @@ public class BloodStain : MonoBehaviour
         // At most one stain per 0.01 seconds; events arriving sooner are skipped.
         if (Time.time > nextSplatTime)
         {
-            Transform myBloodStain = Instantiate(bloodstain) as Transform;
+            Transform myBloodStain = Instantiate(bloodstain);
             myBloodStain.position = pos;
             nextSplatTime = Time.time + 0.01f;
 			// Only stains from unrotated surfaces are tinted: in front of z 0 drawn on top and

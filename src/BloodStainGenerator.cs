@@ -15,7 +15,7 @@ public class BloodStainGenerator : MonoBehaviour {
 				return;
 			}
 
-			GameObject clone = (GameObject)Instantiate(bloodstainPrefab);
+			GameObject clone = Instantiate(bloodstainPrefab);
 			clone.transform.position = transform.position;
 			clone.transform.localRotation = other.transform.localRotation;
 			_isStained = true;

@@ -181,7 +181,7 @@ public class FoodTubeController : InteractableObject {
 					foodGenerateIndex = 1;
 				}
 			}
-			GameObject clone = (GameObject)Instantiate(Resources.Load<GameObject>("Prefabs/Foods/Food" + foodGenerateIndex));
+			GameObject clone = Instantiate(Resources.Load<GameObject>("Prefabs/Foods/Food" + foodGenerateIndex));
 			clone.transform.position = myTF.position;
 			unconsumedCount ++;
 		}
