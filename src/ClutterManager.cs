@@ -60,9 +60,7 @@ public class ClutterManager : MonoBehaviour
             am += MutationManager.GetBodyPartRarityCount(MutationType.Head, Rarity.Uncommon) * 10;
             am += MutationManager.GetBodyPartRarityCount(MutationType.Head, Rarity.Rare) * 50;
             // Grows with level, e.g. one uncommon head at level 2 gives (20 + 10) * 2 = 60.
-            int maxAmount = (int)((20 + am) * (1 + (0.5f * LevelManager.petLevel)));
-
-            return maxAmount;
+            return (int)((20 + am) * (1 + (0.5f * LevelManager.petLevel)));
         }
     }
 
@@ -142,9 +140,8 @@ public class ClutterManager : MonoBehaviour
     public static void Init()
     {
         // restore poop meter amount from previous session
-        int onlinePoop = _offlinePoopCount + PlayerPrefs.GetInt(PREFS_POOP_METER, 0);
        // Offline poop goes into the meter, which UpdatePoopMeter clamps to the cap.
-       UpdatePoopMeter(onlinePoop);
+       UpdatePoopMeter(_offlinePoopCount + PlayerPrefs.GetInt(PREFS_POOP_METER, 0));
     }
 
     public static void UpdatePoopMeter(int amount = 1)
