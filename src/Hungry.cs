@@ -25,7 +25,7 @@ public class Hungry : MonoBehaviour {
 	}
 
 	public void setFeedTime () {
-		_nextHungerTime = Random.Range (1f, 2f);
+		_nextHungerTime = Random.Range (Constants.HUNGRY_MIN, Constants.HUNGRY_MAX);
 		foodTimer = Time.time + _nextHungerTime;
 	}
 	public void setEatAmount () {

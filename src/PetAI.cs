@@ -213,7 +213,7 @@ public class PetAI : InteractableObject
 			return;
 
 		// Base wait of 5 to 8 seconds before a need is chosen.
-		_deltaTargetNeedTime = 			Random.Range (5f, 8f);
+		_deltaTargetNeedTime = 			Random.Range (Constants.MIN_NEED_WAIT_TIME, Constants.MAX_NEED_WAIT_TIME);
 		needCoroutine = 				SetRandomNeedCoroutine(_deltaTargetNeedTime);
 		StartCoroutine (needCoroutine);
 	}
@@ -227,7 +227,7 @@ public class PetAI : InteractableObject
 		_isSelectingANeed = true;
 		_deltaTargetNeedTime = tgtTime;
 		_elapsedDeltaTime = elapsedTime;
-		float targetTime = 				_deltaTargetNeedTime + _extraDecideNeedTime + MechanicManager.cycleCount * 5f;
+		float targetTime = 				_deltaTargetNeedTime + _extraDecideNeedTime + MechanicManager.cycleCount * Constants.NEED_WAIT_TIME_CYCLE_INCREMENT;
 
 		while (_elapsedDeltaTime <= targetTime) 
 		{
@@ -235,8 +235,8 @@ public class PetAI : InteractableObject
 
 			// The target is worked out again every second, so moving adds 30 seconds and stopping
 			// takes them away.
-			_extraDecideNeedTime = MyPet.petMovement.isMoving ? 30f : 0f;
-			targetTime = _deltaTargetNeedTime + _extraDecideNeedTime + MechanicManager.cycleCount * 5f;
+			_extraDecideNeedTime = MyPet.petMovement.isMoving ? Constants.EXTRA_NEED_WAIT_TIME : 0f;
+			targetTime = _deltaTargetNeedTime + _extraDecideNeedTime + MechanicManager.cycleCount * Constants.NEED_WAIT_TIME_CYCLE_INCREMENT;
 
 			// A second counts only while nothing blocks it: no pause, mutation, evolution, offline
 			// poop or syringe, and either every tutorial is done or the handbook has been fully
