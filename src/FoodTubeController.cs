@@ -117,15 +117,15 @@ public class FoodTubeController : InteractableObject {
 	
 	public override void OnDrag(Vector3 touchPos) {
 		_deltaPos = touchPos - _touchStartPos;
-		Vector3 deltaPos = myTF.position + _deltaPos;
+		Vector3 newPos = myTF.position + _deltaPos;
 		
 		// Once dragged down to the show line the tube snaps to one unit below its rest height and
 		// lights up.
 		if((myTF.localPosition + _deltaPos).y <= SHOW_LOCAL_POSITION.y) {
-			deltaPos.y = originalPosition.y + ORIG_POSITION_OFFSET.y;
+			newPos.y = originalPosition.y + ORIG_POSITION_OFFSET.y;
 			lightsGO.SetActive(true);
 		}
-		myTF.position = deltaPos;
+		myTF.position = newPos;
 		_touchStartPos = touchPos;
 	}
 	
