@@ -12,7 +12,7 @@ public class EvolutionData {
         get {
             double totalMinutes = (evolutionTime - UnbiasedTime.Instance.Now()).TotalMinutes;
 
-            int result = (int)( 1 * totalMinutes);
+            int result = (int)(Constants.EVOLUTION_COST_PER_MINUTE * totalMinutes);
             return Mathf.Clamp(result, 1, result);
         }
     }

@@ -31,11 +31,11 @@ public class LegHandler : MonoBehaviour
 
             if (count > 0)
             {
-                additionalSpeed = 15;
+                additionalSpeed = Constants.INITIAL_MOVE_SPEED;
                 Debug.Log("LegHandler :: Atleast 1 leg set initialspeed to " + additionalSpeed);
             }
 
-            additionalSpeed += Mathf.Max(count - 1, 0) * 15;
+            additionalSpeed += Mathf.Max(count - 1, 0) * Constants.INCREMENT_MOVE_SPEED;
 
             return additionalSpeed;
         }

@@ -92,7 +92,7 @@ public class MutationSeed : Mutation
             // Whole minutes left until sprouting, truncated, so 90.6 minutes gives 90. Mathf.Clamp
             // raises anything below 1, including overdue seeds, to 1.
             double minutes = (this.completeDateTime - UnbiasedTime.Instance.Now()).TotalMinutes;
-            int diff = (int)(1f * minutes);
+            int diff = (int)(Constants.MUTATION_COST_PER_MINUTE * minutes);
             return Mathf.Clamp(diff, 1, diff);
         }
     }

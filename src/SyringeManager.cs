@@ -50,7 +50,7 @@ public static class SyringeManager
 		}
 
 		// Defaults to 8 unlocked slots when nothing is saved.
-		UnlockSlots(GameSaveManager.GetInt(GS_NUM_UNLOCKED_SLOTS, 8, true), true, SyncBehaviour.NoSync);
+		UnlockSlots(GameSaveManager.GetInt(GS_NUM_UNLOCKED_SLOTS, Constants.DEFAULT_UNLOCK_SLOTS, true), true, SyncBehaviour.NoSync);
 
 		const int itemCount = ITEMS_PER_PAGE;
 		// Locked slots fill the page up to 16; if unlocked slots already reach or exceed that, a
@@ -87,7 +87,7 @@ public static class SyringeManager
 	// other syringes and charges than read above.
 	private static void OnServerGameSaveDownloaded()
 	{
-		UnlockSlots(GameSaveManager.GetInt(GS_NUM_UNLOCKED_SLOTS, 8, true) - unlockedSlotCount, true, SyncBehaviour.NoSync);
+		UnlockSlots(GameSaveManager.GetInt(GS_NUM_UNLOCKED_SLOTS, Constants.DEFAULT_UNLOCK_SLOTS, true) - unlockedSlotCount, true, SyncBehaviour.NoSync);
 		foreach (Syringe syringe in ownedSyringes.ToList())
 		{
 			int charges;
@@ -436,13 +436,13 @@ public static class SyringeManager
 		{
 			default:
 			case MutationType.Head:
-				return 25;
+				return Constants.HEAD_SYRINGE_BUY_COST;
 			case MutationType.Leg:
-				return 30;
+				return Constants.LEG_SYRINGE_BUY_COST;
 			case MutationType.Wing:
-				return 40;
+				return Constants.WING_SYRINGE_BUY_COST;
 			case MutationType.Limb:
-				return 50;
+				return Constants.LIMB_SYRINGE_BUY_COST;
 		}
 	}
 	public static float MutationTypeToIncrementBuyValue(MutationType mutationType)
@@ -451,13 +451,13 @@ public static class SyringeManager
 		{
 			default:
 			case MutationType.Head:
-				return 25;
+				return Constants.HEAD_SYRINGE_BUY_INCREMENT_COST;
 			case MutationType.Leg:
-				return 30;
+				return Constants.LEG_SYRINGE_BUY_INCREMENT_COST;
 			case MutationType.Wing:
-				return 40;
+				return Constants.WING_SYRINGE_BUY_INCREMENT_COST;
 			case MutationType.Limb:
-				return 50;
+				return Constants.LIMB_SYRINGE_BUY_INCREMENT_COST;
 		}
 	}
 	public static float MutationTypeToSellValue(MutationType mutationType)
@@ -466,13 +466,13 @@ public static class SyringeManager
 		{
 			default:
 			case MutationType.Head:
-				return 1;
+				return Constants.HEAD_SYRINGE_SELL_COST;
 			case MutationType.Leg:
-				return 2;
+				return Constants.LEG_SYRINGE_SELL_COST;
 			case MutationType.Wing:
-				return 5;
+				return Constants.WING_SYRINGE_SELL_COST;
 			case MutationType.Limb:
-				return 0;
+				return Constants.LIMB_SYRINGE_SELL_COST;
 		}                                                                                                                              
 	}
 	public static float RarityToSellValue(Rarity rarity)
@@ -481,11 +481,11 @@ public static class SyringeManager
 		{
 			default:
 			case Rarity.Common:
-				return 1;
+				return Constants.COMMON_SELL_VALUE;
 			case Rarity.Uncommon:
-				return 2;
+				return Constants.UNCOMMON_SELL_VALUE;
 			case Rarity.Rare:
-				return 5;
+				return Constants.RARE_SELL_VALUE;
 		}
 	}
 	public static Color RarityToColor(Rarity rarity)

@@ -307,7 +307,7 @@ public class UISyringeSlot : MonoBehaviour, IUISlot
 				break;
 			default:
 				// Locked slots cost 25 coins to unlock.
-				UIMessageBox.DoShownConfirmPurchase("Unlock", new Cost(CurrencyType.Coin, 25), ShopManager.BuyLockSyringeSlot);
+				UIMessageBox.DoShownConfirmPurchase("Unlock", new Cost(CurrencyType.Coin, Constants.SYRINGE_UNLOCK_COST), ShopManager.BuyLockSyringeSlot);
 				break;
 		}
 	}

@@ -31,10 +31,10 @@ public class WingHandler : MonoBehaviour
 
             if (count > 0)
             {
-                additionalSpeed = 50;
+                additionalSpeed = Constants.INITIAL_FLYING_SPEED;
             }
 
-            additionalSpeed += Mathf.Max(count - 1, 0) * 10;
+            additionalSpeed += Mathf.Max(count - 1, 0) * Constants.INCREMENT_FLYING_SPEED;
 
             return additionalSpeed;
         }
