@@ -69,7 +69,7 @@ public class Limb : MonoBehaviour
 			UIPopup.PopUpText("Mutation Maxed\nfor this level!");
 		}
 		
-		MyPet.animController.SetActionState(2);
+		MyPet.animController.SetActionState(PetActionState.dancing);
 	}
 	
 	private void Attach(MutationSeed mutationSeed)
