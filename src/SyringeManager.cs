@@ -35,10 +35,10 @@ public static class SyringeManager
 		_persistentOwnedSyringes = GameSaveManager.GetIntDictionary(GAMESAVE_OWNED_SYRINGES, 0, 0, true);
 		if (GameManager.freshInstall)
 		{
-			Syringe newMutation = new Syringe();
+			Syringe newSyringe = new Syringe();
 			// A fresh install is given one default syringe, written to the save; the save's
 			// dictionary is _persistentOwnedSyringes itself, so the loop below owns it.
-			GameSaveManager.AddIntDictionary(GAMESAVE_OWNED_SYRINGES, newMutation.mutationId, newMutation.charge, true, SyncBehaviour.AutoSync);
+			GameSaveManager.AddIntDictionary(GAMESAVE_OWNED_SYRINGES, newSyringe.mutationId, newSyringe.charge, true, SyncBehaviour.AutoSync);
 		}
 
 		for (int i = 0; i < _persistentOwnedSyringes.Values.Count; i++)

@@ -127,9 +127,9 @@ public class WingHandler : MonoBehaviour
             return;
         }
 
-        foreach (Animation leganim in this._wingAnims)
+        foreach (Animation wingAnim in this._wingAnims)
         {
-            leganim.Play(IDLE_ANIM);
+            wingAnim.Play(IDLE_ANIM);
         }
     }
 
