@@ -52,11 +52,10 @@ public static class SyringeManager
 		// Defaults to 8 unlocked slots when nothing is saved.
 		UnlockSlots(GameSaveManager.GetInt(GS_NUM_UNLOCKED_SLOTS, Constants.DEFAULT_UNLOCK_SLOTS, true), true, SyncBehaviour.NoSync);
 
-		const int itemCount = ITEMS_PER_PAGE;
 		// Locked slots fill the page up to 16; if unlocked slots already reach or exceed that, a
 		// whole row of 4 is added each time until the count is positive, e.g. 16 unlocked gives 4
 		// locked and 20 unlocked gives 4 locked.
-		int missingCount = itemCount - unlockedSlotCount;
+		int missingCount = ITEMS_PER_PAGE - unlockedSlotCount;
 
 		if (!ShopManager.isUnlimited)
 		{
