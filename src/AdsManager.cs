@@ -294,11 +294,11 @@ public class AdsManager : MonoBehaviour
 		// The state is saved first, so reward or cancel can restore it.
 		_prevState = StateManager.curState;
 
-		bool isAdReady = Advertisement.IsReady(_instance.unityAdZoneId);
+		bool isUnityAdReady = Advertisement.IsReady(_instance.unityAdZoneId);
 		bool isChartBoostReady = Chartboost.hasCachedRewardedVideo("None");
 
 		// With neither network ready, the cancel callback fires at once.
-		if (!isAdReady && !isChartBoostReady)
+		if (!isUnityAdReady && !isChartBoostReady)
 		{
 			Debug.Log("AdsManager:ShowRewardVideoAd - None of video ads platform is available, cancel show video ad.");
 			DoVideoCancelled();
@@ -310,7 +310,7 @@ public class AdsManager : MonoBehaviour
         switch (_curVideoAdPlatform)
 		{
 			case VideoAdPlatform.UnityAd:
-			    if (!isAdReady)
+			    if (!isUnityAdReady)
 			    {
 			        curVideoAdPlatformNotReady = true;
 			    }

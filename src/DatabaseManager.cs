@@ -34,13 +34,13 @@ public static class DatabaseManager {
 		databases = new Dictionary<Type, object>();
 
 		//Instantiate database instance for each
-		foreach( Type item in DATABASE_TYPES ) {
-            object database = System.Activator.CreateInstance(item);
+		foreach( Type databaseType in DATABASE_TYPES ) {
+            object database = System.Activator.CreateInstance(databaseType);
 
             // Each database type must derive directly from a generic base whose first type
             // argument is its item type; that argument becomes the lookup key, so two databases
             // for one item type would make Add throw.
-            Type dbItemType = item.BaseType.GetGenericArguments()[0];
+            Type dbItemType = databaseType.BaseType.GetGenericArguments()[0];
             databases.Add(dbItemType, database);
             
 			//Invoke post creation method

@@ -22,12 +22,12 @@ public static class GameAnalyticsManager {
             // Times are stored as DateTime.ToBinary strings. Comparing .Date ignores the time of
             // day.
             if (DateTime.FromBinary(long.Parse(PlayerPrefs.GetString(PREF_LAST_SEND_RETAIN_DATE_TIME))).Date != DateTime.Now.Date) {
-                DateTime lastRetains = DateTime.FromBinary(long.Parse(PlayerPrefs.GetString(PREF_INSTALL_DATE_TIME)));
+                DateTime installDateTime = DateTime.FromBinary(long.Parse(PlayerPrefs.GetString(PREF_INSTALL_DATE_TIME)));
 
                 // Whole calendar days. Installed 23:50 on day 1 and opened 00:10 on day 2 gives
                 // days = 1.
-                int diffInLastRetain = (int)((DateTime.Now.Date - lastRetains.Date).TotalDays);
-                Dictionary<string, object> customParams = new Dictionary<string, object>() { { "days", diffInLastRetain } };
+                int daysSinceInstall = (int)((DateTime.Now.Date - installDateTime.Date).TotalDays);
+                Dictionary<string, object> customParams = new Dictionary<string, object>() { { "days", daysSinceInstall } };
                 UnityEngine.Analytics.Analytics.CustomEvent("Retain", customParams);
                 PlayerPrefs.SetString(PREF_LAST_SEND_RETAIN_DATE_TIME, DateTime.Now.ToBinary().ToString());
             }

@@ -15,9 +15,9 @@ public class GameManager : MonoBehaviour
 	{
 		get
 		{
-			bool allImportantProcessesDone =  !StateManager.Compare(State.Game) && !StateManager.Compare(State.GameEnd);
+			bool isOutsideGame =  !StateManager.Compare(State.Game) && !StateManager.Compare(State.GameEnd);
 			bool disableProcess = ClutterManager.generatingOfflinePoop || EnergyManager.isNoEnergy || MyPet.ai.currentNeed != null || SyringeController.isInUse || UISyringes.isInstanceShown;
-			return allImportantProcessesDone || disableProcess;
+			return isOutsideGame || disableProcess;
 		}
 	}
 

@@ -332,16 +332,16 @@ public class GameSaveManager : MonoBehaviour
     {
         try
         {
-            Dictionary<int, int> intList = GetIntDictionary(key, 0, 0, isServerGameSave);
-            if (intList.ContainsKey(dictKey))
+            Dictionary<int, int> dict = GetIntDictionary(key, 0, 0, isServerGameSave);
+            if (dict.ContainsKey(dictKey))
             {
-                intList[dictKey] = dictValue;
+                dict[dictKey] = dictValue;
             }
             else
             {
-                intList.Add(dictKey, dictValue);
+                dict.Add(dictKey, dictValue);
             }
-            SetIntDictionary(key, intList, isServerGameSave, syncBehaviour);
+            SetIntDictionary(key, dict, isServerGameSave, syncBehaviour);
         }
         catch (Exception ex)
         {
@@ -354,11 +354,11 @@ public class GameSaveManager : MonoBehaviour
     {
         try
         {
-            Dictionary<int, int> intList = GetIntDictionary(key, 0, 0, isServerGameSave);
-            if (intList.ContainsKey(dictKey))
+            Dictionary<int, int> dict = GetIntDictionary(key, 0, 0, isServerGameSave);
+            if (dict.ContainsKey(dictKey))
             {
-                intList.Remove(dictKey);
-                SetIntDictionary(key, intList, isServerGameSave, syncBehaviour);
+                dict.Remove(dictKey);
+                SetIntDictionary(key, dict, isServerGameSave, syncBehaviour);
             }
         }
         catch (Exception ex)

@@ -13,31 +13,31 @@ public static class NumberHelper
     public static string MorphNumber(float amount)
     {
         double finalValue = amount;
-        string whatInit = string.Empty;
+        string suffix = string.Empty;
 
         // Checked from the largest unit down, so 2,000,000,000 gives "2.0B" and not "2000.0M".
         if(amount >= BILLION)
         {
             finalValue /= BILLION;
-            whatInit = "B";
+            suffix = "B";
         }
         else if(amount >= MILLION)
         {
             finalValue /= MILLION;
-            whatInit = "M";
+            suffix = "M";
         }
         else if(amount >= THOUSAND)
         {
             finalValue /= THOUSAND;
-            whatInit = "K";
+            suffix = "K";
         }
 
-        if(string.IsNullOrEmpty(whatInit))
+        if(string.IsNullOrEmpty(suffix))
         {
             // Below a thousand the float is printed as it is, with no suffix.
             return amount.ToString();
         }
 
-        return finalValue.ToString("0.0") + whatInit;
+        return finalValue.ToString("0.0") + suffix;
     }
 }
