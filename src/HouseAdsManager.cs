@@ -307,11 +307,9 @@ public class HouseAdsManager : MonoBehaviour {
 
 				if(www.error==null)
 				{
-					string filePath = localFilePath;
-
 					Texture2D texture = www.texture;
-					File.WriteAllBytes(filePath, texture.EncodeToPNG());
-					if(_debugMode) { Debug.Log(string.Format("Saving to {0}", filePath)); }
+					File.WriteAllBytes(localFilePath, texture.EncodeToPNG());
+					if(_debugMode) { Debug.Log(string.Format("Saving to {0}", localFilePath)); }
 
 					hai.SetTexture(texture);
 				}
@@ -322,14 +320,12 @@ public class HouseAdsManager : MonoBehaviour {
 			}
 			else
 			{
-				string filePath = localFilePath;
-
 				Texture2D t2d = new Texture2D(hai.width, hai.height, TextureFormat.RGB24, false);
 				try
 				{
-					if(_debugMode) { Debug.Log(string.Format("Reading {0}", filePath)); }
+					if(_debugMode) { Debug.Log(string.Format("Reading {0}", localFilePath)); }
 
-					byte[] textureBytes = File.ReadAllBytes(filePath);
+					byte[] textureBytes = File.ReadAllBytes(localFilePath);
 					t2d.LoadImage(textureBytes);
 				}
 				catch
