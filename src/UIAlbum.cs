@@ -211,10 +211,10 @@ public class UIAlbum : UIBase
         {
             yield break;
         }
-        int lastIndex = 0;
+        int firstIndex = 0;
 
-        _centerOnChild.CenterOn(_albumSlots[lastIndex].transform);
-        UpdatePictureLabelCount(lastIndex + 1);
+        _centerOnChild.CenterOn(_albumSlots[firstIndex].transform);
+        UpdatePictureLabelCount(firstIndex + 1);
     }
 
     #region MessageResponse
