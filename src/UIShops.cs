@@ -114,14 +114,14 @@ public class UIShops : UIBase {
 			return;
 		}
 
-		var c = _centerOnChild.centeredObject.GetComponent<UIShop>();
-		if (c == null) {
+		var centeredShop = _centerOnChild.centeredObject.GetComponent<UIShop>();
+		if (centeredShop == null) {
 			return;
 		}
 
 		// IndexOf gives -1 if the centered shop is not in _shops; Left then wraps to the last shop
 		// and Right to the first.
-		int currentIndex = System.Array.IndexOf(_shops, c);
+		int currentIndex = System.Array.IndexOf(_shops, centeredShop);
 		if (scrollDir == ScrollDirection.Right) {
 			currentIndex++;
 		}
