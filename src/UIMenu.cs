@@ -142,7 +142,7 @@ public class UIMenu : UIBase
         isShown = isShown ? isAvailable : isShown;
 
         // Greyed-out tint when unavailable.
-        Color indexColor = isShown ? Color.white : new Color(0.72f, 0.72f, 0.72f);
+        Color indicatorColor = isShown ? Color.white : new Color(0.72f, 0.72f, 0.72f);
 
         if(isShown)
         {
@@ -153,8 +153,8 @@ public class UIMenu : UIBase
             _videoPoopLabel.text = "Not Available";
         }
 
-        _videoPoopBg.color = indexColor;
-        _videoPoopIcon.color = indexColor;
+        _videoPoopBg.color = indicatorColor;
+        _videoPoopIcon.color = indicatorColor;
 
         _videoPoopLabel.color = isShown ? Color.black : new Color(231/255f, 119/255f, 0f);
         
