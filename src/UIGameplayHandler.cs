@@ -34,7 +34,7 @@ public class UIGameplayHandler : MonoBehaviour
 
     public virtual void UpdateScore () {}
 
-    public virtual void SetDiagnosis (string txt, string txt2){}
+    public virtual void SetDiagnosis (string diagnosisText, string reasonText){}
 
     public virtual void SetText(string txt){}
     public virtual void SetPreviousText(){}
