@@ -46,9 +46,9 @@ public class UIHandbook : UIAlbum
 
     #region UIAlbum
 
-    protected override void SetSelectedPicture(GameObject _centeredGO)
+    protected override void SetSelectedPicture(GameObject centeredGO)
     {
-        UIHandbookSlot handbookSlot = _centeredGO.GetComponent<UIHandbookSlot>();
+        UIHandbookSlot handbookSlot = centeredGO.GetComponent<UIHandbookSlot>();
 
         if(handbookSlot == null)
         {
