@@ -20,7 +20,7 @@ public class LastProgressMarker : InteractableBox {
     void Update() {
         // The marker's x is the best distance plus spawnOffset, so this fires once the pet passes
         // that point.
-        if ((float) MyPet.distance >= _myTF.position.x) {
+        if (MyPet.distance >= _myTF.position.x) {
             Trigger();
         }
     }
