@@ -31,10 +31,10 @@ public class TutorialPanel : MonoBehaviour {
         textTF = myTransform.Find("Indicator/Text");
         // The two masks are optional children. A missing one leaves its field null, and its toggle
         // then does nothing.
-        Transform tmpGO = myTransform.Find("MaskBG");
-        if (tmpGO != null) { maskBGGO = tmpGO.gameObject; }
-        tmpGO = myTransform.Find("MaskTexture");
-        if (tmpGO != null) { maskTextureGO = tmpGO.gameObject; }
+        Transform maskTF = myTransform.Find("MaskBG");
+        if (maskTF != null) { maskBGGO = maskTF.gameObject; }
+        maskTF = myTransform.Find("MaskTexture");
+        if (maskTF != null) { maskTextureGO = maskTF.gameObject; }
         handSprite = handTF.GetComponent<UISprite>();
         textLabel = textTF.GetComponent<UILabel>();
     }
