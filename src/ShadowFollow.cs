@@ -6,7 +6,7 @@ public class ShadowFollow : MonoBehaviour
 
     private Transform _myTF;
 
-    private int _floorMask;
+    private int _petLayersMask;
     public float highOffset = 0.5f;
 
     void Awake()
@@ -17,7 +17,7 @@ public class ShadowFollow : MonoBehaviour
     void Start()
     {
         // The pet's own layers are left out, so the ray lands on what lies under it.
-        _floorMask = 1 << LayerMask.NameToLayer("Pet") | 1 << LayerMask.NameToLayer("Limb");
+        _petLayersMask = 1 << LayerMask.NameToLayer("Pet") | 1 << LayerMask.NameToLayer("Limb");
     }
 
     void Update()
@@ -25,7 +25,7 @@ public class ShadowFollow : MonoBehaviour
         RaycastHit hit = new RaycastHit();
 
         // Cast from 1 unit above the target so a target touching the floor still gets a hit.
-        if(Physics.Raycast(targetTF.position + Vector3.up, Vector3.down, out hit, 300f, ~_floorMask))
+        if(Physics.Raycast(targetTF.position + Vector3.up, Vector3.down, out hit, 300f, ~_petLayersMask))
         {
             _myTF.position = hit.point + Vector3.up * highOffset;
         }
